@@ -1,0 +1,13 @@
+using System;
+
+
+
+
+namespace A
+{
+	internal class AssemblyInfoAttribute : Attribute {
+
+		 public AssemblyInfoAttribute(String str ) {
+		 }
+	}
+}

@@ -1,0 +1,76 @@
+using System;
+
+using FrameWork;
+
+namespace ChessFrameWork
+{
+    public class DucatsStake
+    {
+        protected int m_nAnte;
+        protected int m_nStake;
+        protected int m_idChallenger;
+        protected int m_nReserved1;
+        protected int m_nReserved2;
+
+        public DucatsStake() { }
+
+        /// <summary>
+        /// Ante and stake go out as shorts, so values outside the short range are cut.
+        /// </summary>
+        public void WriteToDataBuffer(DataBuffer rBuf)
+        {
+            rBuf.WriteShort((short)m_nAnte);
+            rBuf.WriteShort((short)m_nStake);
+            rBuf.WriteInt(m_idChallenger);
+            rBuf.WriteInt(m_nReserved1);
+            rBuf.WriteInt(m_nReserved2);
+            // An empty sized block closes the record; the reader skips whatever that block holds.
+            rBuf.BeginSizedWrite();
+            rBuf.EndSizedWrite();
+        }
+
+        public bool ReadFromDataBuffer(DataBuffer rBuf)
+        {
+            m_nAnte = rBuf.ReadShort();
+            m_nStake = rBuf.ReadShort();
+            m_idChallenger = rBuf.ReadInt();
+            m_nReserved1 = rBuf.ReadInt();
+            m_nReserved2 = rBuf.ReadInt();
+            rBuf.BeginSizedRead();
+            rBuf.EndSizedRead();
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Old and new Elo of one rating type, passed with an Elo change event.
+    /// </summary>
+    public class EloChangeArgs : EventArgs
+    {
+        private readonly int _i;
+        private readonly int _e;
+        private readonly RatingType _t;
+
+        public EloChangeArgs(RatingType _type, int _oldElo, int _newElo)
+        {
+            _i = _newElo;
+            _e = _oldElo;
+            _t = _type;
+        }
+
+        public int NewElo
+        {
+            get { return _i; }
+        }
+
+        public int OldElo
+        {
+            get { return _e; }
+        }
+
+        public RatingType RatingType
+        {
+            get { return _t; }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace ChessFrameWork
+{
+    /// <summary>
+    /// Answers an opponent's draw offer on the given play session.
+    /// </summary>
+    public class DrawOffer : IOffer
+    {
+        readonly LWPlaySession m_session;
+        internal DrawOffer( LWPlaySession _session )
+        {
+            m_session = _session;
+        }
+        public void Accept()
+        {
+            // The acceptance is posted to the server before the session is marked as drawn and
+            // finalized locally.
+            m_session.PostStatus( CBGS.ACCEPTDRAW );
+            m_session.SetDraw();
+            m_session.FinalizeGame();
+        }
+        public void Reject()
+        {
+            m_session.PostStatus( CBGS.REJECTDRAW );
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace LWPGNParser
+{
+    /// <remarks/>
+    public enum PGNResult
+    {
+        /// <remarks/>
+        WHITE_WINS,
+
+        /// <remarks/>
+        BLACK_WINS,
+
+        /// <remarks/>
+        DRAW,
+
+        /// <remarks/>
+        LINE
+    }
+}

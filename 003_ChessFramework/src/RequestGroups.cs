@@ -1,0 +1,13 @@
+using FrameWork;
+
+namespace ChessFrameWork
+{
+	/// <summary>
+	/// Request for groups, with a group number.
+	/// </summary>
+	public class RequestGroups : SimpleMessage
+	{
+		public RequestGroups(int _group) : base(UserDataMsgType.REQUEST_GROUPS,_group)
+		{}
+	}
+}

@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using System.Text;
+
+namespace ChessFrameWork {
+    internal static class TextReaderExtensions {
+
+        /// <summary>
+        /// Returns null when the stream ends before a line terminator, so a final line without one
+        /// is lost.
+        /// </summary>
+        public static String ReadLineStrict(this TextReader _reader) {
+            StringBuilder sb = new StringBuilder();
+
+            Boolean lineEnded = false;
+
+            while (true) {
+                Int32 ch = _reader.Read();
+                if (ch < 0) {
+                    break;
+                }
+                else if (ch == '\r' || ch == '\n') {
+                    lineEnded = true;
+                    break;
+                }
+                else {
+                    sb.Append((Char) ch);
+                }
+            }
+            if (!lineEnded) {
+                return null;
+            }
+
+            return sb.ToString();
+        }
+    }
+
+}

@@ -1,0 +1,101 @@
+namespace ChessFrameWork
+{
+    /// <summary>
+    /// Each code has a fixed number that both client and server must agree on. Renumbering or
+    /// reusing a value makes the two sides misread each other's messages. A new code needs a value
+    /// not used anywhere in this enum.
+    /// </summary>
+    public enum UserDataMsgType
+    {
+        //-- core commands
+        UNDEFINED = 0, CHALLENGE = 1, FORMULA = 2, CHALLENGERESPONSE = 3,
+        /// <summary>
+        /// Values 4 to 9 are not assigned, so this group starts at 10.
+        /// </summary>
+        STARTGAME = 10, RESTARTGAME = 11, MOVE = 12, ADDGAME = 13, REMOVEGAME = 14, REQUESTGAMELIST = 15, GAMELIST = 16,
+        GAME = 17, REQUESTWATCHEDGAMEID = 18, CHEATEVIDENCE=19,
+        DELETEGAME = 20, SETCLOCK = 21, STARTTOURNAMENTGAME = 22, INVITATION_TO_ALL = 23,CANCELLASTRESULT=24,
+
+        //-- tournament & simul
+        TOURNAMENTGAME=25,
+        FOLLOW=26,STOPFOLLOW=27, FOLLOWEVENT=28, TOURNAMENTFINISHED=29,
+        CONFIRM_REGISTRATION = 30, STARTSIMULGAME = 31, RESTARTSIMULGAME = 32, SIMULGAME = 33, CREATESIMULGAME = 34, EVENT_ENDED = 35,
+        ADDWATCHERLIST = 36, ADJUDICATEGAME = 37, TIME_PENALTY = 38, EDITGAMEITEM = 39,
+        SYSOPFOLLOW = 40, SYSOPGAME = 41, REQUESTRESTARTTOURNGAME = 42, RESTARTTOURNGAME = 43, UPLOADTOURNAMENT=44,
+        GETCURRENTPOSITIONOFGAME = 45, CURRENTPOSITIONOFGAME_DATA = 46, GETMEDIAFROMPOSITION = 47, MEDIAFROMPOSITION_DATA = 48,
+        /// <summary>
+        /// UPDATEGAME is the last value below 100, which leaves 51 to 99 unused before the watching
+        /// group.
+        /// </summary>
+        SET_MOVES_DELAY = 49, UPDATEGAME = 50,
+
+        //-- watching
+        WATCHSTATUS = 100, APPLYBROADCAST = 150, STARTBROADCAST = 151, ENDBROADCAST = 152,
+
+        //-- viewing sessions
+        SESSIONACTION = 200,REQUESTSESSIONACTION=201,
+        ANALYSIS_FOCUS = 220,
+
+        //-- user database
+        USERFILEDATA = 300, USERDBSIZE = 301, A3USERFILEDATA = 350,
+        /// <summary>
+        /// These codes are listed under the user database heading but use their own block from 400.
+        /// </summary>
+        GAMESTATUS=400,ROBOTINFORMATION=401,PLAYEREVALUATION=402, REQUEST_LOADENGINE=403, GRANT_LOADENGINE=404,
+        EVALUATION_INFO = 420,
+
+        //-- payments
+        PAYMENTS_REQUESTACCOUNT = 450, PAYMENTS_ACCOUNTDATA = 451, PAYMENTS_TRANSACTION = 452, PAYMENTS_REQUEST_BUY_WITH_DUCATS=453,
+        /// <summary>
+        /// Request and answer codes mostly sit on adjacent values with the request first, as with
+        /// 453 and 454.
+        /// </summary>
+        PAYMENTS_GRANT_BUY_WITH_DUCATS = 454, REQUEST_ONDEMANDSTREAM_DUCATS = 455,
+        ANSWER_ONDEMANDSTREAM_DUCATS = 456,GRANT_ONDEMANDSTREAM_DUCATS=457, GET_PREVIEW_ALLOWED = 458, DATA_PREVIEW_ALLOWED = 459,
+        REQUEST_PUBPOINTDATA = 460, PUBPOINTDATA = 461, GETMEDIAPLAYERSTATUS = 462, MEDIAPLAYERSTATUS = 463, REQUEST_LIVESTREAM_DUCATS=464,
+        ANSWER_LIVESTREAM_DUCATS = 465, GRANT_LIVESTREAM_DUCATS=466, REQUEST_PREMIUMDUCATS = 467, PREMIUMDUCATSDATA = 468,
+        REQUEST_ONDEMANDRATING = 469, ONDEMANDRATINGDATA = 470, RENEWSUBSCRIPTION = 471, RENEWSUBSCRIPTION_ANSWER = 472,
+        SUBMITDUCATSKEY = 473, SUBMITDUCATSKEY_ANSWER = 474,
+
+        //-- rating
+        REQUEST_ELODATA = 500, ELODATA = 501,
+        /// <summary>
+        /// Requests are paired with their replies, e.g. REQUEST_TOPRATINGLIST 502 and TOPRATINGLIST
+        /// 503.
+        /// </summary>
+        REQUEST_TOPRATINGLIST = 502, TOPRATINGLIST = 503, USERTODATABASEID = 504,
+        REQUEST_TOPAPPLAUSELIST = 505, TOPAPPLAUSELIST = 506, REQUEST_TOPMANNERSLIST = 507, TOPMANNERSLIST = 508,
+        REQUEST_TOPNRGAMESLIST = 509, TOPNRGAMESLIST = 510, REQUEST_RANKINTOPRATINGLIST = 511, RANKINTOPRATINGLIST = 512,
+        TEMPELO = 513, NEWELO = 514,
+
+        //-- geo
+        GETPLAYERDATA = 600, REQUEST_GEODATA = 601, GEODATA = 602, NEWCITYDATA = 603, GETELEVATION = 604, ELEVATION = 605,
+            GETHORIZON = 606, HORIZONDATA = 607,
+
+        //-- social distance game
+        GETSOCIALDISTANCE=625, SOCIALDISTANCE=626, GETSOCIALDISTANCEGEODATA = 627, SOCIALDISTANCEGEODATA = 628,
+
+        //-- weather
+        GETBASICWEATHER = 675, BASICWEATHER = 676, GETEXTWEATHER = 677, EXTWEATHER = 678, GETGLOBALWEATHER = 679, GLOBALWEATHER = 680,
+            /// <summary>
+            /// Values 681 to 684 are not assigned.
+            /// </summary>
+            GETGLOBALSATIMAGE = 685, GLOBALSATIMAGE = 686, GETSATIMAGE = 687, SATIMAGE = 688,
+
+        //-- chat pictures
+        GETPICTURE = 700, SETPICTURE = 701, GETSMALLPICTURE = 702, SETSMALLPICTURE = 703,
+
+        //-- description for rooms
+        STOREROOMHTML = 750, SETROOMSTARTMOVES = 751,
+
+        //-- tactics training
+        CREATETACTICSSESSION=800, FINISHTACTICSSESSION=801, REQUESTFIRSTPOS=802, TACTICSACTION=803, TACTICSPOSITION=804,
+            TACTICSREPORT=805, RESTARTTACTICSSESSION=806,
+
+        //-- share games
+        REQUEST_USERGAMES = 850, USERGAMES = 851, SYNC_REQUEST_USERGAMES = 852, SYNC_USERGAMES = 853, MY_DISCOVERY = 854,
+
+        //-- autocomplete
+        REQUEST_AUTOCOMPLETE = 1000, AUTOCOMPLETE = 1001, NOTIFY_CLIENT = 1002,
+    }
+}

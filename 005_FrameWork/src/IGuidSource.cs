@@ -1,0 +1,13 @@
+using System;
+
+
+namespace FrameWork
+{
+	/// <summary>
+	/// Supplies a hardware GUID.
+	/// </summary>
+	public interface IGuidSource
+	{
+		Guid GetHWGuid();
+	}
+}

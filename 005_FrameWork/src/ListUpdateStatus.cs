@@ -1,0 +1,16 @@
+namespace FrameWork
+{
+	/// <summary>
+	/// Bit flags. LISTUPDATE_SESSIONS is 12, the OR of SESSIONSOPEN (4) and SESSIONSCLOSED (8).
+	/// CLIENTSCLOSED is implicitly 2.
+	/// </summary>
+	public enum ListUpdateStatus
+	{
+		LISTUPDATE_CLIENTSOPEN = 1,
+		LISTUPDATE_CLIENTSCLOSED,
+		LISTUPDATE_SESSIONSOPEN = 4,
+		LISTUPDATE_SESSIONSCLOSED = 8,
+		LISTUPDATE_SESSIONS = 12,
+		LISTUPDATE_SEEKSALWAYS = 16
+	}
+}

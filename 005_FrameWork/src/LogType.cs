@@ -1,0 +1,13 @@
+namespace FrameWork
+{
+	/// <summary>
+	/// Log levels, rising in order.
+	/// </summary>
+	public enum LogType
+	{
+		DEBUG,
+		INFO,
+		WARN,
+		ERROR
+	}
+}

@@ -1,0 +1,66 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+using VellaZa.MonoDroid.Utils; 
+
+namespace PlayChess
+{
+    public class SimpleSelectAdapter : BaseAdapterExt<int>
+    {
+        readonly int[] values;
+        readonly int[] drawables; 
+        readonly int pluralId;
+        readonly int layoutId;
+        
+
+        public SimpleSelectAdapter(Context _ctx, int _idLayout, int[] _arrVals, int _idPlural, int[] _arrDrws)
+            : base(_ctx)
+        {
+            values = _arrVals;
+            drawables = _arrDrws; 
+            pluralId = _idPlural;
+            layoutId = _idLayout;
+        }
+
+        public override int this[int _pos]
+        {
+            get { return values[_pos]; }
+        }
+
+        public override int Count
+        {
+            get { return values.Length; }
+        }
+
+        public override long GetItemId(int _pos)
+        {
+            return values[_pos];
+        }
+
+        public override View GetView(int _pos, View convertView, ViewGroup parent)
+        {
+            View viw_root = null;
+                
+            using (var infl = GetLayoutInflater()) 
+            {
+                viw_root = infl.Inflate(layoutId, null, false);
+            }
+
+            var ivw_text = viw_root.FindViewById<TextView>(Android.Resource.Id.Text1);
+            int val_ = this[_pos]; 
+            ivw_text.Text = m_ctx.Resources.GetQuantityString(pluralId, val_, val_);
+
+            var ivw_drw = viw_root.FindViewById<ImageView>(Android.Resource.Id.Icon);
+            if (drawables != null)
+            {
+                ivw_drw.SetImageResource(drawables[_pos]); 
+            }
+
+            return viw_root;
+        }
+    }
+}
