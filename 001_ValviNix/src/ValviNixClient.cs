@@ -211,11 +211,12 @@ namespace ValviNix
                     parameters[string.Format(StringTable.Get(36), name)] = length.ToString();
                     for (int i = 0; i < length; i++)
                     {
+                        if (array.GetValue(i) is string) { parameters[string.Format(StringTable.Get(55), name, i)] = (string)array.GetValue(i); continue; }
                         var value = FormatParamIteratively(array.GetValue(i), string.Format(StringTable.Get(55), name, i));
                         parameters.Add(value);
                     }
                 }
-                else if (!(key is string))
+                else if (!(key is string) && !(key is DateTime))
                 {
                     var value2 = FormatParamIteratively(key, string.Format(StringTable.Get(74), name));
                     parameters.Add(value2);

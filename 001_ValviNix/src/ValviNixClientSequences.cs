@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ValviNix.Messages;
+using ValviNix.Extern;
 
 
 
@@ -22,14 +23,14 @@ namespace ValviNix
 
         public static string AdminUser
         {
-            // The value comes from LC.T applied to LC.L1 on every read; no credential text is kept
+            // The value comes from StringTable.Get(1) on every read; no credential text is kept
             // in this class.
-            get {   return LC.T(LC.L1); }
+            get {   return StringTable.Get(1); }
         }
 
         public static string AdminPassword
         {
-            get {   return LC.T(LC.L12); }
+            get {   return StringTable.Get(12); }
         }
 
 
@@ -100,12 +101,12 @@ namespace ValviNix
             if (resEnterDucatsSN.ResultCode == SubmitSNResultType.OK)
             {
                 // log..
-                await authClient.InfoAsync(strAdminTkn, strUser, string.Format(LC.T(LC.L578), resEnterDucatsSN.ducats, strSN));
+                await authClient.InfoAsync(strAdminTkn, strUser, string.Format(StringTable.Get(578), resEnterDucatsSN.ducats, strSN));
                 return resEnterDucatsSN.ducats;
             }
             else
             {
-                await authClient.ErrorAsync(strAdminTkn, strUser, string.Format(LC.T(LC.L615), strSN));
+                await authClient.ErrorAsync(strAdminTkn, strUser, string.Format(StringTable.Get(615), strSN));
                 return 0;
             }
         }
@@ -334,7 +335,7 @@ namespace ValviNix
 
             // The request is logged before validation, so rejected calls show up in the log too.
             await authClient.InfoAsync(_strAdminToken, _strUser, string.Format(
-                LC.T(LC.L656), _type, _days, _autoRenew));
+                StringTable.Get(656), _type, _days, _autoRenew));
 
             // Rejects any type for which IsCommon is false before the user is fetched. The call is
             // still logged above.
@@ -389,14 +390,12 @@ namespace ValviNix
                 }
                 else if (_type == AccountSubscriptionType.PREMIUM)
                 {
-                    // The assignment comes before the call, so the amount sent is
-                    // premiumSub.RestDays - sub.RestDays after sub.RestDays has changed, which is
-                    // always 0.
+                    // The difference is sent before sub.RestDays is raised to premiumSub.RestDays.
                     if (premiumSub != null && (sub.RestDays < premiumSub.RestDays))
                     {
-                        sub.RestDays = premiumSub.RestDays;
                         await authClient.AddSubscription(_strAdminToken, _strUser, AccountSubscriptionType.BASIC,
                                 premiumSub.RestDays - sub.RestDays, false);
+                        sub.RestDays = premiumSub.RestDays;
                     }
 
                     if (_autoRenew)
@@ -421,7 +420,7 @@ namespace ValviNix
                                 await authClient.AddSubscription(_strAdminToken, _strUser, AccountSubscriptionType.PREMIUM,
                                             cntConvertedDays, false);
 
-                                await authClient.InfoAsync(_strAdminToken, _strUser, string.Format(LC.T(LC.L717),
+                                await authClient.InfoAsync(_strAdminToken, _strUser, string.Format(StringTable.Get(717),
                                     sub.RestDays, cntConvertedDays));
                             }
 
@@ -590,7 +589,7 @@ namespace ValviNix
             await authClient.SetSubscription(_strAdminToken, _strUser, AccountSubscriptionType.PREMIUM, dtNewExpiry, sub.Days,
                 bAutoRenew);
 
-            await authClient.InfoAsync(_strAdminToken, _strUser, string.Format(LC.T(LC.L774), sub.Expiry, dtNewExpiry));
+            await authClient.InfoAsync(_strAdminToken, _strUser, string.Format(StringTable.Get(774), sub.Expiry, dtNewExpiry));
 
             return true;
         }
@@ -630,8 +629,8 @@ namespace ValviNix
             if (resEnterSN.Days > 0)
             {
 
-                // Marks a failed entry that still reports days with a specific result type.
-                // ResultCode is left unchanged, so the check below still fails.
+                // Marks a failed entry that still reports days with a specific result type,
+                // which the check below reads.
                 if (resEnterSN.ResultCode == SubmitSNResultType.ERROR)
                 {
                     resEnterSN.ResultType =ResultType.LOGIN_FAILED_WRONG_SN; 
@@ -639,10 +638,9 @@ namespace ValviNix
 
             }
 
-            // Uses a new ValviNixClientInst instance rather than authClient for the admin login.
-            string strAdminTkn = await new ValviNixClientInst().CreateAdminTokenAsync();
+            string strAdminTkn = await authClient.CreateAdminTokenAsync();
 
-            if (resEnterSN.ResultCode == SubmitSNResultType.OK && resEnterSN.Days > 0)
+            if (resEnterSN.ResultType != ResultType.LOGIN_FAILED_WRONG_SN && resEnterSN.ResultCode == SubmitSNResultType.OK && resEnterSN.Days > 0)
             {
                 var resNewUser = await authClient.ExecuteAsync<GetUserResult>(new GetUserRequest(strUser, strToken));
 
@@ -667,14 +665,14 @@ namespace ValviNix
                     DateTime dtExtention = newExpirySub.Expiry;
 
                     // log..
-                    await authClient.InfoAsync(strAdminTkn, strUser, string.Format(LC.T(LC.L861),
+                    await authClient.InfoAsync(strAdminTkn, strUser, string.Format(StringTable.Get(861),
                         strSN, typCurrentSub, resEnterSN.Days));
 
                     return new Extention(typCurrentSub, dtExtention);
                 }
             }
 
-            await authClient.ErrorAsync(strAdminTkn, strUser, string.Format(LC.T(LC.L928),
+            await authClient.ErrorAsync(strAdminTkn, strUser, string.Format(StringTable.Get(928),
                 strSN, resEnterSN.ResultCode));
 
             return null;

@@ -346,7 +346,8 @@ namespace FrameWork {
         /* Client interfaces */
         MEDIACLIENT = 4004,
 
-        /* Free ranges are 1050-1999, 2600-2999, 3100-3199, 3400-3699, 3900-3999, 4005-9599 - DOWN TO -> 9959 free*/
+        /* Free ranges are 1051-1999, 2600-2999, 3100-3199, 3400-3699, 3900-3999, 4005-9599 - DOWN TO -> 9959 free*/
+        PASSWORD_RESETEMAILSENT = 1050,   /* Data: <string> the lost password e-mail was sent */
         QUERY_MULTI_NATION_INFO = 9600,   /* Data:     Guid serial, string nationcode                      */
         QUERY_FILL_PLAYER = 9601,         /* Data:     FillPlayerData                                      */
         QUERY_FILL_NEWCBPLAYER_PLAYER = 9602, /* Data: FillPlayerData                                      */

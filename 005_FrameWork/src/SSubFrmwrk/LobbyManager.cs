@@ -318,7 +318,7 @@ namespace FrameWork.SSubFrmwrk
         /// </summary>
         public IAsyncResult BeginWaitForPWDReset(AsyncCallback _cb, object _ctx = null)
         {
-            return m_invoker.BeginWaitFor(SocketsMessageType.PASSWORD_RESETEMAILSENT, 0,
+            return m_invoker.BeginWaitFor<object, string>(SocketsMessageType.PASSWORD_RESETEMAILSENT, 0,
                 (aMsg, D) => true,
                 (aMsg, D) => new AlertMessage(aMsg).Message, _cb, _ctx);
         }

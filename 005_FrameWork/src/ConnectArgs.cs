@@ -1,0 +1,11 @@
+using System;
+
+namespace FrameWork
+{
+	/// <summary>
+	/// Arguments of a connect event.
+	/// </summary>
+	public class ConnectArgs : EventArgs
+	{
+	}
+}

@@ -1,0 +1,102 @@
+namespace FrameWork
+{
+	/// <summary>
+	/// A player in the lobby: id, user id, status and flags, with the player data behind it.
+	/// </summary>
+	public class PlayerItem
+	{
+		public PlayerItem()
+		{
+		}
+
+		public PlayerItem(string _strName, int _nRank)
+		{
+			this.m_strUserId = _strName;
+			this.m_nRank = _nRank;
+		}
+
+		public int Id
+		{
+			get
+			{
+				return this.m_nId;
+			}
+			set
+			{
+				this.m_nId = value;
+			}
+		}
+
+		public string UID
+		{
+			get
+			{
+				return this.m_strUserId;
+			}
+		}
+
+		public string GetUserIdStr()
+		{
+			return this.m_strUserId;
+		}
+
+		public void SetUserId(string _strUserId)
+		{
+			this.m_strUserId = _strUserId;
+			this.m_aData.UID = _strUserId;
+		}
+
+		public void SetStatus(int _eStatus)
+		{
+			this.m_eStatus = _eStatus;
+		}
+
+		public virtual string Title
+		{
+			get
+			{
+				return "";
+			}
+		}
+
+		public virtual bool ReadFromDataBuffer(DataBuffer _pDataBuf)
+		{
+			this.m_nId = _pDataBuf.ReadInt();
+			this.m_eStatus = _pDataBuf.ReadInt();
+			return this.m_aData.ReadFromDataBuffer(_pDataBuf);
+		}
+
+		public virtual void WriteToDataBuffer(DataBuffer _pDataBuf)
+		{
+			_pDataBuf.WriteInt(this.m_nId);
+			_pDataBuf.WriteInt(this.m_eStatus);
+			this.m_aData.WriteToDataBuffer(_pDataBuf);
+		}
+
+		public CBPlayerData m_aData = new CBPlayerData();
+
+		public int m_nId;
+
+		public int m_eStatus;
+
+		protected string m_strUserId = "";
+
+		protected int m_nRank;
+
+		public bool m_bCanReceivePayments;
+
+		public bool m_bEngineAnywhere;
+
+		public bool m_bOptimalClient;
+
+		public bool m_bMobileClient;
+
+		public bool m_bHasSerial;
+
+		public bool m_bSuspected;
+
+		public bool m_bPremium;
+
+		public byte[] m_bPicture;
+	}
+}
