@@ -66,20 +66,13 @@ namespace ChessFrameWork
         {
             get { return m_dPremiumExpiry; }
         }
-        /// <summary>
-        /// Returns m_dTransactionReceivedL, not m_dMobileExpiry.
-        /// </summary>
         public CBDate MobileExpiry
         {
-            get { return m_dTransactionReceivedL; }
+            get { return m_dMobileExpiry; }
         }
-        /// <summary>
-        /// Returns m_dMobileExpiry, not m_dPremiumExpiry; Expiry is the getter that returns
-        /// m_dPremiumExpiry.
-        /// </summary>
         public CBDate PremiumExpiry
         {
-            get { return m_dMobileExpiry; }
+            get { return m_dPremiumExpiry; }
         }
     }
 };

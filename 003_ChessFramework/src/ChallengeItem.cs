@@ -140,7 +140,7 @@ namespace ChessFrameWork
 			{
 				if (m_strTitle.IndexOf(sName, StringComparison.InvariantCultureIgnoreCase) < 0)
 				{
-					m_strTitle = sName + A.IL.T(1317) + m_strTitle;
+					m_strTitle = sName + A.StringTable.Get(1317) + m_strTitle;
 				}
 			}
             int nRem1 = _pDataBuf.EndSizedRead();
@@ -394,7 +394,7 @@ namespace ChessFrameWork
 
         public override string ToString()
         {
-            return string.Format(A.IL.T(6657), m_strTitle, ClockParams, Rated);
+            return string.Format(A.StringTable.Get(6657), m_strTitle, ClockParams, Rated);
         }
         public int GetLiveTimeSecs() { return m_nLiveTimeSeconds; }
 

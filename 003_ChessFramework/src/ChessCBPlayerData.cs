@@ -23,10 +23,10 @@ namespace ChessFrameWork
             m_aEvaluationResults = new EvaluationResults();
             m_eFIDETitle = 0;
             m_nRating = 0;
-            Gender = PlayerGender.Unknown;
+            Gender = PlayerGender.PG_UNKNOWN;
             m_eType = 0;
             m_eStatus = 0;
-            m_aRank = new CPlayerRank (PlayerRankType.Default);
+            m_aRank = new CPlayerRank (PlayerRankType.PAWN);
             m_aBirthday = new CBDate (0);
             // A new profile gets a GUID created from the hardware, so every default-built profile
             // on one device gets the same kind of id.
@@ -190,7 +190,7 @@ namespace ChessFrameWork
                 return false;
             int nGender = _pDataBuf.ReadInt(); // gender
             // Only the upper bound is checked; negative gender values pass through.
-            if (nGender > (int)PlayerGender.Other)
+            if (nGender > (int)PlayerGender.PG_CENTAUR)
                 return false;
             m_eGender = (PlayerGender)nGender;
 
@@ -199,7 +199,7 @@ namespace ChessFrameWork
             m_aRank.CreateFromCompressed(nrank);
             // The rank is decoded before it is checked, so a rejected rank is still stored in
             // m_aRank.
-            if (m_aRank.m_nRank >= (int)PlayerRankType.Max)
+            if (m_aRank.m_nRank >= (int)PlayerRankType.NUM)
                 return false;
             m_eFIDETitle = _pDataBuf.ReadInt();    // fide title
             // The FIDE title must fit a non-negative short, since the Title property casts it to
@@ -236,8 +236,8 @@ namespace ChessFrameWork
         #region Private Functions
         private void Set_Default_values()
         {
-            MinimumRank = (int)PlayerRankType.Novice;
-            MaximumRank = (int)PlayerRankType.Millionaire;
+            MinimumRank = (int)PlayerRankType.PAWN;
+            MaximumRank = (int)PlayerRankType.KING;
         }
         #endregion
 
@@ -266,9 +266,9 @@ namespace ChessFrameWork
         public void UnGuest()
         {
             if (MaximumRank == 0)
-                MaximumRank = (int)PlayerRankType.Millionaire;
+                MaximumRank = (int)PlayerRankType.KING;
             if (MinimumRank == 0)
-                MinimumRank = (int)PlayerRankType.Novice;
+                MinimumRank = (int)PlayerRankType.PAWN;
         }
         #endregion
     }

@@ -519,7 +519,13 @@ namespace ChessFrameWork
     STREAMINGON             = 550,
     STREAMINGOFF            = 551,
     BLOCK_ENGINES           = 570,
-    ALLOW_ENGINES           = 571
+    ALLOW_ENGINES           = 571,
+    SENDING_ONLYSPECTATORMESSAGES = 250,
+    WATCHING_OFFERDRAW      = 600,
+    WATCHING_OFFERUNDO      = 610,
+    STARTGAME               = 620,
+    ENDGAME                 = 621,
+    TIMEUPDATE              = 622
   }
 
   public enum CBTournamentType
@@ -758,6 +764,7 @@ namespace ChessFrameWork
     /// <summary>
     /// Bits 1 to 3 and 11 to 27 are unused.
     /// </summary>
+    NONE                = 0,
     ACTIVATED           = 1<<0,
     PLAYSRATED          = 1<<4,
     PLAYSUNRATED        = 1<<5,

@@ -53,7 +53,7 @@ namespace ChessFrameWork
 			for (; i < 16; i++) {
 				pieces [i] = 0;
 			}
-			// Counts every square, so empty squares also land in the index of Piece.NONE. Bit 1 of
+			// Counts every square, so empty squares also land in the index of Piece.NULL. Bit 1 of
 			// wB/bB marks a bishop on one square colour, bit 2 a bishop on the other.
 			for (byte sq = 0; sq < 64; sq++) {
 				nominals [(byte)(board [sq].Nominal())]++;
@@ -104,7 +104,7 @@ namespace ChessFrameWork
                 var j = _gd.MoveNo - 1;
 				for (; j >= _gd.MoveNo - nRep; j--) {
 					CBMove cm = cl [j];
-					if (cm.GetPiece () == Piece.NONE)
+					if (cm.GetPiece () == Piece.NULL)
 						break;
 					if (((cm.GetMoveType () & 0xF0) > 0) || (((byte)cm.GetPiece () & 7) == (byte)Piece.PAWN)) {
 						return DrawType.POS_NOT_DECIDED;

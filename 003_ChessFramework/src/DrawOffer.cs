@@ -12,15 +12,15 @@ namespace ChessFrameWork
         }
         public void Accept()
         {
-            // The acceptance is posted to the server before the session is marked as drawn and
-            // finalized locally.
-            m_session.PostStatus( CBGS.ACCEPTDRAW );
+            // The acceptance goes to the opponent, then the session is marked as drawn and the
+            // drawn result is sent too.
+            m_session.SendStatus( CBGS.ACCEPTDRAW );
             m_session.SetDraw();
             m_session.FinalizeGame();
         }
         public void Reject()
         {
-            m_session.PostStatus( CBGS.REJECTDRAW );
+            m_session.SendStatus( CBGS.REJECTDRAW );
         }
     }
 }

@@ -45,13 +45,13 @@ namespace ChessFrameWork {
 		static public int GetArrayIndex (RatingType eType)
 		{
 			if ((eType & RatingType.VARIANTS) != 0) {
-				if ((eType & RatingType.CELO) != 0)
+				if ((eType & RatingType.VARIANT_CHESS_960) != 0)
 					return (int)EloConsts.ELOREPORT_TYPE_CHESS_960;
-				if ((eType & RatingType.OUK) != 0)
+				if ((eType & RatingType.VARIANT_GIVEAWAY) != 0)
 					return (int)EloConsts.ELOREPORT_TYPE_GIVEAWAY;
-				if ((eType & RatingType.TELO) != 0)
+				if ((eType & RatingType.VARIANT_TWIN_CHESS) != 0)
 					return (int)EloConsts.ELOREPORT_TYPE_TWIN_CHESS;
-                if ((eType & RatingType.BORG) != 0)
+                if ((eType & RatingType.VARIANT_OUK_CHATRANG) != 0)
                     return (int)EloConsts.ELOREPORT_TYPE_OUK_CHATRANG;
 			} else {
 				if ((eType & RatingType.COMPUTER) != 0) {

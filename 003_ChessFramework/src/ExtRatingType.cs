@@ -12,7 +12,7 @@ namespace ChessFrameWork
     public  ExtRatingType() {
       m_sRatingValue1 = 0;
       m_sRatingType = 0;
-      m_cbnRatingCode = CBNCode.CBN_NORATING;
+      m_cbnRatingCode = CBNCode.CBN_NONE;
       m_xsRatingOrigin = "";
     }
     

@@ -23,7 +23,7 @@ namespace ChessFrameWork
         const ulong MaxDeflateRatio = 1032;
 
         public FileSev(string _strFileName, bool _bCreate, bool _bReadOnly)
-            : base(_strFileName, ChessFrameWork.IL.T(2311), false)
+            : base(_strFileName, A.StringTable.Get(2311), false)
         {
             filePositions = new List<int>();
 
@@ -53,7 +53,7 @@ namespace ChessFrameWork
         /// </summary>
         public DataBuffer GetDataBuffer(long nBuffer)
         {
-            using (ProfiledSection.Create(ChessFrameWork.IL.T(4672)))
+            using (ProfiledSection.Create(A.StringTable.Get(4672)))
             {
                 DataBuffer dataBuff = null;
 
@@ -133,7 +133,7 @@ namespace ChessFrameWork
         /// </summary>
         uint UncompressData(byte[] pbData, uint uLen, byte[] pData, uint uMaxUncompressLen)
         {
-            using (ProfiledSection.Create(ChessFrameWork.IL.T(4715)))
+            using (ProfiledSection.Create(A.StringTable.Get(4715)))
             {
                 int retLength = 0;
 
@@ -141,7 +141,7 @@ namespace ChessFrameWork
 
                 Stream outputStream = new System.IO.MemoryStream(pData);
                 ZOutputStream writerStream = null;
-                using(ProfiledSection.Create(ChessFrameWork.IL.T(4746)))
+                using(ProfiledSection.Create(A.StringTable.Get(4746)))
                 {
                     writerStream = new ZOutputStream(outputStream);
                 }

@@ -60,7 +60,7 @@ namespace ChessFrameWork
 
 			if (bufferSize > 0)
 			{
-				if (rawBuffer[0] <= bufferSize)
+				if ((rawBuffer[0] & 0x1F) <= bufferSize)
 				{
 					uint encodingPosition = 0;
 					startPosition = new ChessPosition();
@@ -68,7 +68,7 @@ namespace ChessFrameWork
 					{
 						DecodeBoard(startPosition, rawBuffer);
 						_gm.Moves.SetStartPosition(startPosition);
-						encodingPosition = rawBuffer[0];
+						encodingPosition = (uint)(rawBuffer[0] & 0x1F);
 					}
 					else
 					{

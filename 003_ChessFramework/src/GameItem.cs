@@ -154,7 +154,7 @@ namespace ChessFrameWork
 
         public override string ToString()
         {
-            return TR.SID.T( 294 ) + m_idGame.ToString() + ": W " + m_idWhite + " B " + m_idBlack;
+            return A.StringTable.Get( 294 ) + m_idGame.ToString() + ": W " + m_idWhite + " B " + m_idBlack;
         }
 
         #region Member Variables
@@ -173,6 +173,12 @@ namespace ChessFrameWork
         public int m_nWatchers { get; set; }
         public UInt16 m_nEco { get; set; }
         public UInt16 m_nMoves { get; set; }
+        public GameResult m_eGameResult { get; set; } = GameResult.GAME_UNFINISHED;
         #endregion
+
+        public int GetNWatchers()
+        {
+            return m_nWatchers;
+        }
     }
 }

@@ -81,7 +81,7 @@ namespace ChessFrameWork
 			g.Header.BlElo = _startData.BlElo;
 			g.Header.ClockParams = _startData.GetClockParams();
 			g.Header.SetDate(CBDate.Today());
-			g.Header.Site = TkLanguage.TkL(7343);
+			g.Header.Site = A.StringTable.Get(7343);
 
 			m_idGame = _startData.GetIdGame();
             m_idWhite = _startData.GetIdWhite();
@@ -304,7 +304,7 @@ namespace ChessFrameWork
 			switch (_stt.Status)
 			{
 				case CBGS.ABORT:
-					Abort();
+					SetAbort();
 					return true;
 				case CBGS.RESIGN: GetResigned(); return true;
 				case CBGS.CLAIMFLAG:
@@ -447,6 +447,14 @@ namespace ChessFrameWork
         }
 		#endregion
 		#region Sending status
+		/// <summary>
+		/// Sends the game's result, whose number is the matching CBGS status.
+		/// </summary>
+		internal void FinalizeGame()
+		{
+			SendStatus((CBGS)(int)m_gd.Game.Result);
+		}
+
 		internal void SendStatus(CBGS eStatus)
 		{
 			CBGameStatusChange aStatus = new CBGameStatusChange(eStatus,m_idGame,m_parent.IdMe);			
@@ -588,7 +596,7 @@ namespace ChessFrameWork
 			challenge.WithClock = true;
 
 			// The rematch lets the colours swap: the local side offers to play the other colour.
-			challenge.ColorMode = (LocalSide != Side.BLACK) ? ChallengeColorMode.TRANS_B_POSSIBLE : ChallengeColorMode.TRANS_W_POSSIBLE;
+			challenge.ColorMode = (LocalSide != Side.BLACK) ? ChallengeColorMode.BLACK : ChallengeColorMode.WHITE;
 			challenge.Rated = Rated;
 			m_parent.LobbyManager.SendNewChallenge(challenge);
 			m_bRematchSent = true;

@@ -5,13 +5,13 @@ namespace ChessFrameWork
 {
     /// <summary>
     /// Converts between text forms and values for game results, time controls and dates; the
-    /// literal strings come from IL.T lookups.
+    /// literal strings come from StringTable lookups.
     /// </summary>
     public static class PGNUtils
     {
-        private static readonly Regex rxTCMoveTime = new Regex(ChessFrameWork.IL.T(4548));
+        private static readonly Regex rxTCMoveTime = new Regex(A.StringTable.Get(4548));
 
-        private static readonly Regex rxTCMoveIncrTime = new Regex(ChessFrameWork.IL.T(4581));
+        private static readonly Regex rxTCMoveIncrTime = new Regex(A.StringTable.Get(4581));
 
         /// <summary>
         /// Any string that matches none of the three decisive or drawn results, including null,
@@ -19,13 +19,13 @@ namespace ChessFrameWork
         /// </summary>
         public static GameResult ParseResult(string _strRes)
         {
-            if (_strRes == (ChessFrameWork.IL.T(923)))
+            if (_strRes == (A.StringTable.Get(923)))
                 return GameResult.DRAW;
-            if (_strRes == (ChessFrameWork.IL.T(916)))
+            if (_strRes == (A.StringTable.Get(916)))
                 return GameResult.WHITE_WINS;
-            if (_strRes == (ChessFrameWork.IL.T(909)))
+            if (_strRes == (A.StringTable.Get(909)))
                 return GameResult.BLACK_WINS;
-            if (_strRes == (ChessFrameWork.IL.T(4477)))
+            if (_strRes == (A.StringTable.Get(4477)))
                 return GameResult.LINE;
             return GameResult.LINE;
         }
@@ -49,9 +49,9 @@ namespace ChessFrameWork
 
         private static TControl ParseTControl(string _strTC)
         {
-            if (_strTC == ChessFrameWork.IL.T(4480))
+            if (_strTC == A.StringTable.Get(4480))
                 return null;
-            if (_strTC == ChessFrameWork.IL.T(3370))
+            if (_strTC == A.StringTable.Get(3370))
                 return null;
             // The moves/time/increment pattern is tried before the plain time pattern so a segment
             // carrying an increment is never read as a bare time.
@@ -64,17 +64,16 @@ namespace ChessFrameWork
 
                 // Failed group parses leave the value at zero, which then steers the type choice
                 // below.
-                bool ok1 = int.TryParse(timeMovesIncr.Groups[(ChessFrameWork.IL.T(4483))].Value, out moves);
-                bool ok2 = int.TryParse(timeMovesIncr.Groups[(ChessFrameWork.IL.T(4490))].Value, out time);
-                bool ok3 = int.TryParse(timeMovesIncr.Groups[(ChessFrameWork.IL.T(4499))].Value, out incr);
+                bool ok1 = int.TryParse(timeMovesIncr.Groups[(A.StringTable.Get(4483))].Value, out moves);
+                bool ok2 = int.TryParse(timeMovesIncr.Groups[(A.StringTable.Get(4490))].Value, out time);
+                bool ok3 = int.TryParse(timeMovesIncr.Groups[(A.StringTable.Get(4499))].Value, out incr);
 
-                // Zero increment gives STANDARD; with an increment, zero moves gives COUNTDOWN,
-                // otherwise TOURN.
+                // With an increment and zero moves it is FISCHER (countdown), otherwise TOURN.
                 return new TControl
                 {
                     TimeSecs = time,
-                    timeType = incr == 0 ? TCType.TCT_STANDARD :
-                        moves == 0 ? TCType.TCT_COUNTDOWN :
+                    timeType = incr == 0 ? TCType.TCT_TOURN :
+                        moves == 0 ? TCType.TCT_FISCHER :
                         TCType.TCT_TOURN,
                     IncSecs = incr,
                     moves = moves
@@ -85,7 +84,7 @@ namespace ChessFrameWork
             {
                 // int.Parse throws if the captured group is not a valid int, unlike the TryParse
                 // calls above.
-                var time = int.Parse(timeMove.Groups[(ChessFrameWork.IL.T(4506))].Value);
+                var time = int.Parse(timeMove.Groups[(A.StringTable.Get(4506))].Value);
                 return new TControl
                 {
                     TimeSecs = time,
@@ -99,12 +98,12 @@ namespace ChessFrameWork
         {
             switch (_res)
             {
-                case GameResult.WHITE_WINS: return ChessFrameWork.IL.T(916);
-                case GameResult.BLACK_WINS: return ChessFrameWork.IL.T(909);
-                case GameResult.DRAW: return ChessFrameWork.IL.T(923);
+                case GameResult.WHITE_WINS: return A.StringTable.Get(916);
+                case GameResult.BLACK_WINS: return A.StringTable.Get(909);
+                case GameResult.DRAW: return A.StringTable.Get(923);
                 case GameResult.LINE:
                 default:
-                    return ChessFrameWork.IL.T(4477);
+                    return A.StringTable.Get(4477);
             }
         }
 
@@ -139,11 +138,11 @@ namespace ChessFrameWork
         /// </summary>
         public static string DateToString(FrameWork.CBDate _dt)
         {
-            string strRes = ChessFrameWork.IL.T(4515);
+            string strRes = A.StringTable.Get(4515);
             string year;
             if (_dt.Year == 0)
             {
-                year = ChessFrameWork.IL.T(3418);
+                year = A.StringTable.Get(3418);
             }
             else
             {
@@ -153,20 +152,20 @@ namespace ChessFrameWork
             if (_dt.Month == 0)
 
             {
-                month = ChessFrameWork.IL.T(4538);
+                month = A.StringTable.Get(4538);
             }
             else
             {
-                month = _dt.Month.ToString(ChessFrameWork.IL.T(4543));
+                month = _dt.Month.ToString(A.StringTable.Get(4543));
             }
             string day;
             if (_dt.Day == 0)
             {
-                day = ChessFrameWork.IL.T(4538);
+                day = A.StringTable.Get(4538);
             }
             else
             {
-                day = _dt.Day.ToString(ChessFrameWork.IL.T(4543));
+                day = _dt.Day.ToString(A.StringTable.Get(4543));
             }
             return string.Format(strRes, year, month, day);
         }

@@ -7,6 +7,7 @@ namespace ChessFrameWork
 	/// </summary>
 	public class PlayerEvaluation : SocketMessageable
 	{
+		const int MAX_CBSTRING = 256;
 		protected string    m_strName;
 		protected short     m_nFairness;
 		protected short     m_nFairnessWeight;

@@ -1,5 +1,6 @@
 using System;
 using FrameWork;
+using Range = FrameWork.Range;
 
 namespace ChessFrameWork
 {

@@ -7,7 +7,7 @@ namespace ChessFrameWork
 	/// </summary>
 	public class RequestGroups : SimpleMessage
 	{
-		public RequestGroups(int _group) : base(UserDataMsgType.REQUEST_GROUPS,_group)
+		public RequestGroups(int _group) : base(SocketsMessageType.REQUESTGROUPS,_group)
 		{}
 	}
 }

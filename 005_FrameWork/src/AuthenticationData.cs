@@ -31,6 +31,13 @@ namespace FrameWork
 
 		public CBGuid GUID { get; set; } = new CBGuid();
 
+		public CSocketsMessage GetSocketsMessage(SocketsMessageType _eType)
+		{
+			CSocketsMessage aMsg = new CSocketsMessage(_eType);
+			this.WriteToDataBuffer(aMsg.GetPDataBuf());
+			return aMsg;
+		}
+
 		public bool ReadFromDataBuffer(DataBuffer _pDataBuf)
 		{
 			this.UID = _pDataBuf.ReadString();

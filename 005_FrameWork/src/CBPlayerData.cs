@@ -1,7 +1,8 @@
 namespace FrameWork
 {
 	/// <summary>
-	/// A player's profile: user id, password, hint, e-mail and the hardware GUID.
+	/// A player's profile. Subclasses read and write the full profile; GetSocketsMessage sends
+	/// it as a message of the given type.
 	/// </summary>
 	public class CBPlayerData
 	{
@@ -13,7 +14,43 @@ namespace FrameWork
 
 		public string m_sEmail = "";
 
+		public string m_sURL = "";
+
+		public string m_sFirstName = "";
+
+		public string m_sLastName = "";
+
+		public string m_sFreeText = "";
+
+		public int m_eType;
+
+		public int m_eStatus;
+
+		public int m_nRating;
+
+		public PlayerGender m_eGender;
+
+		public CPlayerRank m_aRank = new CPlayerRank();
+
+		public GeoCoordinates GeoCoords = new GeoCoordinates();
+
+		public CBDate m_aBirthday = new CBDate();
+
 		public CBGuid GUID = new CBGuid();
+
+		public ConnectionQuality m_aConnQuality = new ConnectionQuality();
+
+		public PlayerGender Gender
+		{
+			get
+			{
+				return this.m_eGender;
+			}
+			set
+			{
+				this.m_eGender = value;
+			}
+		}
 
 		public string UID
 		{
@@ -26,6 +63,8 @@ namespace FrameWork
 				this.m_sUserId = value;
 			}
 		}
+
+		public string UserName { get; set; } = "";
 
 		public string PWD
 		{
@@ -51,18 +90,32 @@ namespace FrameWork
 			}
 		}
 
+		public CPlayerRank Rank
+		{
+			get
+			{
+				return this.m_aRank;
+			}
+			set
+			{
+				this.m_aRank = value;
+			}
+		}
+
 		public virtual bool ReadFromDataBuffer(DataBuffer _pDataBuf)
 		{
-			this.m_sUserId = _pDataBuf.ReadString();
-			this.m_sEmail = _pDataBuf.ReadString();
-			return this.GUID.ReadFromDataBuffer(_pDataBuf);
+			return true;
 		}
 
 		public virtual void WriteToDataBuffer(DataBuffer _pDataBuf)
 		{
-			_pDataBuf.WriteString(this.m_sUserId);
-			_pDataBuf.WriteString(this.m_sEmail);
-			this.GUID.WriteToDataBuffer(_pDataBuf);
+		}
+
+		public CSocketsMessage GetSocketsMessage(SocketsMessageType _eType)
+		{
+			CSocketsMessage aMsg = new CSocketsMessage(_eType);
+			this.WriteToDataBuffer(aMsg.GetPDataBuf());
+			return aMsg;
 		}
 	}
 }

@@ -6,6 +6,7 @@ namespace FrameWork
 	/// </summary>
 	public enum ListUpdateStatus
 	{
+		SUCCESS = 0,
 		LISTUPDATE_CLIENTSOPEN = 1,
 		LISTUPDATE_CLIENTSCLOSED,
 		LISTUPDATE_SESSIONSOPEN = 4,

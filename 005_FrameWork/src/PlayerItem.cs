@@ -3,16 +3,15 @@ namespace FrameWork
 	/// <summary>
 	/// A player in the lobby: id, user id, status and flags, with the player data behind it.
 	/// </summary>
-	public class PlayerItem
+	public class PlayerItem : ListItem
 	{
 		public PlayerItem()
 		{
 		}
 
-		public PlayerItem(string _strName, int _nRank)
+		public PlayerItem(string _strName, int _nRank) : base(_strName, _nRank)
 		{
 			this.m_strUserId = _strName;
-			this.m_nRank = _nRank;
 		}
 
 		public int Id
@@ -51,6 +50,16 @@ namespace FrameWork
 			this.m_eStatus = _eStatus;
 		}
 
+		public bool Gone()
+		{
+			return (this.m_eStatus & (int)CPlayerStatus.Status.PS_GONE) != 0;
+		}
+
+		public void SetStatusSeeks()
+		{
+			this.m_eStatus |= (int)CPlayerStatus.Status.PS_SEEKING;
+		}
+
 		public virtual string Title
 		{
 			get
@@ -59,14 +68,14 @@ namespace FrameWork
 			}
 		}
 
-		public virtual bool ReadFromDataBuffer(DataBuffer _pDataBuf)
+		public override bool ReadFromDataBuffer(DataBuffer _pDataBuf)
 		{
 			this.m_nId = _pDataBuf.ReadInt();
 			this.m_eStatus = _pDataBuf.ReadInt();
 			return this.m_aData.ReadFromDataBuffer(_pDataBuf);
 		}
 
-		public virtual void WriteToDataBuffer(DataBuffer _pDataBuf)
+		public override void WriteToDataBuffer(DataBuffer _pDataBuf)
 		{
 			_pDataBuf.WriteInt(this.m_nId);
 			_pDataBuf.WriteInt(this.m_eStatus);
@@ -81,7 +90,7 @@ namespace FrameWork
 
 		protected string m_strUserId = "";
 
-		protected int m_nRank;
+		public ConnectionQuality m_aConnQuality = new ConnectionQuality();
 
 		public bool m_bCanReceivePayments;
 
@@ -98,5 +107,7 @@ namespace FrameWork
 		public bool m_bPremium;
 
 		public byte[] m_bPicture;
+
+		public GeoCoordinates m_geoLocalPlayer;
 	}
 }

@@ -346,8 +346,43 @@ namespace FrameWork {
         /* Client interfaces */
         MEDIACLIENT = 4004,
 
-        /* Free ranges are 1051-1999, 2600-2999, 3100-3199, 3400-3699, 3900-3999, 4005-9599 - DOWN TO -> 9959 free*/
+        /* Free ranges are 1066-1999, 2600-2999, 3100-3199, 3400-3699, 3900-3999, 4005-9599 - DOWN TO -> 9959 free*/
         PASSWORD_RESETEMAILSENT = 1050,   /* Data: <string> the lost password e-mail was sent */
+        /* Names the lobby code uses for existing codes */
+        USERDATAMSG = USER,
+        Msg_IDB = USER,
+        MESSAGE = CHAT,
+        GAMEINVITE = ADDCLIENTS,
+        GAMECLIENTSTART = REMOVECLIENTS,
+        GAMEVIEW = CLIENTLIST,
+        CLIENTDATACHANGES = CLIENTDATACHANGELIST,
+        LISTUPDATESTATUS = LISTUPDATECHANGE,
+        CLIENT_CONFIG_LIST = REQUEST_CLIENTLIST,
+        PLAYERDATA = CLIENTDATA,
+        Msg_REQPLAYERDATA = REQUESTCLIENTDATA,
+        PLAYERRANKINFO = RANKINFO,
+        MODULE_USER_RANKINFO = RANKINFO,
+        LOGONDATA = PASSWORD_CHANGE,
+        NEW_ACCOUNT = NEWACCOUNTDATA,
+        STRERROR = INFO,
+        PING = CLIENTPING,
+        PINGACK = CLIENTECHO,
+        /* Lobby codes with no earlier number */
+        ACKACK = 1051,
+        NEWID = 1052,
+        CLIENTINSERT = 1053,
+        GROUPSELECTRESPONSE = 1054,
+        GAMEACCEPTRESPONSE = 1055,
+        SMGZERO = 1056,
+        DATAMSG = 1057,
+        USERLVDATASPACE = 1058,
+        ZERO = 1059,
+        TENMIN = 1060,
+        PWDCHANGED = 1061,
+        CSMTOK_NEWPOINTS = 1062,
+        CSMTOK_SRVSTATUS = 1063,
+        CSMTOK_CHATSTREAM = 1064,
+        CSTMTOK_GIVEEVALRESULT = 1065,
         QUERY_MULTI_NATION_INFO = 9600,   /* Data:     Guid serial, string nationcode                      */
         QUERY_FILL_PLAYER = 9601,         /* Data:     FillPlayerData                                      */
         QUERY_FILL_NEWCBPLAYER_PLAYER = 9602, /* Data: FillPlayerData                                      */

@@ -418,6 +418,8 @@ namespace FrameWork
    int m_nVal1;
    int m_nVal2;
 
+   public enum Value { ELO = 1 }
+
    public ClientDataChange()
     {
      }

@@ -34,7 +34,7 @@ namespace ChessFrameWork.Online
                 int key = (int)buffer.ReadUnsigned();
                 uint length = buffer.ReadUnsigned();
                 TItem item = new TItem();
-                using (InOutTrace inOutTrace = InOutTrace.Create(IL.T(20858), new object[0]))
+                using (InOutTrace inOutTrace = InOutTrace.Create(A.StringTable.Get(20858), new object[0]))
                 {
                     read(item, buffer);
                 }

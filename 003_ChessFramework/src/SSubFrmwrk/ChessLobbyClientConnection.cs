@@ -22,7 +22,7 @@ namespace ChessFrameWork.SSubFrmwrk
       // version code.
       m_nCryptKey = 0xE5813021; // init value                   
     }
-    public ChessLobbyManager LobbyManager { get { return m_objChessLobbyManager; } }
+    public ChessLobbyManager LobbyManager { get { return m_objChessLobbyManager; } set { m_objChessLobbyManager = value; } }
     
     public override void ConnectHdl(object sender, ConnectArgs e)
     {

@@ -1,4 +1,3 @@
-using CommonTypes;
 using FrameWork;
 using System.Net.Sockets;
 

@@ -40,7 +40,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private ChallengeItem _pLastAccepted = null;
 
-        private readonly LobbyMsgAssistant _msgAssistant;
+        private readonly LobbyMsgAssistant _msgAssistant = new LobbyMsgAssistant();
         private readonly LWSessionManager _pLWSessionManager;
 
         private DailyResources _pDailyResources;
@@ -167,7 +167,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         public override void Connect()
         {
-            m_pConnection = new ChessLobbyClientConnection(m_pAuthenticationData, m_pAuthenticationData.m_nMode, m_addrServer, 15);
+            m_pConnection = new ChessLobbyClientConnection(m_pAuthenticationData, m_pAuthenticationData.m_nMode, m_addrServer, 15) { LobbyManager = this };
 
             // The message and connect handlers are attached before Create() opens the connection.
             GetLobbyClientConnection().OnMessage += new MessageHandler(lobbyClientConnection_OnMessage);
@@ -199,7 +199,7 @@ namespace ChessFrameWork.SSubFrmwrk
             _pLWSessionManager.WatchGame(_gmItm);
         }
 
-        public void LogIntoChat(string _strText, COLOR _aCol = COLOR.WHITE)
+        public void LogIntoChat(string _strText, COLOR _aCol = COLOR.COL_WHITE)
         {
             m_alertListener.LogIntoChat("", _strText);
             Logger.Debug("ChessLobbyManager", _strText);
@@ -594,7 +594,7 @@ namespace ChessFrameWork.SSubFrmwrk
                     }
                 case (short)UserDataMsgType.CHALLENGE_STATUS_UPDATE:
                     {
-                        HandleChallengeStatusUpdate(_rMsg);
+                        HandleChallengeMessage(_rMsg);
                         break;
                     }
                 case (short)UserDataMsgType.GLACCEPTDAYGAMES:
@@ -723,11 +723,11 @@ namespace ChessFrameWork.SSubFrmwrk
                         break;
                     }
                 case FollowEventType.FOLLOWEVENT_LOGOFF:
-                    LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_STOP"), COLOR.WHITE);
+                    LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_STOP"), COLOR.COL_WHITE);
                     FollowPlayer(0);
                     break;
                 case FollowEventType.FOLLOWEVENT_CHANGEDROOM:
-                    LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_EXIT"), COLOR.WHITE);
+                    LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_EXIT"), COLOR.COL_WHITE);
                     break;
             }
         }
@@ -1187,7 +1187,7 @@ namespace ChessFrameWork.SSubFrmwrk
                 if (!IsGuest() && !m_FormulaOut)
                 {
                     SendFormula(GetChessLocalPlayerItem().m_aPlayingMode.m_aFormulaHuman);
-                    LogIntoChat("My formula is set to [Any].", COLOR.WHITE);
+                    LogIntoChat("My formula is set to [Any].", COLOR.COL_WHITE);
                 }
             }
         }
@@ -1324,12 +1324,12 @@ namespace ChessFrameWork.SSubFrmwrk
                         break;
                     case 550:
                         pItem.SetWithStreaming(true);
-                        LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_STADIUM_PLAY"), COLOR.WHITE);
+                        LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_STADIUM_PLAY"), COLOR.COL_WHITE);
                         GamesChangedDelegates?.Invoke(this);
                         break;
                     case 551:
                         pItem.SetWithStreaming(false);
-                        LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_STADIUM_STOP"), COLOR.WHITE);
+                        LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_STADIUM_STOP"), COLOR.COL_WHITE);
                         GamesChangedDelegates?.Invoke(this);
                         break;
                 }
@@ -1755,7 +1755,7 @@ namespace ChessFrameWork.SSubFrmwrk
             }
             if (GetPlayerItemById(pItNId) != null)
             {
-                GetChessLocalPlayerItem().ApplyClientDataChange(_aChange);
+                GetPlayerItemById(pItNId).ApplyClientDataChange(_aChange);
             }
         }
 
@@ -2123,7 +2123,7 @@ namespace ChessFrameWork.SSubFrmwrk
                 {
                     m_strFollowedPlayerName = GetUserNameById(_nId);
                     ClientChatData chat_To_Be_Followed = new ClientChatData(Messages.Mess("E30_MSG_FOLLOis_ON") + ' ' + m_strFollowedPlayerName);
-                    LogIntoChat(chat_To_Be_Followed.GetMsg(), COLOR.WHITE);
+                    LogIntoChat(chat_To_Be_Followed.GetMsg(), COLOR.COL_WHITE);
                 }
                 else
                 {
@@ -2266,6 +2266,18 @@ namespace ChessFrameWork.SSubFrmwrk
                 }
                 while (chessLobbyEventHandler != chessLobbyEventHandler2);
             }
+        }
+
+        public event ChessLobbyEventHandler OnPlayersChanged
+        {
+            add { PlayersChangedDelegates += value; }
+            remove { PlayersChangedDelegates -= value; }
+        }
+
+        public event GameListReceived OnGameListReceived
+        {
+            add { GameListReceivedDelegates += value; }
+            remove { GameListReceivedDelegates -= value; }
         }
 
         public event ChessLobbyEventHandler OnGamesChanged

@@ -1,6 +1,3 @@
-using ChessPosition;
-using ChessPosition.GameTree;
-
 namespace ChessFrameWork.UIControllers
 {
     public interface ICanMoveHelper

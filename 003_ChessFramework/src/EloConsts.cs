@@ -1,0 +1,21 @@
+namespace ChessFrameWork
+{
+	/// <summary>
+	/// Slots of the per-type rating arrays, in the order of EloResultData.GetRatingTypeOfIndex.
+	/// </summary>
+	public enum EloConsts
+	{
+		ELOREPORT_TYPE_BULLET,
+		ELOREPORT_TYPE_BLITZ,
+		ELOREPORT_TYPE_SLOW,
+		ELOREPORT_TYPE_ENGINE,
+		ELOREPORT_TYPE_CENTAUR,
+		ELOREPORT_TYPE_ENGINE_SLOW,
+		ELOREPORT_TYPE_CHESS_960,
+		ELOREPORT_TYPE_GIVEAWAY,
+		ELOREPORT_TYPE_TWIN_CHESS,
+		ELOREPORT_TYPE_OUK_CHATRANG,
+		ELOREPORT_TYPE_ENGINE_BULLET,
+		ELOREPORT_TYPE_NB
+	}
+}

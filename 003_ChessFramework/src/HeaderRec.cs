@@ -1,0 +1,6 @@
+namespace ChessFrameWork
+{
+	public class HeaderRec
+	{
+	}
+}

@@ -1,0 +1,103 @@
+// Stands in for the Android platform: the host's side of it, what the device and the tests set and read.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.OS;
+
+namespace Android.Runtime
+{
+	// Set-up, in this order: DataDir (optional), AddResources for the app and each library, then
+	// Start(application type) on the thread that will pump Looper.MainLooper; then StartActivity
+	// and pump (Looper.MainLooper.Loop() in the device, RunUntil(condition, ms) in tests).
+	// Activity starts, finishes and back presses are posted to the looper, as on Android.
+	public static class Platform
+	{
+		// The app's data folder (shared_prefs/, files/). Default: "data" beside the app's assemblies.
+		public static string DataDir { get; set; } = Path.Combine(AppContext.BaseDirectory, "data");
+
+		// Default: the application class's namespace, lower case.
+		public static string PackageName { get; set; }
+
+		// A Resource class (e.g. typeof(PlayChess.Resource)) and its Resources folder (holding
+		// values/, layout/, menu/, xml/, drawable/). The app first, then its libraries.
+		public static void AddResources(Type resourceClass, string resourcesDir) => Android.Content.Res.ResTable.Add(resourceClass, resourcesDir);
+
+		public static Application App { get; private set; }
+
+		// Creates the application (ctor (IntPtr, JniHandleOwnership), else ()), calls OnCreate.
+		// Clears the activities, toasts and dialogs of an earlier start.
+		public static Application Start(Type applicationType = null)
+		{
+			ActivityManager.Stack.Clear();
+			Toasts.Clear();
+			Dialogs.Clear();
+			var type = applicationType ?? typeof(Application);
+			PackageName ??= type.Namespace?.ToLowerInvariant() ?? "app";
+			var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			App = (Application) (type.GetConstructor(flags, null, new[] { typeof(IntPtr), typeof(JniHandleOwnership) }, null) is ConstructorInfo c
+				? c.Invoke(new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer })
+				: Activator.CreateInstance(type, true));
+			App.OnCreate();
+			return App;
+		}
+
+		public static void StartActivity(Type activityType) => App.StartActivity(new Intent(App, activityType));
+
+		// The back stack, bottom first.
+		public static IReadOnlyList<Activity> Activities => ActivityManager.Stack.ToArray();
+		public static Activity Top => ActivityManager.Top;
+
+		// Shown toasts' texts and showing dialogs, in order, for the device to show (it clears Toasts).
+		public static List<string> Toasts { get; } = new List<string>();
+		public static List<Dialog> Dialogs { get; } = new List<Dialog>();
+
+		// The back key: cancels the top dialog if it is cancelable, else goes to the top activity.
+		public static void Back() => Looper.MainLooper.Post(() =>
+		{
+			if (Dialogs.Count > 0)
+				Dialogs[^1].OnBackPressed();
+			else
+				Top?.OnBackPressed();
+		}, 0, null);
+	}
+}
+
+namespace Android
+{
+	// The platform's own resources (android.R), with their fixed values.
+	public sealed class Resource
+	{
+		public sealed class Id
+		{
+			public const int Content = 0x01020002;
+			public const int Icon = 0x01020006;
+			public const int List = 0x0102000a;
+			public const int Text1 = 0x01020014;
+		}
+
+		public sealed class Layout
+		{
+			public const int SimpleListItem1 = 0x01090003;
+			public const int SimpleSpinnerItem = 0x01090008;
+			public const int SimpleSpinnerDropDownItem = 0x01090009;
+		}
+
+		public sealed class String
+		{
+			public const int No = 0x01040009;
+			public const int Yes = 0x01040013;
+		}
+
+		const string Ns = "xmlns:android='http://schemas.android.com/apk/res/android'";
+
+		internal static string LayoutXml(int id) => id switch
+		{
+			Layout.SimpleListItem1 or Layout.SimpleSpinnerItem => $"<TextView {Ns} android:id='@android:id/text1' />",
+			Layout.SimpleSpinnerDropDownItem => $"<CheckedTextView {Ns} android:id='@android:id/text1' />",
+			_ => null,
+		};
+	}
+}
