@@ -2188,6 +2188,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         public void SetPlayerItem(LocalChessPlayerItem _rLpi)
         {
+            _rLpi.Id = base.LocalPlayer.Id;
             base.LocalPlayer = _rLpi;
             (LocalPlayer as LocalChessPlayerItem).SetAuthenticationData(m_pAuthenticationData);
         }
