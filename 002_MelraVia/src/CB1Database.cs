@@ -79,7 +79,8 @@ namespace MelraVia
 				migr.Up(m_cnnSync, m_cfg);
 		    }
 		    // Never lowers the stored version.
-		    UserVersion=Math.Max(UserVersion,VERSION);
+		    if (!m_cfg.ReadOnly)
+		        UserVersion=Math.Max(UserVersion,VERSION);
 		}
 		private void InitDB()
 		{
@@ -117,7 +118,7 @@ namespace MelraVia
 
 		#region IChessDatabase Members
 
-		public DBFormat Format { get { return DBFormat.CB1; } }
+		public DBFormat Format { get { return DBFormat.DBF_CBONE; } }
 		/// <summary>
 		/// Fake path and name, when set, take precedence over the real database file.
 		/// </summary>
@@ -409,7 +410,7 @@ LIMIT {0}";
 			int maxMoves = this.m_cfg.PositionIndex.MaxMoves;
 			ushort ecoSub6 = 0;
 			int discr = 0;
-			if (EcoClass.Instance.Classify(_gm, ref ecoSub6, ref discr))
+			if (EcoClass.Instance.Classify(_gm, out ecoSub6, out discr))
 			    maxMoves = discr+ this.m_cfg.PositionIndex.EcoPlus;
 			foreach (var _mc in branch)
 			{
@@ -609,12 +610,13 @@ LIMIT {0}";
 				var where = GetPlayersFilter(_stt, _fltr.Wins, _fltr.Draws, _fltr.Loses, _fltr.WhiteMask, _fltr.BlackMask);
 				// The reversed filter swaps the masks and treats the named side's wins as the
 				// other colour's losses.
-				if (_fltr.IgnoreColors)
+				if (_fltr.IgnoreColors && where != null)
 				{
 					var whereRev = GetPlayersFilter(_stt, _fltr.Loses, _fltr.Draws, _fltr.Wins, _fltr.BlackMask, _fltr.WhiteMask);
 					where=ORCond.Create(where, whereRev);
 				}                
-				_stt.WHERE.Add(where);				
+				if (where != null)
+					_stt.WHERE.Add(where);
 			}
 			if (!string.IsNullOrEmpty(_fltr.FreePattern ))
 			{

@@ -33,7 +33,7 @@ namespace MelraVia
 			_cfg = _cfg ?? new Config();
 			_cfg.ReadOnly = _bReadOnly;
 			return new CB1Database(new SQLiteConnectionWithLock(new SQLiteConnectionString(_strName,
-				true),flags),_cfg);
+				flags,true)),_cfg);
 		}
 
 		public IAsyncResult BeginFactory(string _strName, bool _bReadOnly, bool _bCreate, AsyncCallback _cb, object _oCtx)

@@ -132,10 +132,11 @@ namespace MelraVia
                     // last Id instead of skipping from the start.
                     if(m_lstIndx.UpperBound > 0)
                     {
-                        // GetUpperBound returns the end of the chunk before the position, so this
-                        // is that chunk's last cached index.
+                        // GetUpperBound returns the end of the chunk before the position, or the
+                        // position itself inside the first chunk; the index before it is an anchor
+                        // only when cached, not -1 gap padding.
                         int inx = m_lstIndx.GetUpperBound(_inx) - 1;
-                        if (inx > 0)
+                        if (inx > 0 && m_lstIndx[inx] >= 0)
                         {
                             int idLast = m_lstIndx[inx];
                             // Skips ahead but still keeps up to PREFETCH_BACKWARD rows before the

@@ -1,5 +1,4 @@
 using FrameWork;
-using FrameWork.Game;
 using SQLite;
 using System;
 using System.Collections.Generic;

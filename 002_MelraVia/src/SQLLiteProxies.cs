@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using SQLite;
 using FrameWork;
-using FrameWork.Game;
 
 namespace MelraVia
 {
