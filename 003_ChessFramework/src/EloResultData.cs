@@ -336,7 +336,8 @@ namespace ChessFrameWork {
 			// Index 0 holds the start rating; entry i holds the rating after the i-th game of this
 			// type.
 			int[] anRatings = new int[nn + 1];
-			double fElo = anRatings [0] = GetStartElo (_type);
+			double fElo = m_adStartElo [GetArrayIndex (_type)];
+			anRatings [0] = (int)Math.Round (fElo);
 			int t = m_anNbGames [GetArrayIndex (_type)];
 			int hc = 0;
 			for (int i = 0; i < m_nNumResults; i++) {
