@@ -1,4 +1,5 @@
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Text;
 
@@ -98,7 +99,7 @@ namespace FrameWork
 
 		public int ReadInt()
 		{
-			return BitConverter.ToInt32(this.m_pBuffer, this.Take(4));
+			return BinaryPrimitives.ReadInt32LittleEndian(this.m_pBuffer.AsSpan(this.Take(4)));
 		}
 
 		public int ReadInt32()
@@ -114,15 +115,12 @@ namespace FrameWork
 		public void WriteInt(int _nVal)
 		{
 			int nPos = this.Put(4);
-			for (int i = 0; i < 4; i++)
-			{
-				this.m_pBuffer[nPos + i] = (byte)(_nVal >> (8 * i));
-			}
+			BinaryPrimitives.WriteInt32LittleEndian(this.m_pBuffer.AsSpan(nPos), _nVal);
 		}
 
 		public short ReadShort()
 		{
-			return BitConverter.ToInt16(this.m_pBuffer, this.Take(2));
+			return BinaryPrimitives.ReadInt16LittleEndian(this.m_pBuffer.AsSpan(this.Take(2)));
 		}
 
 		public short ReadInt16()
@@ -138,8 +136,7 @@ namespace FrameWork
 		public void WriteShort(short _nVal)
 		{
 			int nPos = this.Put(2);
-			this.m_pBuffer[nPos] = (byte)_nVal;
-			this.m_pBuffer[nPos + 1] = (byte)(_nVal >> 8);
+			BinaryPrimitives.WriteInt16LittleEndian(this.m_pBuffer.AsSpan(nPos), _nVal);
 		}
 
 		public void WriteUShort(ushort _nVal)
@@ -189,16 +186,13 @@ namespace FrameWork
 
 		public double ReadDouble()
 		{
-			long nLow = (uint)this.ReadInt();
-			long nHigh = this.ReadInt();
-			return BitConverter.Int64BitsToDouble(nLow | (nHigh << 32));
+			return BinaryPrimitives.ReadDoubleLittleEndian(this.m_pBuffer.AsSpan(this.Take(8)));
 		}
 
 		public void WriteDouble(double _dVal)
 		{
-			long nBits = BitConverter.DoubleToInt64Bits(_dVal);
-			this.WriteInt((int)nBits);
-			this.WriteInt((int)(nBits >> 32));
+			int nPos = this.Put(8);
+			BinaryPrimitives.WriteDoubleLittleEndian(this.m_pBuffer.AsSpan(nPos), _dVal);
 		}
 
 		public CBDate ReadCBDate()
