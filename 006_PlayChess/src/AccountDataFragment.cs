@@ -170,7 +170,7 @@ namespace PlayChess {
 		}
 		public static Android.Support.V4.App.Fragment Create(AccountCallCtx _accData) {
 			Bundle args=new Bundle ();
-			args.PutDataBufferSerializable(A.L.XT, _accData);
+			args.PutDataBufferSerializable(ZT, _accData);
 			return new AccountDataFragment {
 			   Arguments = args
 			};

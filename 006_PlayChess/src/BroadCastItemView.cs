@@ -80,7 +80,7 @@ namespace PlayChess
 			Android.Text.Style.StyleSpan b = new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Bold);
 			m_white.SetSpan(b, 0, m_white.Length(), Android.Text.SpanTypes.InclusiveExclusive);
 
-			if (m_broadcast.m_eGameResult != GameResult.Unknown)
+			if (m_broadcast.m_eGameResult != GameResult.GAME_UNFINISHED)
 			{
 				m_white.Append(' ');
 				m_white.Append(m_broadcast.m_eGameResult.ToDisplayString());
@@ -99,7 +99,7 @@ namespace PlayChess
 			string name = null, country = null, dates = null;
 			// A tournament string that splits into name, country and dates is shown with a flag;
 			// otherwise it is shown as it is.
-			if (ClientGameItem.Split(evnt, ref name, ref country, ref dates))
+			if (ClientGameItem.Split(evnt, out name, out country, out dates))
 			{
 				FlagUtil.AddFlagToSpannable(Context, m_event, country, false);
 				m_event.Append(' ');
@@ -135,7 +135,7 @@ namespace PlayChess
 			m_ivUrgency.SetImageResource(icon);
 			// Finished games get a half-alpha urgency dot; the filter is cleared otherwise because
 			// views are recycled.
-			if (m_broadcast.m_eGameResult != GameResult.Unknown)
+			if (m_broadcast.m_eGameResult != GameResult.GAME_UNFINISHED)
 				m_ivUrgency.SetColorFilter(s_cf2);
 			else
 				m_ivUrgency.SetColorFilter(null);

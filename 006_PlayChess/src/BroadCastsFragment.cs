@@ -203,9 +203,9 @@ namespace PlayChess
         {
             ServerWatchActivity.StartForResult
             (
-                _fragHost:   this,
+                _host:      this,
                 _reqCode:   RQ_WATCH_SRV_GAME,
-                _idGame:    _seshGm.IdGame
+                _sessionID: _seshGm.IdGame
             );
         }
 
@@ -220,7 +220,7 @@ namespace PlayChess
 
         public override void OnDestroyView()
         {
-            ((BroadCastsAdapter)ListAdapter).Release();
+            ((BroadCastsAdapter)ListAdapter).OnDestroy();
 
             base.OnDestroyView();
         }

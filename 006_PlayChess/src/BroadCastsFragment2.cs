@@ -38,7 +38,7 @@ namespace PlayChess
 				// SingleTop launch makes a repeated search arrive here instead of creating a new
 				// activity; the query is parsed into a filter for the fragment.
 				ChessFrameWork.BroadCastFilter filter = ChessFrameWork.BroadCastFilter.Parse(_intent.Extras.GetString(SearchManager.Query));
-				BroadCastsFragment fmentBroadCasts = (BroadCastsFragment)SupportFragmentManager.FindFragmentByTag(TAG_BCSTSFRAGMENT);
+				BroadCastsFragment fmentBroadCasts = (BroadCastsFragment)SupportFragmentManager.FindFragmentByTag(BroadCastsFragment.TAG);
 				fmentBroadCasts.SetFilter(filter);
 			}
 		}
@@ -50,7 +50,7 @@ namespace PlayChess
 			if (_bundle == null)
 			{
 				BroadCastsFragment fragBroadCasts = new BroadCastsFragment();
-				InstallContentFragment(fragBroadCasts, TAG_BCSTSFRAGMENT);
+				InstallContentFragment(fragBroadCasts, BroadCastsFragment.TAG);
 			}
 		}
 		public static void StartForResult(Android.Support.V4.App.Fragment _host, int _reqCode)
@@ -62,7 +62,7 @@ namespace PlayChess
 		{
 			// The fragment may consume back, for example to clear a filter, before the activity
 			// handles it.
-			if (SupportFragmentManager.FindFragmentByTag(TAG_BCSTSFRAGMENT).JavaCast<BroadCastsFragment>().HandleBackPressed(_bSystemButton)) 
+			if (SupportFragmentManager.FindFragmentByTag(BroadCastsFragment.TAG).JavaCast<BroadCastsFragment>().DoGoBack(_bSystemButton)) 
 				return;
 			base.OnBackPressed(_bSystemButton);
 		}

@@ -8,6 +8,7 @@ using A;
 using System;
 using VellaZa.MonoDroid;
 using FrameWork;
+using Range = FrameWork.Range;
 
 namespace PlayChess {
 	[CBFragmentExt(ContentViewIId=Resource.Layout.challenge_edit_fragment,

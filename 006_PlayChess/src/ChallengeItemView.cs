@@ -157,7 +157,7 @@ namespace PlayChess
 
             // With no explicit rating type, it is taken from the clock settings when they are
             // defined. If the type is still unknown, idDraw stays 0, which clears the icon.
-            if (ratetype == RatingType.Undefined)
+            if (ratetype == RatingType.NONE)
             {
                 if (m_item.ClockParams != null)
                 {
@@ -168,15 +168,15 @@ namespace PlayChess
                 }
             }
 
-            if (ratetype == RatingType.Rapid)
+            if (ratetype == RatingType.SLOW)
             {
                 idDraw      =   Resource.Drawable.rapid;
             }
-            else if (ratetype == RatingType.Live)
+            else if (ratetype == RatingType.BULLET)
             {
                 idDraw      =   Resource.Drawable.lwscup;
             }
-            else if (ratetype == RatingType.Spontaneous)
+            else if (ratetype == RatingType.BLITZ)
             {
                 idDraw      =   Resource.Drawable.blitz;
             }

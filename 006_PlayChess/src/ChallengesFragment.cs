@@ -22,14 +22,14 @@ namespace PlayChess
 	/// results from the formula, watch, play and clock-choice screens by request code.
 	/// </summary>
 	[CBFragmentExt(ContentViewIId = Resource.Layout.ChallengesPanel)]
-	public class ChallengesFragment : CBFragmentExt, YA.DA
+	public class ChallengesFragment : CBFragmentExt, ChallengeItemView.IListener
 	{
 		private sealed class ChallengeListAdapter : BaseAdapterExt<ChallengeItem>
 		{
 			private readonly List<ChallengeItem> m_items = new List<ChallengeItem>();
 			private readonly ChessLobbyManager m_lobby;
-			private readonly YA.DA m_listener;
-			public ChallengeListAdapter(Context _ctx, ChessLobbyManager _lobby, YA.DA _listener) : base(_ctx)
+			private readonly ChallengeItemView.IListener m_listener;
+			public ChallengeListAdapter(Context _ctx, ChessLobbyManager _lobby, ChallengeItemView.IListener _listener) : base(_ctx)
 			{
 				m_lobby = _lobby;
 				FillItems(_lobby.Challenges);
@@ -44,12 +44,12 @@ namespace PlayChess
 			private void FillItems(List<ChallengeItem> _challenges)
 			{
 				m_items.Clear();
-				// Challenges are grouped in three passes by the YA filters, so list order follows
+				// Challenges are grouped in three passes by the ChallengeItemView filters, so list order follows
 				// filter order and not server order; a challenge matching more than one filter
 				// appears more than once.
-				m_items.AddRange(_challenges.Where(YA.YY));
-				m_items.AddRange(_challenges.Where(YA.DY));
-				m_items.AddRange(_challenges.Where(YA.K));
+				m_items.AddRange(_challenges.Where(ChallengeItemView.IsIncoming));
+				m_items.AddRange(_challenges.Where(ChallengeItemView.IsOutgoing));
+				m_items.AddRange(_challenges.Where(ChallengeItemView.IsColorRefused));
 			}
 			public override ChallengeItem this[int _pos]
 			{
@@ -85,13 +85,13 @@ namespace PlayChess
 			{
 				if (_viwReuse == null)
 				{
-					// Only one view type exists, so any recycled view is a YA and the casts below
+					// Only one view type exists, so any recycled view is a ChallengeItemView and the casts below
 					// hold.
-					_viwReuse = new YA(m_ctx);
+					_viwReuse = new ChallengeItemView(m_ctx);
 				}
 				ChallengeItem challengeItem = this[_pos];
-				((YA)_viwReuse).XY = challengeItem;
-				((YA)_viwReuse).Listener = m_listener;
+				((ChallengeItemView)_viwReuse).Item = challengeItem;
+				((ChallengeItemView)_viwReuse).Listener = m_listener;
 				return _viwReuse;
 			}
 			/// <summary>

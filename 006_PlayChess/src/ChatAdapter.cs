@@ -15,6 +15,7 @@ using Android.Speech.Tts;
 using VellaZa.MonoDroid;
 using VellaZa.MonoDroid.Utils;
 using ChessFrameWork;
+using ChessFrameWork.SSubFrmwrk;
 using FrameWork;
 
 namespace PlayChess

@@ -39,7 +39,7 @@ namespace PlayChess
       String rsrcName = _bLocal ? "ChatIn" : "ChatOut";
       using (LayoutInflater li = Context.GetSystemService(Context.LayoutInflaterService).JavaCast<LayoutInflater>())
       {
-        li.Inflate(rsrcName, this, true);
+        li.Inflate(Context.GetResId(rsrcName, "layout"), this, true);
       }
       // Injection must follow inflation, since the fields are looked up in the inflated layout.
       Injector.Inject(this);

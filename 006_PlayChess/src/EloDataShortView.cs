@@ -41,16 +41,16 @@ namespace PlayChess {
 		/// </summary>
 		private void Refresh() {
 			viwBlitz.Val = new object[] {
-				eloData.GetRating(ChessFrameWork.RatingType.Blitz),
-				eloData.CountGamesOfType(ChessFrameWork.RatingType.Blitz)
+				eloData.GetRating(ChessFrameWork.RatingType.BLITZ),
+				eloData.CountGamesOfType(ChessFrameWork.RatingType.BLITZ)
 			};
 			viwStd.Val = new object[] {
-				eloData.GetRating(ChessFrameWork.RatingType.Std),
-				eloData.CountGamesOfType(ChessFrameWork.RatingType.Std)
+				eloData.GetRating(ChessFrameWork.RatingType.SLOW),
+				eloData.CountGamesOfType(ChessFrameWork.RatingType.SLOW)
 			};
 			viwRapid.Val = new object[] {
-				eloData.GetRating(ChessFrameWork.RatingType.Rapid),
-				eloData.CountGamesOfType(ChessFrameWork.RatingType.Rapid)
+				eloData.GetRating(ChessFrameWork.RatingType.SLOW),
+				eloData.CountGamesOfType(ChessFrameWork.RatingType.SLOW)
 			};
 		}
 		public ChessFrameWork.EloResultData EloData {

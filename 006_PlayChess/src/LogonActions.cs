@@ -261,18 +261,18 @@ namespace PlayChess
 					return;
 				}
 				string message = LogonActions.GetNewAccountMessage(this.m_host.Context, response);
-				if (response == FrameWork.NewAccount.OK)
+				if (response == FrameWork.NewAccount.WAITFORDATA)
 				{
 					((ChessFrameWork.SSubFrmwrk.ChessLobbyManager)lobbyManager).SetPlayerItem(localPlayerItem);
 					lobbyManager.Send(((CBPlayerData)playerItem.GetChessCBPlayerData()).GetSocketsMessage(SocketsMessageType.NEW_ACCOUNT));
 					return;
 				}
-				// PASSWORD_CHANGED needs no action here and leaves the handler subscribed.
-				if (response != FrameWork.NewAccount.PASSWORD_CHANGED)
+				// SUCCESS needs no action here and leaves the handler subscribed.
+				if (response != FrameWork.NewAccount.SUCCESS)
 				{
 					// For a taken or invalid user ID, the editor reopens with the entered profile
 					// so the user can change it rather than start over.
-					if (response == FrameWork.NewAccount.UID_TAKEN || response == FrameWork.NewAccount.INVALID_ACCOUNT)
+					if (response == FrameWork.NewAccount.USER_EXISTS || response == FrameWork.NewAccount.USER_RESERVEDNAME)
 					{
 						Toast.MakeText(this.m_host.Context, string.Format(message, playerItem.UID), ToastLength.Short).Show();
 						playChessApp.OnNewAccountResponse -= responseHandler;
@@ -326,20 +326,20 @@ namespace PlayChess
 		{
 			switch (_response)
 			{
-				case FrameWork.NewAccount.OK:
-				case FrameWork.NewAccount.PASSWORD_CHANGED:
+				case FrameWork.NewAccount.WAITFORDATA:
+				case FrameWork.NewAccount.SUCCESS:
 				{
 					return "";
 				}
-				case FrameWork.NewAccount.WRONG_PASSWORD:
+				case FrameWork.NewAccount.BAD_PASSWORD:
 				{
 					return _ctx.GetString(Resource.String.MSG_PASSWORD_WRONG);
 				}
-				case FrameWork.NewAccount.UID_TAKEN:
+				case FrameWork.NewAccount.USER_EXISTS:
 				{
 					return _ctx.GetString(Resource.String.MSG_UID_ALREADY_TAKEN);
 				}
-				case FrameWork.NewAccount.INVALID_ACCOUNT:
+				case FrameWork.NewAccount.USER_RESERVEDNAME:
 				{
 					return _ctx.GetString(Resource.String.MSG_ACCOUNT_INVALID);
 				}

@@ -8,6 +8,7 @@ using Android.Views;
 using Android.Widget;
 
 using FlagsRes;
+using VellaZa.MonoDroid;
 using VellaZa.MonoDroid.Utils;
 using ChessFrameWork;
 using FrameWork;
@@ -67,11 +68,11 @@ namespace PlayChess
                 return; 
             }
 
-            premiumExpiryItem.Val = accountData.Ducates;
+            ducatesItem.Val = accountData.Ducates;
             
-            ducatesItem.Val = accountData.Expiry.ToLocalizedString();
-            expiryItem.Val = accountData.MobileExpiry.ToLocalizedString();
-            mobileExpiryItem.Val = accountData.PremiumExpiry.ToLocalizedString();
+            expiryItem.Val = accountData.Expiry.ToLocalizedString();
+            mobileExpiryItem.Val = accountData.MobileExpiry.ToLocalizedString();
+            premiumExpiryItem.Val = accountData.PremiumExpiry.ToLocalizedString();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace PlayChess
 {
 	[Application(Label = "@string/APPLICATION_NAME",
 		Debuggable = false,
-		Icon = "@drawable/Icon")]
+		Icon = "@drawable/icon")]
 	public class PlayChessApp : ChessApplication, ILobbyEvents
 	{
 		#region Implementation of ILobbyEvents
@@ -99,6 +99,10 @@ namespace PlayChess
 		private const string CHESSDB_PACKAGE = "vellaza.android.chessdb";
 
 		public ChessLobbyManager LobbyManager { get { return m_pMgr; } }
+
+		public static PlayChessApp Current { get { return (PlayChessApp)ChessAppInst.Current; } }
+
+		public static PlayChessApp It { get { return Current; } }
 
 		private ChessLobbyManager m_pMgr;
 
@@ -295,6 +299,7 @@ namespace PlayChess
 			m_pMgr.OnNewAccountResponse += InvokeOnNewAccountResponse;
 			m_pMgr.OnLostConnect += HandleOnLostConnect;
 			m_pMgr.Connect();
+			LobbyGuardService.StartService(this);
 		}
 
 		/// <summary>
@@ -363,6 +368,7 @@ namespace PlayChess
 			m_pMgr.OnLostConnect -= HandleOnLostConnect;
 			m_pMgr.LogOut();
 			m_pMgr.Disconnect();
+			LobbyGuardService.StopService(this);
 			if (m_pPicCache != null)
 			{
 				m_pPicCache.Dispose();
@@ -419,8 +425,7 @@ namespace PlayChess
 
 			SetupMgr(acc);
 			var pRes = m_pMgr.BeginWaitForPWDReset(_cb, _ctx);
-			m_pMgr.Connect();
-			return null;
+			return pRes;
 		}
 
 		public void EndRequestLostPWD(IAsyncResult _ar)
@@ -477,13 +482,13 @@ namespace PlayChess
 		{
 			if (m_pHistoryDB != null)
 			{
-				m_pHistoryDB.Close();
+				((IChessDatabase)m_pHistoryDB).Close();
 				m_pHistoryDB = null;
 			}
 
 			if (m_pWatchedHistoryDB != null)
 			{
-				m_pWatchedHistoryDB.Close();
+				((IChessDatabase)m_pWatchedHistoryDB).Close();
 				m_pWatchedHistoryDB = null;
 			}
 		}

@@ -108,7 +108,7 @@ namespace PlayChess
         /// </summary>
         [View(Resource.Id.editPWD1)]
         [Required(Resource.String.vald_error_msg_pwd1_req)]
-        [ValNEQ(Resource.String.vald_error_msg_uid_eq_pwd, TargetView = "TXT_UID")]
+        [ValNEQ(Resource.String.vald_error_msg_uid_eq_pwd, TargetView = "editUID")]
         [MinLen(Resource.String.vald_error_msg_pwd_min, MinLen = 6)]
         [MaxLen(Resource.String.vald_error_msg_pwd_max, MaxLen = 16)]
         [PWDSafety(Resource.String.vald_error_msg_pwd_safety)]
@@ -116,7 +116,7 @@ namespace PlayChess
 
         [View(Resource.Id.editPWD2)]
         [Required(Resource.String.vald_error_msg_pwd2_req)]
-        [ValEQ(Resource.String.vald_error_msg_pwds_diff, TargetView = "TXT_PWD")]
+        [ValEQ(Resource.String.vald_error_msg_pwds_diff, TargetView = "editPWD1")]
         private EditText editPWD2 = null;
 
         [View(Resource.Id.editUID)]
@@ -135,19 +135,19 @@ namespace PlayChess
         /// </summary>
         protected override bool ValidatesAsync { get { return true; } }
         
-        public override void OnActivityResult(int _requestCode, [GeneratedEnum] Result _resultCode, Intent _data)
+        public override void OnActivityResult(int _requestCode, int _resultCode, Intent _data)
         {
             switch (_requestCode)
             {
                 case REQ_PICK_IMAGE:
-                    EVALPickImageResult(_resultCode, _data);
+                    EVALPickImageResult((Result)_resultCode, _data);
                     return;
 
                 case REQ_GET_IMAGE:
-                    EVALGetImageResult(_resultCode, _data);
+                    EVALGetImageResult((Result)_resultCode, _data);
                     return;
                 case REQ_CROP_IMAGE:
-                    EVALNewCropResult(_resultCode, _data);
+                    EVALNewCropResult((Result)_resultCode, _data);
                     return;
                 default:
                     base.OnActivityResult(_requestCode, _resultCode, _data);
@@ -239,8 +239,6 @@ namespace PlayChess
 
         private void RequestGetImage()
         {
-            // The edit button asks for the camera capture and the camera button for the gallery
-            // picker; the names do not match the actions.
             FragUtil.RequestPermissionExt(this, new string[] { Android.Manifest.Permission.WriteExternalStorage }, REQ_GET_IMAGE );
         }
 
@@ -265,7 +263,7 @@ namespace PlayChess
         {
             // The country is checked before the base validation, so a missing country is reported
             // first.
-            if( this.countrySelector.Nation == Nation.UnknownNation )
+            if( this.countrySelector.Nation == CBNCode.CBN_NONE )
             {
                 _ctxVal.FailedView = this.countrySelector;
                 _ctxVal.Message = GetString(Resource.String.vald_error_msg_country_req);
@@ -581,7 +579,7 @@ namespace PlayChess
 
         private void EVALOnEditButton(object sender, EventArgs e)
         {
-            RequestGetImage();
+            RequestPickImage();
         }
 
         private void EVALOnClearButton(object sender, EventArgs e)
@@ -592,7 +590,7 @@ namespace PlayChess
 
         private void EVALOnCameraButton(object sender, EventArgs e)
         {
-            RequestPickImage();
+            RequestGetImage();
         }
 
         private void EVALOnRevertButton(object sender, EventArgs e)

@@ -115,8 +115,8 @@ namespace PlayChess
 		void lobbyManager_OnEloChanged(object _sender, EloChangeArgs _e) {
 			// A not_set rating type in the event falls back to the rating type in the game's clock
 			// parameters. With neither, no toast is shown.
-			var rt = _e.RatingType == RatingType.not_set ? (Game.Header.ClockParams?.HumanRatingType ?? RatingType.not_set) : _e.RatingType;
-			if(rt == RatingType.not_set) return;
+			var rt = _e.RatingType == RatingType.NONE ? (Game.Header.ClockParams?.HumanRatingType ?? RatingType.NONE) : _e.RatingType;
+			if(rt == RatingType.NONE) return;
 			if(!(Session is LWPlaySession)) return;
 
 			// show toast
@@ -249,7 +249,7 @@ namespace PlayChess
 				return; // view destroyed
 			// Challenges are handled only after the game has a result. During play they are
 			// ignored.
-			if(Ctrl.Game.Header.Result== GameResult.not_set)
+			if(Ctrl.Game.Header.Result== GameResult.GAME_UNFINISHED)
 				return;
 			if(PlaySession==null)
 				return;
@@ -362,7 +362,7 @@ namespace PlayChess
 		{
 			// Runs on every header change. History is written only once per session, on the first
 			// change that carries a result.
-			if(Ctrl.Game.Header.Result== GameResult.not_set)
+			if(Ctrl.Game.Header.Result== GameResult.GAME_UNFINISHED)
 				return;
 			if(m_bHistoryAdded) {
 				return;

@@ -77,7 +77,7 @@ namespace PlayChess
 			Logger.Debug(LogTag, $"InitControls(_bundle={_bundle});");
 			base.InitControls(_viwRoot, _bundle);
 			// Moves are never entered while watching, but the board can be navigated.
-			m_viwBoard.CanMove[Side.White]=m_viwBoard.CanMove[Side.Black]=false;
+			m_viwBoard.CanMove[Side.WHITE]=m_viwBoard.CanMove[Side.BLACK]=false;
 			m_viwBoard.Navigable=true;
 			Ctrl.OnAddView+=OnAddView;
 			m_viwBoard.OnMoveNext+=Board_MoveNext;

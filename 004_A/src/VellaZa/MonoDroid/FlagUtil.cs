@@ -15,7 +15,7 @@ namespace VellaZa.MonoDroid
 		public static Bitmap GetFlag( Context _ctx, CBNCode _nat, bool _big = false)
 		{
 			string str = Flag1( _nat, _big);
-			int n = _ctx.GetResId( str, string.Concat( "MHI.", "global", ".resources"));
+			int n = _ctx.GetResId( str, "drawable");
 			// A resource id of zero means no flag image exists for this code, so callers receive
 			// null.
 			if ( n == 0)
@@ -26,9 +26,9 @@ namespace VellaZa.MonoDroid
 
 		public static string Flag1( CBNCode  _nat, bool _big = false)
 		{
-			// Swaps the "laqg_" prefix of the enum name for "flag_" or "flags_" (big) and
+			// Swaps the "CBN_" prefix of the enum name for "flag_" or "bflag_" (big) and
 			// lowercases the result to form the resource name.
-			return _nat.ToString().Replace( "laqg_", _big ? "flags_" : "flag_" ).ToLowerInvariant();
+			return _nat.ToString().Replace( "CBN_", _big ? "bflag_" : "flag_" ).ToLowerInvariant();
 		}
 
 		public static string GetNation( Context _ctx, CBNCode _nat)
