@@ -9,6 +9,269 @@ namespace PlayChess {
 	public partial class Resource {
 		
 		public partial class Id {
+			// aapt resource value: 2131427328
+			public const int Action_Brdcsts = 2131427328;
+			
+			// aapt resource value: 2131427329
+			public const int Action_Play = 2131427329;
+			
+			// aapt resource value: 2131427535
+			public const int board = 2131427535;
+			
+			// aapt resource value: 2131427330
+			public const int bottom_toolbar = 2131427330;
+			
+			// aapt resource value: 2131427331
+			public const int BTN_ACCOUNT_INFO = 2131427331;
+			
+			// aapt resource value: 2131427332
+			public const int BTN_ACCOUNT_PAYMENT = 2131427332;
+			
+			// aapt resource value: 2131427333
+			public const int BTN_BLITZ = 2131427333;
+			
+			// aapt resource value: 2131427334
+			public const int BTN_BLITZ_INC = 2131427334;
+			
+			// aapt resource value: 2131427335
+			public const int BTN_BULLET = 2131427335;
+			
+			// aapt resource value: 2131427336
+			public const int btn_camera = 2131427336;
+			
+			// aapt resource value: 2131427337
+			public const int BTN_CANCEL = 2131427337;
+			
+			// aapt resource value: 2131427338
+			public const int btn_clear = 2131427338;
+			
+			// aapt resource value: 2131427339
+			public const int btn_edit = 2131427339;
+			
+			// aapt resource value: 2131427340
+			public const int BTN_ELO_DATA = 2131427340;
+			
+			// aapt resource value: 2131427341
+			public const int BTN_FAST_BLITZ = 2131427341;
+			
+			// aapt resource value: 2131427342
+			public const int btn_revert = 2131427342;
+			
+			// aapt resource value: 2131427343
+			public const int BTN_SAVE = 2131427343;
+			
+			// aapt resource value: 2131427344
+			public const int BTN_SLOW = 2131427344;
+			
+			// aapt resource value: 2131427345
+			public const int but_blitz = 2131427345;
+			
+			// aapt resource value: 2131427346
+			public const int but_bullet = 2131427346;
+			
+			// aapt resource value: 2131427347
+			public const int but_challenge = 2131427347;
+			
+			// aapt resource value: 2131427348
+			public const int but_followServer = 2131427348;
+			
+			// aapt resource value: 2131427349
+			public const int but_formula = 2131427349;
+			
+			// aapt resource value: 2131427350
+			public const int but_newChlng = 2131427350;
+			
+			// aapt resource value: 2131427351
+			public const int but_rapid = 2131427351;
+			
+			// aapt resource value: 2131427352
+			public const int chatList = 2131427352;
+			
+			// aapt resource value: 2131427353
+			public const int chatMsg = 2131427353;
+			
+			// aapt resource value: 2131427354
+			public const int chatSend = 2131427354;
+			
+			// aapt resource value: 2131427355
+			public const int CHK_RATED = 2131427355;
+			
+			// aapt resource value: 2131427537
+			public const int clock = 2131427537;
+			
+			// aapt resource value: 2131427356
+			public const int editEMailAddress = 2131427356;
+			
+			// aapt resource value: 2131427357
+			public const int editFirstName = 2131427357;
+			
+			// aapt resource value: 2131427358
+			public const int editLastName = 2131427358;
+			
+			// aapt resource value: 2131427359
+			public const int editPWD1 = 2131427359;
+			
+			// aapt resource value: 2131427360
+			public const int editPWD2 = 2131427360;
+			
+			// aapt resource value: 2131427361
+			public const int editShortDescription = 2131427361;
+			
+			// aapt resource value: 2131427362
+			public const int editUID = 2131427362;
+			
+			// aapt resource value: 2131427363
+			public const int EDT_MAX_MINS = 2131427363;
+			
+			// aapt resource value: 2131427364
+			public const int EDT_MAX_SEC = 2131427364;
+			
+			// aapt resource value: 2131427365
+			public const int EDT_MIN_MINS = 2131427365;
+			
+			// aapt resource value: 2131427366
+			public const int EDT_MIN_SEC = 2131427366;
+			
+			// aapt resource value: 2131427367
+			public const int formulaReset = 2131427367;
+			
+			// aapt resource value: 2131427368
+			public const int ID_CMD_CLEAR_BROADCAST_FILTER = 2131427368;
+			
+			// aapt resource value: 2131427369
+			public const int ID_CMD_FILTER = 2131427369;
+			
+			// aapt resource value: 2131427370
+			public const int ID_CMD_QUICK_SEARCH = 2131427370;
+			
+			// aapt resource value: 2131427371
+			public const int ID_CMD_WATCH = 2131427371;
+			
+			// aapt resource value: 2131427372
+			public const int ID_CMD_WATCH_B = 2131427372;
+			
+			// aapt resource value: 2131427373
+			public const int ID_CMD_WATCH_BLACK = 2131427373;
+			
+			// aapt resource value: 2131427374
+			public const int ID_CMD_WATCH_W = 2131427374;
+			
+			// aapt resource value: 2131427375
+			public const int ID_IMG_RATED = 2131427375;
+			
+			// aapt resource value: 2131427376
+			public const int ID_TXT_DESCR = 2131427376;
+			
+			// aapt resource value: 2131427377
+			public const int ID_TXT_TIME = 2131427377;
+			
+			// aapt resource value: 2131427378
+			public const int idivActionIndicator = 2131427378;
+			
+			// aapt resource value: 2131427379
+			public const int idmiLogin = 2131427379;
+			
+			// aapt resource value: 2131427380
+			public const int idmiRemove = 2131427380;
+			
+			// aapt resource value: 2131427381
+			public const int idviwAcctNo = 2131427381;
+			
+			// aapt resource value: 2131427382
+			public const int idviwAdd = 2131427382;
+			
+			// aapt resource value: 2131427383
+			public const int idviwClock1 = 2131427383;
+			
+			// aapt resource value: 2131427384
+			public const int idviwClock2 = 2131427384;
+			
+			// aapt resource value: 2131427385
+			public const int idviwDetails = 2131427385;
+			
+			// aapt resource value: 2131427386
+			public const int idviwPopup = 2131427386;
+			
+			// aapt resource value: 2131427387
+			public const int idviwPortrait = 2131427387;
+			
+			// aapt resource value: 2131427388
+			public const int idviwUrgency = 2131427388;
+			
+			// aapt resource value: 2131427389
+			public const int image = 2131427389;
+			
+			// aapt resource value: 2131427390
+			public const int imgPlayer_Png = 2131427390;
+			
+			// aapt resource value: 2131427391
+			public const int ITM_ACCOUNT_INFO = 2131427391;
+			
+			// aapt resource value: 2131427392
+			public const int ITM_ACCOUNT_PAYMENT = 2131427392;
+			
+			// aapt resource value: 2131427393
+			public const int ITM_DUCATES = 2131427393;
+			
+			// aapt resource value: 2131427394
+			public const int ITM_ELO = 2131427394;
+			
+			// aapt resource value: 2131427395
+			public const int ITM_ELO_BLITZ = 2131427395;
+			
+			// aapt resource value: 2131427396
+			public const int ITM_ELO_RAPID = 2131427396;
+			
+			// aapt resource value: 2131427397
+			public const int ITM_ELO_STD = 2131427397;
+			
+			// aapt resource value: 2131427398
+			public const int ITM_EXPIRY = 2131427398;
+			
+			// aapt resource value: 2131427399
+			public const int ITM_EXPIRY_MOBILE = 2131427399;
+			
+			// aapt resource value: 2131427400
+			public const int ITM_EXPIRY_PREMIUM = 2131427400;
+			
+			// aapt resource value: 2131427401
+			public const int m_applause = 2131427401;
+			
+			// aapt resource value: 2131427402
+			public const int m_draw_offer = 2131427402;
+			
+			// aapt resource value: 2131427403
+			public const int m_rematch = 2131427403;
+			
+			// aapt resource value: 2131427404
+			public const int m_resign_in = 2131427404;
+			
+			// aapt resource value: 2131427405
+			public const int MI_SELECT_SUB_DURATION = 2131427405;
+			
+			// aapt resource value: 2131427406
+			public const int nationSelector = 2131427406;
+			
+			// aapt resource value: 2131427934
+			public const int notation = 2131427934;
+			
+			// aapt resource value: 2131427407
+			public const int play_chat = 2131427407;
+			
+			// aapt resource value: 2131427408
+			public const int plN = 2131427408;
+			
+			// aapt resource value: 2131427409
+			public const int plViewName = 2131427409;
+			
+			// aapt resource value: 2131427580
+			public const int toolbar = 2131427580;
+			
+			// aapt resource value: 2131427410
+			public const int txt_cancel = 2131427410;
+			
+			// aapt resource value: 2131427411
+			public const int txt_ok = 2131427411;
 			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -156,6 +419,9 @@ namespace PlayChess {
 			
 			// aapt resource value: 2131689517
 			public const int upic_max_dim = 2131689517;
+			
+			// aapt resource value: 2131689518
+			public const int IMAGE_MAX_SIZE = 2131689518;
 			
 			static Integer() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -898,6 +1164,63 @@ namespace PlayChess {
 			// aapt resource value: 2130903283
 			public const int server_board_watch_frag = 2130903283;
 			
+			// aapt resource value: 2130903284
+			public const int account_fragment = 2130903284;
+			
+			// aapt resource value: 2130903285
+			public const int acct_4 = 2130903285;
+			
+			// aapt resource value: 2130903286
+			public const int alrt_spinner_itm = 2130903286;
+			
+			// aapt resource value: 2130903287
+			public const int broadcast2 = 2130903287;
+			
+			// aapt resource value: 2130903288
+			public const int challenge_edit_fragment = 2130903288;
+			
+			// aapt resource value: 2130903289
+			public const int ChallengesPanel = 2130903289;
+			
+			// aapt resource value: 2130903290
+			public const int ChatIn = 2130903290;
+			
+			// aapt resource value: 2130903291
+			public const int ChatOut = 2130903291;
+			
+			// aapt resource value: 2130903292
+			public const int ChatPanel = 2130903292;
+			
+			// aapt resource value: 2130903293
+			public const int elo_info_view = 2130903293;
+			
+			// aapt resource value: 2130903294
+			public const int elo_shortinfo_view = 2130903294;
+			
+			// aapt resource value: 2130903295
+			public const int f_serv_watch = 2130903295;
+			
+			// aapt resource value: 2130903296
+			public const int fragment_pymt_acc = 2130903296;
+			
+			// aapt resource value: 2130903297
+			public const int play_activity = 2130903297;
+			
+			// aapt resource value: 2130903298
+			public const int PlayChess_PlayerDataShortView = 2130903298;
+			
+			// aapt resource value: 2130903299
+			public const int PlayChess_SettingsFragment_FavouritesPageView = 2130903299;
+			
+			// aapt resource value: 2130903300
+			public const int PlayChess_SettingsFragment_TableBaseView = 2130903300;
+			
+			// aapt resource value: 2130903301
+			public const int player_data_edit = 2130903301;
+			
+			// aapt resource value: 2130903302
+			public const int viw_pymt_acc_info = 2130903302;
+			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -985,6 +1308,39 @@ namespace PlayChess {
 			// aapt resource value: 2131951641
 			public const int watch_tb = 2131951641;
 			
+			// aapt resource value: 2131951642
+			public const int accts_cxt = 2131951642;
+			
+			// aapt resource value: 2131951643
+			public const int accts_opt = 2131951643;
+			
+			// aapt resource value: 2131951644
+			public const int BroadCastListItem = 2131951644;
+			
+			// aapt resource value: 2131951645
+			public const int f_serv_play = 2131951645;
+			
+			// aapt resource value: 2131951646
+			public const int f_serv_watch = 2131951646;
+			
+			// aapt resource value: 2131951647
+			public const int fallFooterMenu = 2131951647;
+			
+			// aapt resource value: 2131951648
+			public const int fallMenuStart = 2131951648;
+			
+			// aapt resource value: 2131951649
+			public const int FRAG_BROAD_CAST = 2131951649;
+			
+			// aapt resource value: 2131951650
+			public const int m_board = 2131951650;
+			
+			// aapt resource value: 2131951651
+			public const int menu_account_view = 2131951651;
+			
+			// aapt resource value: 2131951652
+			public const int playgame = 2131951652;
+			
 			static Menu() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1005,6 +1361,12 @@ namespace PlayChess {
 			
 			// aapt resource value: 2131886080
 			public const int SUM_ENGINE_THREADS = 2131886080;
+			
+			// aapt resource value: 2131886084
+			public const int challengesServed = 2131886084;
+			
+			// aapt resource value: 2131886085
+			public const int LS_MONTHS = 2131886085;
 			
 			static Plurals() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
