@@ -94,6 +94,18 @@ namespace Android.Views
 			if (a["enabled"] is string e)
 				Enabled = bool.Parse(e);
 		}
+
+		// What the view shows, for a reader that cannot see it (the device prints it).
+		public string ContentDescription { get; set; }
+
+		// The stand-in lays nothing out: every view is 800 x 800 pixels, and touch coordinates
+		// are read against that.
+		public int Width { get; } = 800;
+		public int Height { get; } = 800;
+
+		// A touch reaches the view here (the device's touch and drag); true when it was taken.
+		public virtual bool DispatchTouchEvent(MotionEvent e) => OnTouchEvent(e);
+		public virtual bool OnTouchEvent(MotionEvent e) => false;
 	}
 
 	public class ViewGroup : View, IViewParent
