@@ -13,6 +13,8 @@ using Android.Views;
 namespace Android.Content.PM
 {
 	public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
+
+	public enum Permission { Denied = -1, Granted = 0 }
 }
 
 namespace Android.App
@@ -158,6 +160,8 @@ namespace Android.App
 						break;
 				}
 				DispatchFragments(m_state);
+				if (m_state == 3 && m_menu == null)
+					PostMenu();
 			}
 			while (m_state > state)
 			{
@@ -177,6 +181,44 @@ namespace Android.App
 				}
 			}
 		}
+
+		// The options menu: made on the looper's turn after the activity resumes, or after
+		// InvalidateOptionsMenu, by OnCreateOptionsMenu then OnPrepareOptionsMenu (a fragment
+		// activity adds its fragments' items after its own, as Android does).
+		internal Menu m_menu;
+		bool m_menuPosted;
+
+		public MenuInflater MenuInflater => new MenuInflater(this);
+		public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
+		public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
+		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+		public void InvalidateOptionsMenu()
+		{
+			m_menu = null;
+			PostMenu();
+		}
+
+		void PostMenu()
+		{
+			if (m_menuPosted)
+				return;
+			m_menuPosted = true;
+			Looper.MainLooper.Post(() =>
+			{
+				m_menuPosted = false;
+				if (m_menu != null || m_state != 3 || IsFinishing)
+					return;
+				var menu = new Menu();
+				CreateMenu(menu);
+				PrepareMenu(menu);
+				m_menu = menu;
+			}, 0, this);
+		}
+
+		internal virtual void CreateMenu(IMenu menu) => OnCreateOptionsMenu(menu);
+		internal virtual void PrepareMenu(IMenu menu) => OnPrepareOptionsMenu(menu);
+		internal virtual bool SelectMenuItem(IMenuItem item) => OnOptionsItemSelected(item);
 	}
 
 	static class ActivityManager

@@ -10,6 +10,8 @@ using Android.Widget;
 
 namespace Android.Support.V4.App
 {
+	using View = Android.Views.View;
+
 	public class Fragment : Java.Lang.Object
 	{
 		// 0 none, 1 created, 2 view and activity created, 3 started, 4 resumed.
@@ -79,6 +81,11 @@ namespace Android.Support.V4.App
 			(View?.Parent as ViewGroup)?.RemoveView(View);
 			View = null;
 		}
+
+		// Asked for while added, if HasOptionsMenu, after the activity's own (see Activity).
+		public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
+		public virtual void OnPrepareOptionsMenu(IMenu menu) { }
+		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 	}
 
 	public class ListFragment : Fragment
@@ -195,6 +202,25 @@ namespace Android.Support.V4.App
 			if (!SupportFragmentManager.PopBackStackImmediate())
 				base.OnBackPressed();
 		}
+
+		public void SupportInvalidateOptionsMenu() => InvalidateOptionsMenu();
+
+		internal override void CreateMenu(IMenu menu)
+		{
+			base.CreateMenu(menu);
+			foreach (var f in SupportFragmentManager.MenuFragments())
+				f.OnCreateOptionsMenu(menu, MenuInflater);
+		}
+
+		internal override void PrepareMenu(IMenu menu)
+		{
+			base.PrepareMenu(menu);
+			foreach (var f in SupportFragmentManager.MenuFragments())
+				f.OnPrepareOptionsMenu(menu);
+		}
+
+		internal override bool SelectMenuItem(IMenuItem item)
+			=> base.SelectMenuItem(item) || SupportFragmentManager.MenuFragments().Any(f => f.OnOptionsItemSelected(item));
 	}
 
 	// Commit is carried out on the looper's next turn, or sooner when the activity changes state
@@ -282,6 +308,8 @@ namespace Android.Support.V4.App
 			f.m_added = true;
 			m_added.Add(f);
 			MoveTo(f, m_state);
+			if (f.HasOptionsMenu)
+				m_activity.InvalidateOptionsMenu();
 		}
 
 		// A fragment kept for the back stack loses its view only.
@@ -289,6 +317,8 @@ namespace Android.Support.V4.App
 		{
 			m_added.Remove(f);
 			f.m_added = false;
+			if (f.HasOptionsMenu)
+				m_activity.InvalidateOptionsMenu();
 			MoveTo(f, keep ? 1 : 0);
 			if (!keep)
 			{
@@ -346,6 +376,9 @@ namespace Android.Support.V4.App
 				}
 			}
 		}
+
+		// The added fragments that have an options menu, in order of adding.
+		internal List<Fragment> MenuFragments() => m_added.Where(f => f.HasOptionsMenu && f.m_state > 0).ToList();
 	}
 
 	public class FragmentTransaction : Java.Lang.Object

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Android.App;
 using Android.Content;
@@ -34,6 +35,7 @@ namespace Android.Runtime
 			ActivityManager.Stack.Clear();
 			Toasts.Clear();
 			Dialogs.Clear();
+			Snackbars.Clear();
 			var type = applicationType ?? typeof(Application);
 			PackageName ??= type.Namespace?.ToLowerInvariant() ?? "app";
 			var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -62,6 +64,51 @@ namespace Android.Runtime
 			else
 				Top?.OnBackPressed();
 		}, 0, null);
+
+		// Shown snackbars, in order, for the device to show (it clears them, as Toasts).
+		public static List<Support.Design.Widget.Snackbar> Snackbars { get; } = new List<Support.Design.Widget.Snackbar>();
+
+		// The top activity's options menu (null until made, on the looper's turn after it resumes).
+		public static Android.Views.IMenu OptionsMenu => Top?.m_menu;
+
+		// Picks the item of this id: in the open popup menu, else the top activity's options menu,
+		// else a toolbar (ActionMenuView) of its views; android.R.id.home is the action bar's up
+		// button when shown. The pick is posted to the looper; false when no visible, enabled item
+		// has the id.
+		public static bool SelectMenuItem(int itemId)
+		{
+			var top = Top;
+			if (top == null)
+				return false;
+			if (itemId == Android.Resource.Id.Home && (top as Support.V7.App.AppCompatActivity)?.SupportActionBar.DisplayHomeAsUpEnabled == true)
+			{
+				Looper.MainLooper.Post(() => top.SelectMenuItem(new Android.Views.MenuItem(itemId)), 0, null);
+				return true;
+			}
+			var item = top.m_menu?.FindItem(itemId);
+			if (item != null && item.IsVisible && item.IsEnabled)
+			{
+				Looper.MainLooper.Post(() => top.SelectMenuItem(item), 0, null);
+				return true;
+			}
+			var bar = Toolbars(top.Window.DecorView).FirstOrDefault(t => t.Menu.FindItem(itemId) is Android.Views.IMenuItem i && i.IsVisible && i.IsEnabled);
+			if (bar == null)
+				return false;
+			Looper.MainLooper.Post(() => bar.PerformItemClick(itemId), 0, null);
+			return true;
+		}
+
+		static IEnumerable<Support.V7.Widget.ActionMenuView> Toolbars(Android.Views.View v)
+		{
+			if (v.Visibility != Android.Views.ViewStates.Visible)
+				yield break;
+			if (v is Support.V7.Widget.ActionMenuView bar)
+				yield return bar;
+			if (v is Android.Views.ViewGroup g)
+				for (int i = 0; i < g.ChildCount; i++)
+					foreach (var t in Toolbars(g.GetChildAt(i)))
+						yield return t;
+		}
 	}
 }
 
@@ -73,6 +120,7 @@ namespace Android
 		public sealed class Id
 		{
 			public const int Content = 0x01020002;
+			public const int Home = 0x0102002c;
 			public const int Icon = 0x01020006;
 			public const int List = 0x0102000a;
 			public const int Text1 = 0x01020014;

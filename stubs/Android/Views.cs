@@ -229,6 +229,9 @@ namespace Android.Views
 			return view;
 		}
 
+		// A view of the given tag, made as from a layout element with no attributes.
+		internal View Create(string tag) => Build(new XElement(tag));
+
 		static Type ViewType(string tag)
 		{
 			lock (typeof(LayoutInflater))
