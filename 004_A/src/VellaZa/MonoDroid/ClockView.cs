@@ -11,8 +11,9 @@ namespace VellaZa.MonoDroid
 	/// <summary>
 	/// Both clocks of the game: each side starts with the clock's start time, loses the time
 	/// noted on each of its moves and gains the increment after it. Once started, and until the
-	/// game has a result, the side to move counts down on the UI looper from its last move;
-	/// OnTimeOverstepped is raised once when that reaches zero. SetWait holds the clocks.
+	/// game has a result (which stops it), the side to move counts down on the UI looper from its
+	/// last move; OnTimeOverstepped is raised once when that reaches zero. SetWait holds the clocks
+	/// before the start.
 	/// ContentDescription holds both times as m:ss, the running one marked with a star:
 	/// "W 4:59* B 5:00".
 	/// </summary>
@@ -49,6 +50,7 @@ namespace VellaZa.MonoDroid
 		public void SetWait()
 		{
 			m_bStarted = false;
+			m_swMove.Reset();
 			Refresh();
 		}
 
@@ -62,7 +64,10 @@ namespace VellaZa.MonoDroid
 		void NewMove()
 		{
 			m_nPlies = m_gd == null ? -1 : m_gd.Count();
-			m_swMove.Restart();
+			if ( m_bStarted)
+				m_swMove.Restart();
+			else
+				m_swMove.Reset();
 			m_bOverstepped = false;
 		}
 
@@ -90,8 +95,9 @@ namespace VellaZa.MonoDroid
 				anTimes[nSide] += cp.IncTicks;
 			}
 			bool bRun = m_bStarted && !m_gd.Game.Result.Finished();
-			if ( bRun)
-				anTimes[nSide] -= m_swMove.ElapsedMilliseconds;
+			if ( !bRun)
+				m_swMove.Stop();
+			anTimes[nSide] -= m_swMove.ElapsedMilliseconds;
 			ContentDescription = "W " + Show( anTimes[0]) + (bRun && nSide == 0 ? "*" : "")
 				+ " B " + Show( anTimes[1]) + (bRun && nSide == 1 ? "*" : "");
 			if ( !bRun)
