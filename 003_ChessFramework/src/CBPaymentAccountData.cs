@@ -23,6 +23,14 @@ namespace ChessFrameWork
         {
         }
 
+        public CBPaymentAccountData(MoneyAccount _account, CBDate _dPremiumExpiry, CBDate _dMobileExpiry, CBDate _dTransactionReceived)
+        {
+            m_account = _account;
+            m_dPremiumExpiry = _dPremiumExpiry;
+            m_dMobileExpiry = _dMobileExpiry;
+            m_dTransactionReceivedL = _dTransactionReceived;
+        }
+
         /// <summary>
         /// The read order must mirror WriteToDataBuffer field for field, or the stream goes out of
         /// step.

@@ -25,6 +25,23 @@ public class CBStartGameData : CBSessionData {
 
 	private int						m_in10SecAPgn;
 
+    /// <summary>
+    /// Start data of a new game between two players: white is the first player, black the second.
+    /// </summary>
+    public CBStartGameData( int _idGame, int _idGroup, SessionBits _nFlags, ClockParams _aClock, string _strWhite, string _strBlack, int _idWhite, int _idBlack, int _nWhElo, int _nBlElo ) {
+        Init();
+        m_idGame = _idGame;
+        m_idGroup = _idGroup;
+        m_nFlags = _nFlags;
+        m_aClockParams = _aClock;
+        m_strWhite = _strWhite;
+        m_strBlack = _strBlack;
+        m_idFirst = m_idWhite = _idWhite;
+        m_idSecond = _idBlack;
+        m_nWhElo = _nWhElo;
+        m_nBlElo = _nBlElo;
+    }
+
     public CBStartGameData( CSocketsMessage rMsg ) {
         Init();
 		
@@ -89,6 +106,30 @@ public class CBStartGameData : CBSessionData {
         return true;
     }
     
+    /// <summary>
+    /// Writes what ReadFromDataBuffer reads, for a game without start moves and without a stake.
+    /// </summary>
+    public override void WriteToDataBuffer(DataBuffer rBuf) {
+        base.WriteToDataBuffer( rBuf );
+
+        rBuf.WriteInt( m_idGame );
+        rBuf.WriteInt( m_idFirst );
+        rBuf.WriteInt( m_idSecond );
+        rBuf.WriteInt( m_idWhite );
+
+        rBuf.WriteBool( m_restart );
+
+        rBuf.WriteInt( m_nTimelimit );
+        rBuf.WriteInt( m_nTimelimit2 );
+
+        rBuf.BeginSizedWrite();
+        // The first player is white.
+        rBuf.WriteShort( (short)m_nWhElo );
+        rBuf.WriteShort( (short)m_nBlElo );
+        rBuf.WriteInt( m_in10SecAPgn );
+        rBuf.EndSizedWrite();
+    }
+
     public int GetIdWhite() {
         return m_idWhite;
     }

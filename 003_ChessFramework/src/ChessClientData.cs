@@ -45,6 +45,20 @@ namespace ChessFrameWork
             return true;
         }
 
+        public override void WriteToDataBuffer(DataBuffer rBuf)
+        {
+            base.WriteToDataBuffer(rBuf);
+            rBuf.WriteInt(m_iRating);
+            rBuf.WriteInt(m_eFIDETitle);
+            rBuf.WriteInt(m_eStatus);
+            m_aGeoCoords.WriteToDataBuffer(rBuf);
+            rBuf.WriteShort(m_sFlags);
+            rBuf.WriteShort(0);
+            rBuf.BeginSizedWrite();
+            m_aEloRating.WriteToDataBuffer(rBuf);
+            rBuf.EndSizedWrite();
+        }
+
         /// <summary>
         /// Getter functions go here
         /// </summary>

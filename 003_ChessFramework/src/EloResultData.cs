@@ -184,6 +184,16 @@ namespace ChessFrameWork {
 			return false;
 		}
 
+		/// <summary>
+		/// Adds a game at the end of the list and counts it for its type.
+		/// </summary>
+		public void AddResult (EloResultItem _item)
+		{
+			m_apResults [m_nNumResults++] = _item;
+			m_nTotalResults = m_nNumResults;
+			m_anNbGames [GetArrayIndex (_item.Type)]++;
+		}
+
 		public int CountGamesOfType (RatingType eType)
 		{
 			if (eType == 0)

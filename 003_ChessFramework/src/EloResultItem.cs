@@ -15,6 +15,18 @@ namespace ChessFrameWork {
 			m_nGauge = 0;
 		}
 
+		/// <summary>
+		/// One game: the opponent's record number and Elo, the result in half points (0 lost, 1
+		/// draw, 2 won) and the rating type.
+		/// </summary>
+		public EloResultItem (int _nOppRecordNo, byte _eResult, RatingType _eRatingType, short _nOppElo) : this ()
+		{
+			m_nOppRecordNo = _nOppRecordNo;
+			m_eResult = _eResult;
+			m_eRatingType = _eRatingType;
+			m_nOppElo = _nOppElo;
+		}
+
 		public bool ReadFromDataBuffer (DataBuffer _pDataBuf)
 		{
 			m_nOppRecordNo = _pDataBuf.ReadInt ();

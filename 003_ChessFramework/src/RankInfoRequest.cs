@@ -37,6 +37,18 @@ public class RankInfoData : SocketMessageable
 	{
 	}
 
+	/// <summary>
+	/// A rank with the games and Elo of each rating type, indexed as EloResultData.GetArrayIndex.
+	/// </summary>
+	public RankInfoData (PlayerRankType _eRank, int _nPlayersActive, int[] _anGames, int[] _anElo)
+	{
+		RankInfoFlagses = RankInfoFlags.GET_RATINGS_ELO | RankInfoFlags.GET_RATINGS_GAMES;
+		Rank = _eRank;
+		PlayersActive = _nPlayersActive;
+		_anGames.CopyTo (m_Games, 0);
+		_anElo.CopyTo (m_Elo, 0);
+	}
+
 	public override void WriteToDataBuffer (DataBuffer _pDataBuf)
 	{
 		_pDataBuf.WriteInt ((int)RankInfoFlagses);

@@ -16,6 +16,28 @@ namespace ChessFrameWork
         protected short m_ftype;
         
         
+        public CBFollowData(int _idGame, FollowEventType _eType)
+        {
+            m_idServerGame = m_idGame = _idGame;
+            m_ftype = (short)_eType;
+            m_pStrGame = "";
+        }
+
+        /// <summary>
+        /// Writes what the message constructor reads; a followed game's item is written after it.
+        /// </summary>
+        public void WriteToDataBuffer(DataBuffer rBuf)
+        {
+            rBuf.WriteInt(m_idServerGame);
+            rBuf.WriteInt(m_idGame);
+            rBuf.WriteInt(m_idPlayers);
+            rBuf.WriteShort(m_ftype);
+            rBuf.WriteString(m_pStrGame);
+            using (rBuf.BeginWrite())
+            {
+            }
+        }
+
         public CBFollowData(CSocketsMessage rMsg)
         {
             DataBuffer pDataBuf = rMsg.GetPDataBuf();
@@ -52,6 +74,13 @@ namespace ChessFrameWork
         protected int m_eType;
         protected int m_nReserved; // number of reservers with connect-string.
         protected bool m_bOwnsGAD;
+
+        public CBGameData(int _idGame, GameAndDescriptor _pGAD)
+        {
+            m_bOwnsGAD = true;
+            m_idGame = _idGame;
+            m_pGAD = _pGAD;
+        }
 
         public CBGameData(DataBuffer _bf)
         {
@@ -222,6 +251,19 @@ namespace ChessFrameWork
             rBuf.ReadString(ref m_strBlack, 100);
 
             return true;
+        }
+
+        /// <summary>
+        /// Writes what ReadFromDataBuffer reads, in the same order.
+        /// </summary>
+        public virtual void WriteToDataBuffer(DataBuffer rBuf)
+        {
+            rBuf.WriteInt(m_idGame);
+            rBuf.WriteInt(m_idGroup);
+            rBuf.WriteInt((int)m_nFlags);
+            m_aClockParams.WriteToDataBuffer(rBuf);
+            rBuf.WriteString(m_strWhite);
+            rBuf.WriteString(m_strBlack);
         }
 
         /// <summary>

@@ -37,6 +37,11 @@ namespace PlayChess.Tests.ChessFramework
 			ChessLobbyManager mgr = new ChessLobbyManager(new LobbyManagerAlertListener(), new AuthenticationData("anna", "secret", "")) { Events = events };
 			mgr.SyncContext = Looper.MainLooper.SyncContext;
 			mgr.Connect();
+			if (!SpinWait.SpinUntil(server.Pending, 10000))
+			{
+				server.Stop();
+				Assert.Fail("the lobby manager did not connect to lobby.example:4502");
+			}
 			using (TcpClient client = server.AcceptTcpClient())
 			{
 				NetworkStream stream = client.GetStream();
