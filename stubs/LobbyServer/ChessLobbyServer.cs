@@ -73,6 +73,7 @@ namespace LobbyServer
 		public bool Stop(int _nTimeoutMs = 5000)
 		{
 			m_listener?.Stop();
+			bool bEnded = m_acceptThread == null || m_acceptThread.Join(_nTimeoutMs);
 			List<LobbyClient> clients;
 			lock (m_lock)
 			{
@@ -82,7 +83,6 @@ namespace LobbyServer
 			{
 				c.Close();
 			}
-			bool bEnded = m_acceptThread == null || m_acceptThread.Join(_nTimeoutMs);
 			foreach (LobbyClient c in clients)
 			{
 				bEnded &= c.m_thread.Join(_nTimeoutMs);
@@ -129,14 +129,13 @@ namespace LobbyServer
 				{
 					return;
 				}
-				LobbyClient c;
 				lock (m_lock)
 				{
-					c = new LobbyClient(m_nNextId++, tcp);
+					LobbyClient c = new LobbyClient(m_nNextId++, tcp);
+					c.m_thread = new Thread(() => ReadLoop(c)) { IsBackground = true, Name = "lobby client " + c.m_nId };
 					m_clients.Add(c.m_nId, c);
+					c.m_thread.Start();
 				}
-				c.m_thread = new Thread(() => ReadLoop(c)) { IsBackground = true, Name = "lobby client " + c.m_nId };
-				c.m_thread.Start();
 			}
 		}
 
@@ -207,7 +206,7 @@ namespace LobbyServer
 				case SocketsMessageType.PASSWORD_CHANGE:
 					return OnPasswordChange(_c, _msg);
 				case SocketsMessageType.REQUESTCLIENTDATA:
-					return OnRequestPlayerData(_c, _msg.GetRewindDataBuf().ReadString());
+					return OnRequestPlayerData(_c, _msg);
 				case SocketsMessageType.CLIENTDATA:
 					return OnPlayerData(_c, new ChessCBPlayerData(_msg));
 				case SocketsMessageType.RANKINFO:
@@ -448,12 +447,14 @@ namespace LobbyServer
 			return "player data of " + _data.UID + " kept";
 		}
 
-		string OnRequestPlayerData(LobbyClient _c, string _strUID)
+		string OnRequestPlayerData(LobbyClient _c, CSocketsMessage _msg)
 		{
-			LobbyAccount acc = m_accounts.Find(_strUID);
+			string strUID = _msg.GetRewindDataBuf().ReadString();
+			LobbyAccount acc = m_accounts.Find(strUID);
 			if (acc == null)
-				return "no account " + _strUID;
+				return "no account " + strUID;
 			CSocketsMessage aMsg = acc.m_aData.GetSocketsMessage(SocketsMessageType.PLAYERDATA);
+			aMsg.SetUserType(_msg.GetUserType());
 			aMsg.Address(1, _c.m_nId);
 			_c.Send(aMsg);
 			return "player data of " + acc.m_strUID;
