@@ -4,7 +4,7 @@ namespace FrameWork
 	/// A player's profile. Subclasses read and write the full profile; GetSocketsMessage sends
 	/// it as a message of the given type.
 	/// </summary>
-	public class CBPlayerData
+	public class CBPlayerData : IDataBufferSerializable
 	{
 		public string m_sUserId = "";
 

@@ -116,16 +116,16 @@ namespace Android.App
 		// Fragment activities move their fragments along (fragment state = activity state + 1).
 		internal virtual void DispatchFragments(int state) { }
 
-		internal void DeliverResult(Activity from)
+		internal void DeliverResult(Activity from) => DeliverResult(from.m_requestCode, from.m_requestFragment, from.m_resultCode, from.m_resultData);
+
+		internal void DeliverResult(int code, Support.V4.App.Fragment frag, Result resultCode, Intent data)
 		{
-			int code = from.m_requestCode;
-			var frag = from.m_requestFragment;
 			m_results.Add(() =>
 			{
 				if (frag == null)
-					OnActivityResult(code, from.m_resultCode, from.m_resultData);
+					OnActivityResult(code, resultCode, data);
 				else if (frag.IsAdded)
-					frag.OnActivityResult(code, (int) from.m_resultCode, from.m_resultData);
+					frag.OnActivityResult(code, (int) resultCode, data);
 			});
 		}
 
@@ -219,6 +219,9 @@ namespace Android.App
 		internal virtual void CreateMenu(IMenu menu) => OnCreateOptionsMenu(menu);
 		internal virtual void PrepareMenu(IMenu menu) => OnPrepareOptionsMenu(menu);
 		internal virtual bool SelectMenuItem(IMenuItem item) => OnOptionsItemSelected(item);
+
+		public ComponentName ComponentName => new ComponentName(PackageName, GetType().FullName);
+		public Android.Media.Stream VolumeControlStream { get; set; }
 	}
 
 	static class ActivityManager
@@ -231,8 +234,15 @@ namespace Android.App
 
 		static void Launch(Intent intent, int requestCode, Activity caller, Support.V4.App.Fragment fragment)
 		{
-			var type = intent.m_component ?? throw new ActivityNotFoundException("No Activity found to handle " + intent.Action);
 			var prev = Top;
+			if (intent.m_component == null && intent.Action != null)
+			{
+				Platform.OutsideRequests.Add(new Platform.OutsideRequest(intent, requestCode, caller, fragment));
+				if (caller != null && caller == prev)
+					caller.MoveTo(2);
+				return;
+			}
+			var type = intent.m_component ?? throw new ActivityNotFoundException("No Activity found to handle " + intent.Action);
 			if (prev != null && prev.GetType() == type && requestCode < 0
 				&& type.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == LaunchMode.SingleTop)
 			{

@@ -27,12 +27,28 @@ namespace Android.Content
 		public virtual Java.IO.File FilesDir => new Java.IO.File(Directory.CreateDirectory(Path.Combine(Platform.DataDir, "files")).FullName);
 		public string GetString(int resId) => Resources.GetString(resId);
 
-		public virtual Java.Lang.Object GetSystemService(string name) => name == LayoutInflaterService ? new LayoutInflater(this) : null;
+		public virtual Java.Lang.Object GetSystemService(string name) => name switch
+		{
+			LayoutInflaterService => new LayoutInflater(this),
+			SearchService => new SearchManager(),
+			NotificationService => new NotificationManager(),
+			ConnectivityService => new Net.ConnectivityManager(),
+			_ => null,
+		};
 
 		// Without an activity to return a result to.
 		public virtual void StartActivity(Intent intent) => ActivityManager.Start(intent, -1, null, null);
 
 		public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
+
+		public const string SearchService = "search";
+		public const string NotificationService = "notification";
+		public const string ConnectivityService = "connectivity";
+
+		public PM.PackageManager PackageManager => new PM.PackageManager();
+		public ContentResolver ContentResolver => new ContentResolver();
+		public ComponentName StartService(Intent service) => Service.Start(service);
+		public bool StopService(Intent service) => Service.Stop(service.m_component);
 	}
 
 	public class ContextWrapper : Context
@@ -42,7 +58,7 @@ namespace Android.Content
 		public Context BaseContext { get; }
 	}
 
-	public class Intent : Java.Lang.Object
+	public class Intent : Java.Lang.Object, IParcelable
 	{
 		internal Type m_component;
 		Bundle m_extras;
@@ -54,6 +70,10 @@ namespace Android.Content
 		{
 			m_component = o.m_component;
 			Action = o.Action;
+			Data = o.Data;
+			Type = o.Type;
+			Flags = o.Flags;
+			Categories = new List<string>(o.Categories);
 			if (o.m_extras != null)
 				m_extras = new Bundle(o.m_extras);
 		}
@@ -76,6 +96,31 @@ namespace Android.Content
 		public int GetIntExtra(string name, int defaultValue) => m_extras == null ? defaultValue : m_extras.GetInt(name, defaultValue);
 		public bool GetBooleanExtra(string name, bool defaultValue) => m_extras == null ? defaultValue : m_extras.GetBoolean(name, defaultValue);
 		public byte[] GetByteArrayExtra(string name) => m_extras?.GetByteArray(name);
+
+		public const string ActionSearch = "android.intent.action.SEARCH";
+		public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+		public const string ActionChooser = "android.intent.action.CHOOSER";
+		public const string CategoryDefault = "android.intent.category.DEFAULT";
+		public const string ExtraIntent = "android.intent.extra.INTENT";
+		public const string ExtraTitle = "android.intent.extra.TITLE";
+
+		public Net.Uri Data { get; private set; }
+		public string Type { get; private set; }
+		public ActivityFlags Flags { get; private set; }
+		public IList<string> Categories { get; private set; } = new List<string>();
+
+		public Intent SetData(Net.Uri data) { Data = data; Type = null; return this; }
+		public Intent SetType(string type) { Type = type; Data = null; return this; }
+		public Intent SetDataAndType(Net.Uri data, string type) { Data = data; Type = type; return this; }
+		public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+		public Intent AddCategory(string category) { Categories.Add(category); return this; }
+
+		public Intent PutExtra(string name, IParcelable value) => Put(name, value);
+		public string GetStringExtra(string name) => m_extras?.GetString(name);
+		public IParcelable GetParcelableExtra(string name) => m_extras != null && m_extras.m_map.TryGetValue(name, out var o) ? o as IParcelable : null;
+
+		// Lets the user choose the app for the target (another app's intent: see Platform.OutsideRequests).
+		public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra(ExtraTitle, title);
 	}
 
 	public interface ISharedPreferences : IJavaObject

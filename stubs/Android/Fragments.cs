@@ -86,6 +86,12 @@ namespace Android.Support.V4.App
 		public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
 		public virtual void OnPrepareOptionsMenu(IMenu menu) { }
 		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+		// The device grants every permission: the result comes on the looper's next turn.
+		public void RequestPermissions(string[] permissions, int requestCode)
+			=> Looper.MainLooper.Post(() => OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => Android.Content.PM.Permission.Granted).ToArray()), 0, this);
+
+		public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
 	}
 
 	public class ListFragment : Fragment
@@ -131,6 +137,7 @@ namespace Android.Support.V4.App
 	public class DialogFragment : Fragment
 	{
 		bool m_dismissed;
+		FragmentManager m_showManager;
 
 		public Android.App.Dialog Dialog { get; private set; }
 		public bool Cancelable { get; set; } = true;
@@ -140,6 +147,7 @@ namespace Android.Support.V4.App
 		public void Show(FragmentManager manager, string tag)
 		{
 			m_dismissed = false;
+			m_showManager = manager;
 			manager.BeginTransaction().Add(this, tag).Commit();
 		}
 
@@ -149,8 +157,10 @@ namespace Android.Support.V4.App
 				return;
 			m_dismissed = true;
 			Dialog?.Dismiss();
-			if (m_added)
-				FragmentManager.BeginTransaction().Remove(this).Commit();
+			// Also when the showing transaction is still pending: the removal follows it.
+			if (m_added || m_showManager != null)
+				(FragmentManager ?? m_showManager).BeginTransaction().Remove(this).Commit();
+			m_showManager = null;
 		}
 
 		public void DismissAllowingStateLoss() => Dismiss();

@@ -1,4 +1,4 @@
-// Stands in for the Android platform: Android.Graphics (bitmaps without pixels) and Android.Text (spannable text).
+// Stands in for the Android platform: Android.Graphics.Drawables and Android.Text (spannable text).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,31 +7,13 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 
-namespace Android.Graphics
-{
-	// No pixels: a decoded bitmap keeps the bytes it came from, a resource one its id.
-	public sealed class Bitmap : Java.Lang.Object
-	{
-		internal byte[] m_data;
-		internal int m_resId;
-		public bool IsRecycled { get; private set; }
-		public void Recycle() => IsRecycled = true;
-	}
-
-	public static class BitmapFactory
-	{
-		// Null when the bytes are empty, as for data that does not decode.
-		public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
-			=> length <= 0 ? null : new Bitmap { m_data = data.Skip(offset).Take(length).ToArray() };
-
-		// A blank placeholder for a drawable the resources know, else null.
-		public static Bitmap DecodeResource(Resources res, int id) => ResTable.NameOf("drawable", id) == null ? null : new Bitmap { m_resId = id };
-	}
-}
-
 namespace Android.Graphics.Drawables
 {
-	public abstract class Drawable : Java.Lang.Object { }
+	public abstract class Drawable : Java.Lang.Object
+	{
+		public ColorFilter ColorFilter { get; private set; }
+		public void SetColorFilter(ColorFilter cf) => ColorFilter = cf;
+	}
 
 	public class BitmapDrawable : Drawable
 	{

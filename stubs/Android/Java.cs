@@ -98,3 +98,9 @@ namespace Android.Runtime
 
 	public sealed class GeneratedEnumAttribute : Attribute { }
 }
+
+namespace Java.Util
+{
+	// Imported by the app, nothing of it used.
+	internal static class Placeholder { }
+}

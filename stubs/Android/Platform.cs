@@ -36,12 +36,28 @@ namespace Android.Runtime
 			Toasts.Clear();
 			Dialogs.Clear();
 			Snackbars.Clear();
+			Notifications.Clear();
+			Spoken.Clear();
+			OutsideRequests.Clear();
+			Popup = null;
+			s_services.Clear();
+			s_providers.Clear();
 			var type = applicationType ?? typeof(Application);
 			PackageName ??= type.Namespace?.ToLowerInvariant() ?? "app";
 			var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			App = (Application) (type.GetConstructor(flags, null, new[] { typeof(IntPtr), typeof(JniHandleOwnership) }, null) is ConstructorInfo c
 				? c.Invoke(new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer })
 				: Activator.CreateInstance(type, true));
+			// The app's content providers are made before the application's OnCreate.
+			foreach (var t in type.Assembly.GetTypes())
+			{
+				if (t.IsAbstract || !typeof(ContentProvider).IsAssignableFrom(t) || t.GetCustomAttribute<ContentProviderAttribute>() is not ContentProviderAttribute cp)
+					continue;
+				var provider = (ContentProvider) Activator.CreateInstance(t, true);
+				foreach (var authority in cp.Authorities)
+					s_providers[authority] = provider;
+				provider.OnCreate();
+			}
 			App.OnCreate();
 			return App;
 		}
@@ -56,10 +72,15 @@ namespace Android.Runtime
 		public static List<string> Toasts { get; } = new List<string>();
 		public static List<Dialog> Dialogs { get; } = new List<Dialog>();
 
-		// The back key: cancels the top dialog if it is cancelable, else goes to the top activity.
+		// The back key: answers a pending outside request Canceled, else closes the popup menu,
+		// else cancels the top dialog if it is cancelable, else goes to the top activity.
 		public static void Back() => Looper.MainLooper.Post(() =>
 		{
-			if (Dialogs.Count > 0)
+			if (OutsideRequests.Count > 0)
+				Answer(null);
+			else if (Popup != null)
+				Popup.Dismiss();
+			else if (Dialogs.Count > 0)
 				Dialogs[^1].OnBackPressed();
 			else
 				Top?.OnBackPressed();
@@ -77,6 +98,15 @@ namespace Android.Runtime
 		// has the id.
 		public static bool SelectMenuItem(int itemId)
 		{
+			var popup = Popup;
+			if (popup != null)
+			{
+				var p = popup.Menu.FindItem(itemId);
+				if (p == null || !p.IsVisible || !p.IsEnabled)
+					return false;
+				Looper.MainLooper.Post(() => popup.PerformItemClick(itemId), 0, null);
+				return true;
+			}
 			var top = Top;
 			if (top == null)
 				return false;
@@ -96,6 +126,84 @@ namespace Android.Runtime
 				return false;
 			Looper.MainLooper.Post(() => bar.PerformItemClick(itemId), 0, null);
 			return true;
+		}
+
+		// The open popup menu, if any.
+		public static Android.Widget.PopupMenu Popup { get; internal set; }
+
+		// The notifications showing, by id.
+		public static SortedDictionary<int, Notification> Notifications { get; } = new SortedDictionary<int, Notification>();
+
+		// What text-to-speech has spoken, in order.
+		public static List<string> Spoken { get; } = new List<string>();
+
+		// The device's network (ConnectivityManager); true unless a test sets it.
+		public static bool NetworkConnected { get; set; } = true;
+
+		// The app's version, as its package manager reports it.
+		public static string VersionName { get; set; } = "1.0";
+		public static int VersionCode { get; set; } = 1;
+
+		internal static readonly Dictionary<Type, Service> s_services = new Dictionary<Type, Service>();
+		internal static readonly Dictionary<string, ContentProvider> s_providers = new Dictionary<string, ContentProvider>();
+
+		// The running services.
+		public static IReadOnlyCollection<Service> Services => s_services.Values.ToList();
+
+		// An intent for another app (an action and no component: camera, gallery, crop, chooser),
+		// waiting for the host's answer. The activity that started it is paused meanwhile.
+		public sealed class OutsideRequest
+		{
+			internal OutsideRequest(Intent intent, int requestCode, Activity caller, Support.V4.App.Fragment fragment)
+			{
+				Intent = intent;
+				m_requestCode = requestCode;
+				m_caller = caller;
+				m_fragment = fragment;
+			}
+
+			internal readonly int m_requestCode;
+			internal readonly Activity m_caller;
+			internal readonly Support.V4.App.Fragment m_fragment;
+
+			// As started: a chooser's target is its extra Intent.ExtraIntent.
+			public Intent Intent { get; }
+		}
+
+		public static List<OutsideRequest> OutsideRequests { get; } = new List<OutsideRequest>();
+
+		// Answers the oldest outside request, posted to the looper: Ok with the file (the result's
+		// Data is its address; a file that the intent, or a chooser's target, names an output
+		// address for (MediaStore.ExtraOutput) is copied there), or Canceled when file is null.
+		// False when none is waiting.
+		public static bool AnswerOutside(string file)
+		{
+			if (OutsideRequests.Count == 0)
+				return false;
+			Looper.MainLooper.Post(() => Answer(file), 0, null);
+			return true;
+		}
+
+		static void Answer(string file)
+		{
+			if (OutsideRequests.Count == 0)
+				return;
+			var r = OutsideRequests[0];
+			OutsideRequests.RemoveAt(0);
+			Intent data = null;
+			if (file != null)
+			{
+				var target = r.Intent.Action == Intent.ActionChooser ? (Intent) r.Intent.GetParcelableExtra(Intent.ExtraIntent) : r.Intent;
+				if (target.GetParcelableExtra(Android.Provider.MediaStore.ExtraOutput) is Android.Net.Uri output)
+					File.Copy(file, output.Path, true);
+				data = new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(file)));
+			}
+			if (r.m_caller == null)
+				return;
+			if (r.m_requestCode >= 0)
+				r.m_caller.DeliverResult(r.m_requestCode, r.m_fragment, file != null ? Result.Ok : Result.Canceled, data);
+			if (r.m_caller == Top)
+				r.m_caller.MoveTo(3);
 		}
 
 		static IEnumerable<Support.V7.Widget.ActionMenuView> Toolbars(Android.Views.View v)
@@ -120,6 +228,7 @@ namespace Android
 		public sealed class Id
 		{
 			public const int Content = 0x01020002;
+			public const int Edit = 0x01020003;
 			public const int Home = 0x0102002c;
 			public const int Icon = 0x01020006;
 			public const int List = 0x0102000a;
@@ -135,7 +244,9 @@ namespace Android
 
 		public sealed class String
 		{
+			public const int Cancel = 0x01040000;
 			public const int No = 0x01040009;
+			public const int Ok = 0x0104000a;
 			public const int Yes = 0x01040013;
 		}
 

@@ -189,6 +189,8 @@ namespace Android.Content.Res
 		{
 			[Android.Resource.String.Yes] = "OK",
 			[Android.Resource.String.No] = "Cancel",
+			[Android.Resource.String.Ok] = "OK",
+			[Android.Resource.String.Cancel] = "Cancel",
 		};
 		internal static string PlatformString(int id) => s_platformStrings.GetValueOrDefault(id);
 

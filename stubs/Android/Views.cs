@@ -40,6 +40,11 @@ namespace Android.Views
 		public View(Context context, IAttributeSet attrs) : this(context) { }
 		public View(Context context, IAttributeSet attrs, int defStyle) : this(context) { }
 
+		static int s_nextGeneratedId;
+
+		// An id for a view made in code, below the ids of resources, as Android gives.
+		public static int GenerateViewId() => System.Threading.Interlocked.Increment(ref s_nextGeneratedId);
+
 		public Context Context { get; }
 		public Resources Resources => Context.Resources;
 		public int Id { get; set; }

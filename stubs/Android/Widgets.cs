@@ -117,6 +117,64 @@ namespace Android.Widget
 			base.Apply(a);
 			SetImageResource(ResTable.IdOfRef(a["src"]));
 		}
+
+		public ColorFilter ColorFilter { get; private set; }
+		public void SetColorFilter(ColorFilter cf) => ColorFilter = cf;
+	}
+
+	public class ImageButton : ImageView
+	{
+		public ImageButton(Context context) : base(context) { }
+		public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public ImageButton(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+	}
+
+	public class CheckBox : Button, ICheckable
+	{
+		public CheckBox(Context context) : base(context) { }
+		public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public CheckBox(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+
+		public bool Checked { get; set; }
+		public void Toggle() => Checked = !Checked;
+
+		internal override void Apply(XmlAttributes a)
+		{
+			base.Apply(a);
+			if (a["checked"] is string c)
+				Checked = bool.Parse(c);
+		}
+	}
+
+	// Zoom in and out buttons; the host presses them with PerformZoomIn / PerformZoomOut.
+	public class ZoomControls : LinearLayout
+	{
+		public ZoomControls(Context context) : base(context) { }
+		public ZoomControls(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+		public event EventHandler ZoomInClick;
+		public event EventHandler ZoomOutClick;
+		public bool IsZoomInEnabled { get; private set; } = true;
+		public bool IsZoomOutEnabled { get; private set; } = true;
+
+		public void SetIsZoomInEnabled(bool isEnabled) => IsZoomInEnabled = isEnabled;
+		public void SetIsZoomOutEnabled(bool isEnabled) => IsZoomOutEnabled = isEnabled;
+
+		public bool PerformZoomIn()
+		{
+			if (!IsZoomInEnabled)
+				return false;
+			ZoomInClick?.Invoke(this, EventArgs.Empty);
+			return true;
+		}
+
+		public bool PerformZoomOut()
+		{
+			if (!IsZoomOutEnabled)
+				return false;
+			ZoomOutClick?.Invoke(this, EventArgs.Empty);
+			return true;
+		}
 	}
 
 	public interface IAdapter : IJavaObject
@@ -294,6 +352,32 @@ namespace Android.Widget
 		{
 			SelectedItemPosition = Count == 0 ? InvalidPosition : Math.Clamp(SelectedItemPosition, 0, Count - 1);
 			Layout(SelectedItemPosition < 0 ? Enumerable.Empty<int>() : new[] { SelectedItemPosition });
+		}
+	}
+
+	// Each item's view is the layout's text1 TextView (or the layout itself) showing the item's text.
+	public class ArrayAdapter<T> : BaseAdapter
+	{
+		readonly Context m_context;
+		readonly int m_resource;
+		readonly IList<T> m_objects;
+
+		public ArrayAdapter(Context context, int textViewResourceId, IList<T> objects)
+		{
+			m_context = context;
+			m_resource = textViewResourceId;
+			m_objects = objects;
+		}
+
+		public override int Count => m_objects.Count;
+		public override long GetItemId(int position) => position;
+
+		public override View GetView(int position, View convertView, ViewGroup parent)
+		{
+			var view = convertView ?? LayoutInflater.From(m_context).Inflate(m_resource, parent, false);
+			var text = view as TextView ?? view.FindViewById<TextView>(Android.Resource.Id.Text1);
+			text.Text = m_objects[position]?.ToString();
+			return view;
 		}
 	}
 
