@@ -11,7 +11,8 @@ namespace VellaZa.MonoDroid
 {
 	/// <summary>
 	/// The application of a chess app: it keeps the current game (saved to the preferences when
-	/// AutoSave is on), the games added to its history, and its files under the app's data folder.
+	/// AutoSave is on), the games added to its history in this run, and its files under the app's
+	/// data folder.
 	/// </summary>
 	public class ChessApplication : Application
 	{
@@ -79,13 +80,8 @@ namespace VellaZa.MonoDroid
 		}
 
 		/// <summary>
-		/// The games added to the history in this run, oldest first.
+		/// Keeps the game in the history of this run.
 		/// </summary>
-		public IList<CBGame> History
-		{
-			get { return m_lstHistory; }
-		}
-
 		public void AddToHistory( CBGame _gm)
 		{
 			m_lstHistory.Add( _gm);
