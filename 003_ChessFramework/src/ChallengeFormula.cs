@@ -18,8 +18,8 @@ namespace ChessFrameWork
         /// Command ids accepted by SetByCommandId; any other id changes no strength or clock
         /// setting but still recomputes the Elo range.
         /// </summary>
-        private const int COMMAND_STRENGTH = 65;
-        private const int COMMAND_CLOCK = 66;
+        public const int COMMAND_STRENGTH = 65;
+        public const int COMMAND_CLOCK = 66;
 
         private FrameWork.Range m_eloRange;
         private FrameWork.Range m_totalTimeRange;

@@ -90,6 +90,59 @@ namespace FrameWork
 			}
 		}
 
+		public string Email
+		{
+			get
+			{
+				return this.m_sEmail;
+			}
+			set
+			{
+				this.m_sEmail = value;
+			}
+		}
+
+		public string FirstName
+		{
+			get
+			{
+				return this.m_sFirstName;
+			}
+			set
+			{
+				this.m_sFirstName = value;
+			}
+		}
+
+		public string LastName
+		{
+			get
+			{
+				return this.m_sLastName;
+			}
+			set
+			{
+				this.m_sLastName = value;
+			}
+		}
+
+		public string FreeText
+		{
+			get
+			{
+				return this.m_sFreeText;
+			}
+			set
+			{
+				this.m_sFreeText = value;
+			}
+		}
+
+		/// <summary>
+		/// Set when the password was edited, so that the change is sent to the server.
+		/// </summary>
+		public bool PWDChanged { get; set; }
+
 		public CPlayerRank Rank
 		{
 			get

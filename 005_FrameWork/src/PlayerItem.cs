@@ -32,6 +32,10 @@ namespace FrameWork
 			{
 				return this.m_strUserId;
 			}
+			set
+			{
+				this.SetUserId(value);
+			}
 		}
 
 		public string GetUserIdStr()

@@ -273,6 +273,21 @@ namespace PlayChess {
 			// aapt resource value: 2131427411
 			public const int txt_ok = 2131427411;
 			
+			// aapt resource value: 2131427412
+			public const int editBlackMask = 2131427412;
+			
+			// aapt resource value: 2131427413
+			public const int editEventMask = 2131427413;
+			
+			// aapt resource value: 2131427414
+			public const int editWhiteMask = 2131427414;
+			
+			// aapt resource value: 2131427415
+			public const int spnClock = 2131427415;
+			
+			// aapt resource value: 2131427416
+			public const int spnStrength = 2131427416;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1220,6 +1235,12 @@ namespace PlayChess {
 			
 			// aapt resource value: 2130903302
 			public const int viw_pymt_acc_info = 2130903302;
+			
+			// aapt resource value: 2130903303
+			public const int filter_edit = 2130903303;
+			
+			// aapt resource value: 2130903304
+			public const int formula_edit = 2130903304;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

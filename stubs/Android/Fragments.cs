@@ -42,6 +42,8 @@ namespace Android.Support.V4.App
 			TargetRequestCode = requestCode;
 		}
 
+		public void StartActivity(Intent intent) => (Activity ?? throw new InvalidOperationException($"Fragment {this} not attached to Activity")).StartActivity(intent);
+
 		// The result comes back to this fragment's OnActivityResult.
 		public void StartActivityForResult(Intent intent, int requestCode)
 		{
