@@ -18,6 +18,7 @@ namespace Android.OS
 		readonly List<Msg> m_queue = new List<Msg>();
 		Thread m_thread;
 		bool m_quit;
+		long m_lastRun;
 
 		Looper() { SyncContext = new LooperSynchronizationContext(this); }
 
@@ -48,6 +49,21 @@ namespace Android.OS
 		public bool RunUntil(Func<bool> done, int timeoutMillis) => Pump(done, Environment.TickCount64 + timeoutMillis);
 
 		public void Loop() => Pump(() => m_quit, long.MaxValue);
+
+		// Runs messages until none has been due for quietMillis (true) or the time is up (false):
+		// what the app does in answer to an input, replies from the network included.
+		public bool RunUntilQuiet(int quietMillis, int timeoutMillis)
+		{
+			m_lastRun = Environment.TickCount64;
+			return RunUntil(() => Environment.TickCount64 - m_lastRun >= quietMillis, timeoutMillis);
+		}
+
+		// Drops every waiting message, as a new start of the app's process does.
+		public void Clear()
+		{
+			lock (m_queue)
+				m_queue.Clear();
+		}
 
 		public void Quit()
 		{
@@ -83,7 +99,11 @@ namespace Android.OS
 							Monitor.Wait(m_queue, (int) Math.Min(wait, 10)); // re-checks the condition often
 						}
 					}
-					msg?.Run();
+					if (msg != null)
+					{
+						msg.Run();
+						m_lastRun = Environment.TickCount64;
+					}
 				}
 			}
 			finally
