@@ -39,7 +39,10 @@ namespace Android.Content.Res
 			return ResTable.Format(ResTable.Text(item), formatArgs);
 		}
 
-		public int GetIdentifier(string name, string defType, string defPackage) => ResTable.IdOf(defType, name, false, true);
+		// 0 for a value (string, array, ...) that no values file holds, as Android has no such
+		// resource then, even where a Resource class names it.
+		public int GetIdentifier(string name, string defType, string defPackage)
+			=> defType is "string" or "array" or "integer" or "plurals" && ResTable.Value(defType, name) == null ? 0 : ResTable.IdOf(defType, name, false, true);
 
 		public string GetResourceEntryName(int resid) => ResTable.NameOf(null, resid) ?? throw new NotFoundException($"#0x{resid:x}");
 	}
