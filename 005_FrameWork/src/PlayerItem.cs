@@ -30,7 +30,7 @@ namespace FrameWork
 		{
 			get
 			{
-				return this.m_strUserId;
+				return this.m_aData.UID;
 			}
 			set
 			{

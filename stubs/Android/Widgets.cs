@@ -48,7 +48,13 @@ namespace Android.Widget
 		public string Text
 		{
 			get => m_text;
-			set => m_text = value ?? "";
+			set
+			{
+				// As on Android, changed text hides the error it was shown with.
+				if (m_text != (value ?? ""))
+					Error = null;
+				m_text = value ?? "";
+			}
 		}
 
 		// Keeps the characters; the spans are not drawn.

@@ -116,6 +116,22 @@ namespace LobbyServer
 			}
 		}
 
+		/// <summary>
+		/// Closes a logged-on user's connection as a lost link does; the user may log on again.
+		/// </summary>
+		public bool Drop(string _strUID)
+		{
+			lock (m_lock)
+			{
+				LobbyClient c = LoggedOn.FirstOrDefault(o => o.m_strName.Equals(_strUID, StringComparison.InvariantCultureIgnoreCase));
+				if (c == null)
+					return false;
+				Leave(c);
+				m_log.WriteLine(c + " dropped");
+				return true;
+			}
+		}
+
 		void AcceptLoop()
 		{
 			while (true)
