@@ -29,7 +29,8 @@ namespace ChessFrameWork
         // Setters
         public void SetAuthenticationData( AuthenticationData rAD )
         {
-            // Copies the nickname, password, hint and login mode from the authentication data.
+            // Copies the user id, nickname, password, hint and login mode from the authentication data.
+            SetUserId( rAD.UID );
             m_aData.UserName    = rAD.Nickname;
             m_aData.PWD         = rAD.PWD;
             m_aData.PasswordHint= rAD.Hint;

@@ -74,6 +74,7 @@ namespace FrameWork
 			}
 			set
 			{
+				this.PWDChanged |= this.m_sPassword != value;
 				this.m_sPassword = value;
 			}
 		}
@@ -139,7 +140,7 @@ namespace FrameWork
 		}
 
 		/// <summary>
-		/// Set when the password was edited, so that the change is sent to the server.
+		/// Set when PWD is given another value, so that the change is sent to the server.
 		/// </summary>
 		public bool PWDChanged { get; set; }
 

@@ -13,8 +13,9 @@ namespace Android.Graphics
 	public sealed class Bitmap : Java.Lang.Object
 	{
 		internal SKBitmap m_sk;
-		// A drawable's blank placeholder keeps the drawable's id.
+		// A drawable's blank placeholder keeps the drawable's id; a bitmap made of a size is blank.
 		internal int m_resId;
+		internal bool m_blank;
 
 		internal Bitmap(SKBitmap sk) { m_sk = sk; }
 
@@ -22,7 +23,7 @@ namespace Android.Graphics
 		public enum Config { Alpha8 = 1, Rgb565 = 3, Argb8888 = 5 }
 
 		// Transparent, of this size.
-		public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(new SKBitmap(width, height));
+		public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(new SKBitmap(width, height)) { m_blank = true };
 
 		public int Width => m_sk.Width;
 		public int Height => m_sk.Height;

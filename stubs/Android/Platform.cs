@@ -206,6 +206,14 @@ namespace Android.Runtime
 				r.m_caller.MoveTo(3);
 		}
 
+		// What a bitmap shows, for the device: a picture's size (WxH) when it was made from image
+		// data, a drawable's name when it is that drawable's placeholder; else null.
+		public static string PictureSize(Android.Graphics.Bitmap bitmap)
+			=> bitmap == null || bitmap.m_blank || bitmap.m_resId != 0 ? null : $"{bitmap.Width}x{bitmap.Height}";
+
+		public static string DrawableName(Android.Graphics.Bitmap bitmap)
+			=> bitmap == null || bitmap.m_resId == 0 ? null : Android.Content.Res.ResTable.NameOf("drawable", bitmap.m_resId);
+
 		static IEnumerable<Support.V7.Widget.ActionMenuView> Toolbars(Android.Views.View v)
 		{
 			if (v.Visibility != Android.Views.ViewStates.Visible)

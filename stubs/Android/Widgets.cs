@@ -48,11 +48,21 @@ namespace Android.Widget
 		public string Text
 		{
 			get => m_text;
-			set => m_text = value ?? "";
+			set
+			{
+				m_text = value ?? "";
+				TextFormatted = null;
+			}
 		}
 
-		// Keeps the characters; the spans are not drawn.
-		public void SetText(Java.Lang.ICharSequence text, BufferType type) => Text = text?.ToString();
+		// The text with its spans as SetText had it (null after Text is set); the spans are not drawn.
+		public Java.Lang.ICharSequence TextFormatted { get; private set; }
+
+		public void SetText(Java.Lang.ICharSequence text, BufferType type)
+		{
+			Text = text?.ToString();
+			TextFormatted = text;
+		}
 
 		public string Error { get; set; }
 

@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using Android.App;
+using Android.Graphics.Drawables;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
@@ -321,7 +322,9 @@ namespace Device
 			if (id != null)
 				parts.Add("#" + id);
 			if (v is TextView t && (t.Text.Length > 0 || v is EditText))
-				parts.Add($"\"{t.Text}\"");
+				parts.Add($"\"{WithImages(t)}\"");
+			if (v is ImageView iv && Platform.PictureSize((iv.Drawable as BitmapDrawable)?.Bitmap) is string size)
+				parts.Add("picture " + size);
 			if (v is ICheckable c)
 				parts.Add(c.Checked ? "checked" : "unchecked");
 			if (v is Spinner s)
@@ -339,6 +342,19 @@ namespace Device
 			if (parts.Count == 0 && !(v is Button || v is ImageButton))
 				return null;
 			return v.GetType().Name + " " + string.Join(" ", parts);
+		}
+
+		// The text with each image in it (a flag) as [drawable name].
+		static string WithImages(TextView t)
+		{
+			string text = t.Text;
+			if (t.TextFormatted is Android.Text.ISpanned spanned)
+				foreach (var img in spanned.GetSpans(0, text.Length, null).OfType<Android.Text.Style.ImageSpan>().OrderByDescending(spanned.GetSpanStart))
+				{
+					int start = spanned.GetSpanStart(img);
+					text = text[..start] + $"[{Platform.DrawableName((img.Drawable as BitmapDrawable)?.Bitmap) ?? "image"}]" + text[spanned.GetSpanEnd(img)..];
+				}
+			return text;
 		}
 
 		static string Texts(View v) => string.Join(" ", Tree(v).OfType<TextView>().Select(t => t.Text).Where(s => s.Length > 0));
