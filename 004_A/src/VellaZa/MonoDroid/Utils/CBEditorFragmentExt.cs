@@ -22,8 +22,21 @@ namespace VellaZa.MonoDroid.Utils
 		{
 		}
 
+		/// <summary>
+		/// The data context of the views: set anew, it fills them again once they are there.
+		/// </summary>
 		[Retain( PARAM_DATA)]
-		public T Data { get; set; }
+		public T Data
+		{
+			get { return m_data; }
+			set
+			{
+				m_data = value;
+				if ( View != null)
+					LoadData();
+			}
+		}
+		T m_data;
 
 		protected virtual bool ValidatesAsync
 		{
