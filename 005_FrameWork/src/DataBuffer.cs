@@ -156,7 +156,9 @@ namespace FrameWork
 
 		public void WriteByte(byte _bVal)
 		{
-			this.m_pBuffer[this.Put(1)] = _bVal;
+			// Put may grow the buffer, so it comes before the buffer is read.
+			int nPos = this.Put(1);
+			this.m_pBuffer[nPos] = _bVal;
 		}
 
 		public void WriteBYTE(byte _bVal)

@@ -62,6 +62,8 @@ namespace Android.App
 		internal Activity m_caller;
 		internal int m_requestCode = -1;
 		internal Support.V4.App.Fragment m_requestFragment;
+		// Called once when the activity starts again.
+		internal Action m_onStart;
 		internal Result m_resultCode;
 		internal Intent m_resultData;
 		readonly List<Action> m_results = new List<Action>();
@@ -149,6 +151,9 @@ namespace Android.App
 						break;
 					case 2:
 						OnStart();
+						var started = m_onStart;
+						m_onStart = null;
+						started?.Invoke();
 						break;
 					case 3:
 						foreach (var deliver in m_results.ToList())

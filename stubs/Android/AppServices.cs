@@ -3,6 +3,9 @@
 // text-to-speech (recorded as text in Platform.Spoken).
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
@@ -134,10 +137,14 @@ namespace Android.App
 		public void Cancel(int id) => Platform.Notifications.Remove(id);
 	}
 
+	// An activity's searchable configuration: the provider of its suggestions.
 	public class SearchableInfo : Java.Lang.Object
 	{
-		internal SearchableInfo(ComponentName activity) { SearchActivity = activity; }
+		internal SearchableInfo(ComponentName activity, Type type) { SearchActivity = activity; m_activity = type; }
+		internal readonly Type m_activity;
 		public ComponentName SearchActivity { get; }
+		public string SuggestAuthority { get; internal set; }
+		public string SuggestSelection { get; internal set; }
 	}
 
 	public class SearchManager : Java.Lang.Object
@@ -146,7 +153,17 @@ namespace Android.App
 		public const string SuggestColumnText1 = "suggest_text_1";
 		public const string SuggestColumnIntentQuery = "suggest_intent_query";
 
-		public SearchableInfo GetSearchableInfo(ComponentName componentName) => new SearchableInfo(componentName);
+		// What the activity's "android.app.searchable" meta-data (an xml resource) says, or null.
+		public SearchableInfo GetSearchableInfo(ComponentName componentName)
+		{
+			var type = Platform.App.GetType().Assembly.GetType(componentName.ClassName);
+			var meta = type?.GetCustomAttributes<MetaDataAttribute>().FirstOrDefault(m => m.Name == "android.app.searchable");
+			string file = meta == null ? null : Content.Res.ResTable.File("xml", Content.Res.ResTable.IdOfRef(meta.Resource));
+			if (file == null)
+				return null;
+			var a = new Views.XmlAttributes(XElement.Load(file));
+			return new SearchableInfo(componentName, type) { SuggestAuthority = a["searchSuggestAuthority"], SuggestSelection = a["searchSuggestSelection"] };
+		}
 	}
 }
 

@@ -17,6 +17,9 @@ namespace Android.Views
 		bool IsChecked { get; }
 		bool IsVisible { get; }
 		View ActionView { get; }
+		bool IsActionViewExpanded { get; }
+		bool ExpandActionView();
+		bool CollapseActionView();
 		IMenuItem SetEnabled(bool enabled);
 		IMenuItem SetChecked(bool @checked);
 		IMenuItem SetVisible(bool visible);
@@ -62,6 +65,23 @@ namespace Android.Views
 		public bool IsVisible { get; private set; } = true;
 		public View ActionView { get; internal set; }
 		internal Support.V4.View.MenuItemCompat.IOnActionExpandListener ExpandListener;
+		public bool IsActionViewExpanded { get; private set; }
+
+		// The action view shows in the action bar while expanded; the listener may refuse either.
+		public bool ExpandActionView()
+		{
+			if (ActionView == null || IsActionViewExpanded || ExpandListener?.OnMenuItemActionExpand(this) == false)
+				return false;
+			return IsActionViewExpanded = true;
+		}
+
+		public bool CollapseActionView()
+		{
+			if (!IsActionViewExpanded || ExpandListener?.OnMenuItemActionCollapse(this) == false)
+				return false;
+			IsActionViewExpanded = false;
+			return true;
+		}
 
 		public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
 		public IMenuItem SetChecked(bool @checked) { IsChecked = @checked; return this; }

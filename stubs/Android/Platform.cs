@@ -73,7 +73,8 @@ namespace Android.Runtime
 		public static List<Dialog> Dialogs { get; } = new List<Dialog>();
 
 		// The back key: answers a pending outside request Canceled, else closes the popup menu,
-		// else cancels the top dialog if it is cancelable, else goes to the top activity.
+		// else cancels the top dialog if it is cancelable, else collapses an expanded action view,
+		// else goes to the top activity.
 		public static void Back() => Looper.MainLooper.Post(() =>
 		{
 			if (OutsideRequests.Count > 0)
@@ -82,6 +83,8 @@ namespace Android.Runtime
 				Popup.Dismiss();
 			else if (Dialogs.Count > 0)
 				Dialogs[^1].OnBackPressed();
+			else if (Top?.m_menu?.m_items.FirstOrDefault(i => i.IsActionViewExpanded) is Android.Views.MenuItem item)
+				item.CollapseActionView();
 			else
 				Top?.OnBackPressed();
 		}, 0, null);
@@ -92,8 +95,8 @@ namespace Android.Runtime
 		// The top activity's options menu (null until made, on the looper's turn after it resumes).
 		public static Android.Views.IMenu OptionsMenu => Top?.m_menu;
 
-		// Picks the item of this id: in the open popup menu, else the top activity's options menu,
-		// else a toolbar (ActionMenuView) of its views; android.R.id.home is the action bar's up
+		// Picks the item of this id: in the open popup menu, else the top activity's options menu
+		// (expanding its action view when the app does not take the item), else a toolbar (ActionMenuView) of its views; android.R.id.home is the action bar's up
 		// button when shown. The pick is posted to the looper; false when no visible, enabled item
 		// has the id.
 		public static bool SelectMenuItem(int itemId)
@@ -118,7 +121,11 @@ namespace Android.Runtime
 			var item = top.m_menu?.FindItem(itemId);
 			if (item != null && item.IsVisible && item.IsEnabled)
 			{
-				Looper.MainLooper.Post(() => top.SelectMenuItem(item), 0, null);
+				Looper.MainLooper.Post(() =>
+				{
+					if (!top.SelectMenuItem(item))
+						item.ExpandActionView();
+				}, 0, null);
 				return true;
 			}
 			var bar = Toolbars(top.Window.DecorView).FirstOrDefault(t => t.Menu.FindItem(itemId) is Android.Views.IMenuItem i && i.IsVisible && i.IsEnabled);
@@ -145,7 +152,8 @@ namespace Android.Runtime
 		public static int VersionCode { get; set; } = 1;
 
 		internal static readonly Dictionary<Type, Service> s_services = new Dictionary<Type, Service>();
-		internal static readonly Dictionary<string, ContentProvider> s_providers = new Dictionary<string, ContentProvider>();
+		// By authority; an address's authority comes lower case out of System.Uri.
+		internal static readonly Dictionary<string, ContentProvider> s_providers = new Dictionary<string, ContentProvider>(StringComparer.OrdinalIgnoreCase);
 
 		// The running services.
 		public static IReadOnlyCollection<Service> Services => s_services.Values.ToList();

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
+using Android.Content.Res;
 using Android.Runtime;
 using Android.Util;
 using Android.Views;
@@ -60,17 +61,61 @@ namespace Android.Support.V7.Widget
 		}
 	}
 
+	// The search box of an action bar: its text field (search_src_text), the suggestions of the
+	// searchable's provider for the text (search_suggestions), asked for at each change of the
+	// text as Android's SearchManager asks, and a submit button (search_go_btn). Submitting, or
+	// picking a suggestion, sends the query to the searchable activity (Intent.ActionSearch).
 	public class SearchView : LinearLayout
 	{
-		public SearchView(Context context) : base(context) { }
-		public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		readonly EditText m_text;
+		readonly ListView m_suggestions;
+		readonly List<string> m_queries = new List<string>();
+
+		public SearchView(Context context) : this(context, null) { }
+		public SearchView(Context context, IAttributeSet attrs) : base(context, attrs)
+		{
+			m_text = new EditText(context) { Id = ResTable.IdOf("id", "search_src_text", false, true), m_textChanged = Suggest };
+			var go = new ImageButton(context) { Id = ResTable.IdOf("id", "search_go_btn", false, true) };
+			go.Click += (s, e) => Submit(Query);
+			m_suggestions = new ListView(context) { Id = ResTable.IdOf("id", "search_suggestions", false, true) };
+			m_suggestions.ItemClick += (s, e) => Submit(m_queries[e.Position]);
+			AddView(m_text);
+			AddView(go);
+			AddView(m_suggestions);
+		}
 
 		public SearchableInfo SearchableInfo { get; private set; }
-		public string Query { get; private set; } = "";
+		public string Query => m_text.Text;
 
 		public void SetSearchableInfo(SearchableInfo searchable) => SearchableInfo = searchable;
-		// Submitting is not shown: the search goes to the searchable activity on Android.
-		public void SetQuery(string query, bool submit) => Query = query ?? "";
+
+		public void SetQuery(string query, bool submit)
+		{
+			m_text.Text = query;
+			if (submit)
+				Submit(Query);
+		}
+
+		void Suggest()
+		{
+			var texts = new List<string>();
+			m_queries.Clear();
+			var cursor = SearchableInfo?.SuggestAuthority == null || Query.Length == 0 ? null
+				: Context.ContentResolver.Query(Net.Uri.Parse($"content://{SearchableInfo.SuggestAuthority}/search_suggest_query"), null, SearchableInfo.SuggestSelection, new[] { Query }, null);
+			while (cursor != null && cursor.MoveToNext())
+			{
+				texts.Add(cursor.GetString(cursor.GetColumnIndex(SearchManager.SuggestColumnText1)));
+				m_queries.Add(cursor.GetString(cursor.GetColumnIndex(SearchManager.SuggestColumnIntentQuery)));
+			}
+			cursor?.Close();
+			m_suggestions.Adapter = new ArrayAdapter<string>(Context, Android.Resource.Layout.SimpleListItem1, texts);
+		}
+
+		void Submit(string query)
+		{
+			if (SearchableInfo != null)
+				Context.StartActivity(new Intent(Context, SearchableInfo.m_activity).SetAction(Intent.ActionSearch).PutExtra(SearchManager.Query, query));
+		}
 	}
 
 	public class AppCompatTextView : TextView

@@ -48,8 +48,15 @@ namespace Android.Widget
 		public string Text
 		{
 			get => m_text;
-			set => m_text = value ?? "";
+			set
+			{
+				m_text = value ?? "";
+				m_textChanged?.Invoke();
+			}
 		}
+
+		// A stand-in widget that holds this view watches its text.
+		internal Action m_textChanged;
 
 		// Keeps the characters; the spans are not drawn.
 		public void SetText(Java.Lang.ICharSequence text, BufferType type) => Text = text?.ToString();
@@ -281,7 +288,11 @@ namespace Android.Widget
 			Post(() =>
 			{
 				m_layoutPosted = false;
-				Layout();
+				// A stopped activity's window is not laid out: its lists catch up when it starts.
+				if (Context is Android.App.Activity { m_state: < 2, IsFinishing: false } a)
+					a.m_onStart += DataChanged;
+				else
+					Layout();
 			});
 		}
 

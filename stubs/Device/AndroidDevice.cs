@@ -183,11 +183,16 @@ namespace Device
 			Post(() => dlg.PerformClick(which));
 		}
 
-		// The windows a person sees, the topmost first: the dialogs, then the top activity.
+		// The windows a person sees, the topmost first: the dialogs, then the top activity, with
+		// an action view expanded in its action bar.
 		static IEnumerable<View> Windows()
 		{
 			foreach (var d in Enumerable.Reverse(Platform.Dialogs))
 				yield return d.Window.DecorView;
+			if (Platform.OptionsMenu is IMenu menu)
+				for (int i = 0; i < menu.Size(); i++)
+					if (menu.GetItem(i).IsActionViewExpanded)
+						yield return menu.GetItem(i).ActionView;
 			if (Platform.Top != null)
 				yield return Platform.Top.Window.DecorView;
 		}
@@ -235,7 +240,8 @@ namespace Device
 		{
 			var sb = new StringBuilder();
 			var top = Platform.Top;
-			sb.AppendLine(top == null ? "== (no activity)" : $"== {top.GetType().Name} \"{top.Title}\"");
+			// The title bar shows the action bar's title where the app set one.
+			sb.AppendLine(top == null ? "== (no activity)" : $"== {top.GetType().Name} \"{(top as Android.Support.V7.App.AppCompatActivity)?.SupportActionBar.Title ?? top.Title}\"");
 			if (top != null)
 				Print(sb, top.Window.DecorView, 1);
 			if (Platform.OptionsMenu is IMenu menu)
@@ -282,7 +288,9 @@ namespace Device
 			{
 				var item = menu.GetItem(i);
 				if (item.IsVisible)
-					sb.AppendLine($"{kind}: {IdName(item.ItemId)} \"{item.Title}\"{(item.IsEnabled ? "" : " disabled")}{(item.IsChecked ? " checked" : "")}");
+					sb.AppendLine($"{kind}: {IdName(item.ItemId)} \"{item.Title}\"{(item.IsEnabled ? "" : " disabled")}{(item.IsChecked ? " checked" : "")}{(item.IsActionViewExpanded ? " expanded" : "")}");
+				if (item.IsActionViewExpanded)
+					Print(sb, item.ActionView, 1);
 			}
 		}
 

@@ -25,6 +25,9 @@ namespace LobbyServer
 			aGame.Header.WhElo = _white.IsGuest ? 0 : _white.m_account.GetElo(_eRatingType);
 			aGame.Header.BlElo = _black.IsGuest ? 0 : _black.m_account.GetElo(_eRatingType);
 			aGame.Header.ClockParams = _aClock;
+			// The event names the kind of game, for instance "Rated blitz game".
+			string strKind = _eRatingType == RatingType.BULLET ? "bullet" : _eRatingType == RatingType.BLITZ ? "blitz" : "slow";
+			aGame.Header.Event = (_bRated ? "Rated " : "Casual ") + strKind + " game";
 			aGame.Header.SetDate(CBDate.Today());
 			m_gd = new GameDescriptor(aGame);
 			m_anLeft[0] = m_anLeft[1] = (int)(_aClock.StartTicks / 10);
@@ -125,6 +128,7 @@ namespace LobbyServer
 				Id = m_idGame,
 				Title = Header.White,
 				m_strBlack = Header.Black,
+				m_strTourn = Header.Event,
 				m_idWhite = m_white.m_nId,
 				m_idBlack = m_black.m_nId,
 				m_nEloWhite = (short)Header.WhElo,

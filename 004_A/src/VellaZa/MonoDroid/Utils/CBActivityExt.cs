@@ -65,9 +65,13 @@ namespace VellaZa.MonoDroid.Utils
 		{
 		}
 
+		/// <summary>
+		/// Installs the fragment at once, so that it is found by its tag right after.
+		/// </summary>
 		protected void InstallContentFragment( Fragment _frag, string _strTag = null)
 		{
 			SupportFragmentManager.BeginTransaction().Replace( ContentId, _frag, _strTag).Commit();
+			SupportFragmentManager.ExecutePendingTransactions();
 		}
 
 		public override void OnBackPressed()
