@@ -96,9 +96,9 @@ namespace Android.Runtime
 		public static Android.Views.IMenu OptionsMenu => Top?.m_menu;
 
 		// Picks the item of this id: in the open popup menu, else the top activity's options menu
-		// (expanding its action view when the app does not take the item), else a toolbar (ActionMenuView) of its views; android.R.id.home is the action bar's up
-		// button when shown. The pick is posted to the looper; false when no visible, enabled item
-		// has the id.
+		// (expanding the item's action view when the app does not take the item), else a toolbar
+		// (ActionMenuView) of its views; android.R.id.home is the action bar's up button when
+		// shown. The pick is posted to the looper; false when no visible, enabled item has the id.
 		public static bool SelectMenuItem(int itemId)
 		{
 			var popup = Popup;

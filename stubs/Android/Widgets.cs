@@ -289,7 +289,7 @@ namespace Android.Widget
 			{
 				m_layoutPosted = false;
 				// A stopped activity's window is not laid out: its lists catch up when it starts.
-				if (Context is Android.App.Activity { m_state: < 2, IsFinishing: false } a)
+				if (Context is Android.App.Activity { m_state: < 2 } a)
 					a.m_onStart += DataChanged;
 				else
 					Layout();
