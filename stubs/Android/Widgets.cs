@@ -55,8 +55,12 @@ namespace Android.Widget
 					Error = null;
 				m_text = value ?? "";
 				TextFormatted = null;
+				m_textChanged?.Invoke();
 			}
 		}
+
+		// A stand-in widget that holds this view watches its text.
+		internal Action m_textChanged;
 
 		// The text with its spans as SetText had it (null after Text is set); the spans are not drawn.
 		public Java.Lang.ICharSequence TextFormatted { get; private set; }
@@ -294,7 +298,11 @@ namespace Android.Widget
 			Post(() =>
 			{
 				m_layoutPosted = false;
-				Layout();
+				// A stopped activity's window is not laid out: its lists catch up when it starts.
+				if (Context is Android.App.Activity { m_state: < 2 } a)
+					a.m_onStart += DataChanged;
+				else
+					Layout();
 			});
 		}
 
