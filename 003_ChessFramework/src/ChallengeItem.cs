@@ -194,6 +194,10 @@ namespace ChessFrameWork
 			m_clockRange.WriteToDataBuffer(_aBuf);
 			_aBuf.WriteString(m_strTitle);
 			_aBuf.EndSizedWrite();
+			// The client data block is written empty; the server fills in the challenger's.
+			_aBuf.BeginSizedWrite();
+			new ClientData().WriteToDataBuffer(_aBuf);
+			_aBuf.EndSizedWrite();
 		}
 
 		/// <summary>

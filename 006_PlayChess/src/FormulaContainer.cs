@@ -4,7 +4,8 @@ using FrameWork;
 namespace PlayChess
 {
 	/// <summary>
-	/// A challenge formula as the formula editor and the stored settings keep it.
+	/// A challenge formula as the formula editor and the stored settings keep it: its own data,
+	/// then the strength and clock choices, which the formula itself does not write.
 	/// </summary>
 	public class FormulaContainer : IDataBufferSerializable
 	{
@@ -21,12 +22,17 @@ namespace PlayChess
 
 		public bool ReadFromDataBuffer(DataBuffer _pDataBuf)
 		{
-			return Formula.ReadFromDataBuffer(_pDataBuf);
+			bool bOK = Formula.ReadFromDataBuffer(_pDataBuf);
+			Formula.m_eStrengthType = (FormulaStrengthType)_pDataBuf.ReadInt();
+			Formula.m_eClockType = (FormulaClockType)_pDataBuf.ReadInt();
+			return bOK;
 		}
 
 		public void WriteToDataBuffer(DataBuffer _pDataBuf)
 		{
 			Formula.WriteToDataBuffer(_pDataBuf);
+			_pDataBuf.WriteInt((int)Formula.m_eStrengthType);
+			_pDataBuf.WriteInt((int)Formula.m_eClockType);
 		}
 	}
 }

@@ -671,13 +671,6 @@ namespace LobbyServer
 		/// </summary>
 		string OnChallenge(LobbyClient _c, LobbyClient _to, CSocketsMessage _msg)
 		{
-			// The reader expects a sized block of client data after the item, which the client's
-			// writer leaves to the server; an empty one is enough to read the item here.
-			DataBuffer aBuf = _msg.GetPDataBuf();
-			aBuf.SetPos(aBuf.GetLength());
-			aBuf.BeginSizedWrite();
-			new ClientData().WriteToDataBuffer(aBuf);
-			aBuf.EndSizedWrite();
 			ChallengeItem aItem = new ChallengeItem("", _msg);
 			switch (aItem.Status)
 			{
@@ -725,13 +718,17 @@ namespace LobbyServer
 		}
 
 		/// <summary>
-		/// Sends a challenge item with the client data of its challenger after it.
+		/// Sends a challenge item with the client data of its challenger in the item's last block,
+		/// which the client's writer leaves empty.
 		/// </summary>
 		void SendChallenge(ChallengeItem _item, LobbyClient _from, LobbyClient _to)
 		{
 			CSocketsMessage aMsg = _item.GetSocketsMessage();
 			aMsg.Address(_from.m_nId, _to.m_nId);
 			DataBuffer aBuf = aMsg.GetPDataBuf();
+			DataBuffer aEmpty = new DataBuffer();
+			new ClientData().WriteToDataBuffer(aEmpty);
+			aBuf.SetPos(aBuf.GetLength() - 4 - aEmpty.GetLength());
 			aBuf.BeginSizedWrite();
 			(FindClient(_item.ChallengerId) ?? _from).GetClientData().WriteToDataBuffer(aBuf);
 			aBuf.EndSizedWrite();

@@ -65,9 +65,13 @@ namespace VellaZa.MonoDroid.Utils
 		{
 		}
 
+		/// <summary>
+		/// The fragment is in place on return, so that its tag finds it.
+		/// </summary>
 		protected void InstallContentFragment( Fragment _frag, string _strTag = null)
 		{
 			SupportFragmentManager.BeginTransaction().Replace( ContentId, _frag, _strTag).Commit();
+			SupportFragmentManager.ExecutePendingTransactions();
 		}
 
 		public override void OnBackPressed()
