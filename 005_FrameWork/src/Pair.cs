@@ -18,5 +18,19 @@ namespace FrameWork
 		public T1 First { get; set; }
 
 		public T2 Second { get; set; }
+
+		/// <summary>
+		/// Two pairs are equal when their members are, as the formula compares its ranges.
+		/// </summary>
+		public override bool Equals(object _obj)
+		{
+			Pair<T1, T2> other = _obj as Pair<T1, T2>;
+			return other != null && object.Equals(this.First, other.First) && object.Equals(this.Second, other.Second);
+		}
+
+		public override int GetHashCode()
+		{
+			return System.HashCode.Combine(this.First, this.Second);
+		}
 	}
 }

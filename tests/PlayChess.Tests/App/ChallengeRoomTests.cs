@@ -44,17 +44,17 @@ namespace PlayChess.Tests.App
 
 		/// <summary>
 		/// A game of two players of the lobby, started as a challenge and its accept; both players'
-		/// game starts stop at the play session. The game as a guest's list shows it.
+		/// game starts stop at the play session. The game as a watching client's list shows it.
 		/// </summary>
-		static ClientGameItem StartGame(ChessLobbyManager _white, ChessLobbyManager _black, ChessLobbyManager _guest)
+		static ClientGameItem StartGame(ChessLobbyManager _white, ChessLobbyManager _black, ChessLobbyManager _watcher)
 		{
 			_white.SendNewChallenge(new ChallengeItem() { eType = 1, ToBeChallengedId = _black.IdMe, ClockParams = new ClockParams(5, 0, 0), WithClock = true, Rated = true, ColorMode = ChallengeColorMode.WHITE });
 			Assert.True(LobbyTestServer.Pump(() => _black.Challenges.Any(c => c.ChallengerId == _white.IdMe)), "no challenge");
 			_black.AcceptChallenge(_black.Challenges.Single(c => c.ChallengerId == _white.IdMe));
 			for (int i = 0; i < 2; i++)
 				AssertGameStartStops(Record.Exception(() => AppDriver.Until(() => false, 3000)));
-			Assert.True(AppDriver.Until(() => _guest.Games.Any(g => g.m_idWhite == _white.IdMe)), "no game in the list");
-			return _guest.Games.Single(g => g.m_idWhite == _white.IdMe);
+			Assert.True(AppDriver.Until(() => _watcher.Games.Any(g => g.m_idWhite == _white.IdMe)), "no game in the list");
+			return _watcher.Games.Single(g => g.m_idWhite == _white.IdMe);
 		}
 
 		static void Move(ChessLobbyManager _player, ChessLobbyManager _opponent, ClientGameItem _game, string _from, string _to)
@@ -193,6 +193,115 @@ namespace PlayChess.Tests.App
 				Assert.True(AppDriver.Until(() => nota.ContentDescription == "1. e4"), nota.ContentDescription);
 				Assert.Equal("rnbqkbnr/pppppppp/8/8/4P3/8/PPPP1PPP/RNBQKBNR b KQkq e3 0 1", board.ContentDescription);
 				Assert.Equal("W 5:00 B 5:00*", clock.ContentDescription);
+			}
+		}
+
+		/// <summary>
+		/// Chat in a game as far as it goes: a played game's chat needs its play session, which is
+		/// never built, so the chat screen is opened from the menu of the watched game that the
+		/// room follows. Its line reaches the other watcher's chat thread, and the reply shows.
+		/// </summary>
+		[Fact]
+		public void ChatOpenedFromTheGameMenuReachesTheOtherWatcherAndShowsTheReply()
+		{
+			using (LobbyTestServer lobby = PaidLobby())
+			using (AppDriver app = new AppDriver())
+			{
+				RoomHost.Open(app, "anna", "pw1");
+				ChessLobbyManager dora = lobby.LogOn("dora", "pw4", false);
+				ClientGameItem game = StartGame(lobby.LogOn("bert", "pw2", true), lobby.LogOn("carl", "pw3", true), dora);
+				ILWGameSession watched = null;
+				dora.SessionManager.OnGameAttached += (m, s) => watched = s;
+				dora.WatchGame(game);
+				app.Run("menu but_followServer");
+				Assert.True(AppDriver.Until(() => watched != null && app.Top is ServerWatchActivity), "not watching");
+
+				app.Run("menu play_chat");
+				app.Run("type chatMsg Good luck to both");
+				string screen = app.Run("tap chatSend");
+				Assert.Contains("TextView #CHAT_MSG \"Good luck to both\"", screen);
+				Assert.True(AppDriver.Until(() => watched.ChatThread.Count == 1), "not received");
+				Assert.Equal(("anna", "Good luck to both"), (watched.ChatThread[0].SenderName, watched.ChatThread[0].MSG));
+
+				watched.ChatThread.Reply("Thanks, anna");
+				Assert.True(AppDriver.Until(() => ((ListView)app.Top.FindViewById(Resource.Id.chatList)).Count == 2), "no reply");
+				screen = app.Run("screen");
+				Assert.Contains("TextView #CHAT_UID \"dora\"", screen);
+				Assert.Contains("TextView #CHAT_MSG \"Thanks, anna\"", screen);
+			}
+		}
+
+		/// <summary>
+		/// Following the best game: the room's menu opens the server's best game in the watch
+		/// screen, which shows its moves; when it ends the screen loads the next best game and stops
+		/// there at the hidden lookup of AddWatchedToHistory, which files the game it leaves.
+		/// </summary>
+		[Fact]
+		public void FollowingShowsTheBestGameAndGoesOnToTheNextWhenItEnds()
+		{
+			using (LobbyTestServer lobby = PaidLobby())
+			using (AppDriver app = new AppDriver())
+			{
+				RoomHost.Open(app, "anna", "pw1");
+				ChessLobbyManager guest = lobby.LogOn("", "", false);
+				ChessLobbyManager bert = lobby.LogOn("bert", "pw2", true), carl = lobby.LogOn("carl", "pw3", true);
+				ClientGameItem first = StartGame(bert, carl, guest);
+				ClientGameItem next = StartGame(lobby.LogOn("dora", "pw4", true), lobby.LogOn("emil", "pw5", true), guest);
+
+				app.Run("menu but_followServer");
+				Assert.True(AppDriver.Until(() => app.Top is ServerWatchActivity), "not following");
+				Assert.Equal(first.Id, PlayChessApp.Current.LobbyManager.SessionManager.Sessions.Single().IdGame);
+				Move(bert, carl, first, "e2", "e4");
+				Assert.True(AppDriver.Until(() => app.Top.FindViewById(Resource.Id.notation).ContentDescription == "1. e4"), "move not shown");
+				string screen = app.Run("screen");
+				Assert.Contains("PlayBoardView #board <rnbqkbnr/pppppppp/8/8/4P3/8/PPPP1PPP/RNBQKBNR b KQkq e3 0 1>", screen);
+				Assert.Matches("ClockView #clock <W 4:59 B [0-9:]+\\*>", screen);
+
+				carl.Send(new CBGameStatusChange(CBGS.RESIGN, first.Id, carl.IdMe), bert.IdMe);
+				carl.Send(new CBGameStatusChange(CBGS.WHITEWINS, first.Id, carl.IdMe), bert.IdMe);
+				Exception ex = Record.Exception(() => AppDriver.Until(() => false, 3000));
+				Assert.IsType<TypeInitializationException>(ex);
+				Assert.Contains("PlayChessApp.AddWatchedToHistory", ex.StackTrace);
+				Assert.Contains("ServerWatchFragment.OnLoadedDone", ex.StackTrace);
+				Assert.Contains(PlayChessApp.Current.LobbyManager.SessionManager.Sessions, s => s.IdGame == next.Id);
+			}
+		}
+
+		/// <summary>
+		/// The challenge formula form shows the room's formula as the room hands it over (here set
+		/// as the room's reset does, since the resume that loads it stops at LoadFormula) and
+		/// returns the edited one, which the room enacts; saving it then stops at SaveFormula. The
+		/// room offers to reset only a formula that is not the default.
+		/// </summary>
+		[Fact]
+		public void TheFormulaFormEditsTheRoomsFormulaAndTheRoomEnactsIt()
+		{
+			using (LobbyTestServer lobby = PaidLobby())
+			using (AppDriver app = new AppDriver())
+			{
+				RoomHost.Open(app, "anna", "pw1");
+				Assert.Contains("menu: formulaReset \"Reset formula\" disabled", app.Run("screen"));
+				ChessLobbyManager lm = PlayChessApp.Current.LobbyManager;
+				ChallengeFormula formula = new ChallengeFormula();
+				formula.SetByCommandId(ChallengeFormula.COMMAND_STRENGTH, (int)FormulaStrengthType.EQUAL, lm.LocalRating);
+				formula.SetByCommandId(ChallengeFormula.COMMAND_CLOCK, (int)FormulaClockType.BLITZ, lm.LocalRating);
+				lm.HumanFormula = formula;
+
+				string screen = app.Run("menu but_formula");
+				Assert.IsType<FormulaActivity>(app.Top);
+				Assert.Contains("Spinner #spnStrength [2] Equal players", screen);
+				Assert.Contains("Spinner #spnClock [2] Blitz", screen);
+				app.Run("item spnStrength 0");
+				app.Run("item spnClock 4");
+				Exception ex = Record.Exception(() => app.Run("tap BTN_SAVE"));
+				Assert.IsType<TypeInitializationException>(ex);
+				Assert.Contains("PlayChessApp.SaveFormula", ex.StackTrace);
+				Assert.Contains("ChallengesFragment.OnActivityResult", ex.StackTrace);
+
+				Assert.Equal((FormulaStrengthType.STRONGER, FormulaClockType.SLOW), (lm.HumanFormula.m_eStrengthType, lm.HumanFormula.m_eClockType));
+				Assert.Equal(PredefinedClockRanges.SLOW_TIME, lm.HumanFormula.TotalTimeRange);
+				// Stronger players: 1 to 2000 above the rating the room handed over.
+				Assert.Equal((formula.EloRange.Min + 181, formula.EloRange.Min + 2180), (lm.HumanFormula.EloRange.Min, lm.HumanFormula.EloRange.Max));
 			}
 		}
 	}
