@@ -15,6 +15,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using Android.Support.V7.App;
 using Android.Support.V7.Widget;
 
 namespace Device
@@ -235,7 +236,8 @@ namespace Device
 		{
 			var sb = new StringBuilder();
 			var top = Platform.Top;
-			sb.AppendLine(top == null ? "== (no activity)" : $"== {top.GetType().Name} \"{top.Title}\"");
+			// The title the action bar shows, where the activity has one and it was given one.
+			sb.AppendLine(top == null ? "== (no activity)" : $"== {top.GetType().Name} \"{(top as AppCompatActivity)?.SupportActionBar.Title ?? top.Title}\"");
 			if (top != null)
 				Print(sb, top.Window.DecorView, 1);
 			if (Platform.OptionsMenu is IMenu menu)

@@ -254,6 +254,7 @@ namespace PlayChess.Tests.App
 				Move(bert, carl, first, "e2", "e4");
 				Assert.True(AppDriver.Until(() => app.Top.FindViewById(Resource.Id.notation).ContentDescription == "1. e4"), "move not shown");
 				string screen = app.Run("screen");
+				Assert.StartsWith("== ServerWatchActivity \"bert - carl\"", screen);
 				Assert.Contains("PlayBoardView #board <rnbqkbnr/pppppppp/8/8/4P3/8/PPPP1PPP/RNBQKBNR b KQkq e3 0 1>", screen);
 				Assert.Matches("ClockView #clock <W 4:59 B [0-9:]+\\*>", screen);
 

@@ -1,4 +1,3 @@
-using System;
 using Android.Runtime;
 using ChessFrameWork.SSubFrmwrk;
 using FrameWork;
@@ -8,19 +7,17 @@ using Xunit;
 namespace PlayChess.Tests.App
 {
 	/// <summary>
-	/// The challenge room as ChallengesActivity hosts it, but resumed without its Subscribe: every
-	/// resume of the room stops there at the hidden lookup of PlayChessApp.LoadFormula (DESIGN 11),
-	/// so the room's handlers are reached here. The expiry check of the room's resume stays.
+	/// The challenge room hosted as ChallengesActivity hosts it, but resumed without its Subscribe:
+	/// every resume of the room stops there at the hidden lookup of PlayChessApp.LoadFormula
+	/// (DESIGN 11), so the room's handlers, dialogs and results are reached through this host.
 	/// </summary>
 	[CBActivityExt(TitleResIID = Resource.String.TIT_CHALLENGES)]
 	public class RoomHost : CBActivityExt
 	{
-		public Room Room;
-
 		protected override void InitControls(Android.OS.Bundle _bundle)
 		{
 			base.InitControls(_bundle);
-			InstallContentFragment(Room = new Room());
+			InstallContentFragment(new RoomWithoutSubscribe());
 		}
 
 		/// <summary>
@@ -38,7 +35,11 @@ namespace PlayChess.Tests.App
 		}
 	}
 
-	public class Room : ChallengesFragment
+	/// <summary>
+	/// ChallengesFragment whose resume leaves out Subscribe (LoadFormula) and keeps the expiry
+	/// check.
+	/// </summary>
+	public class RoomWithoutSubscribe : ChallengesFragment
 	{
 		ExpiryCheck m_expiry;
 
