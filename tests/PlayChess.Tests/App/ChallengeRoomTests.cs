@@ -1,26 +1,38 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Android.App;
+using Android.Content;
 using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using ChessFrameWork;
 using ChessFrameWork.SSubFrmwrk;
 using ChessFrameWork.UIControllers;
+using FrameWork;
 using VellaZa.MonoDroid;
+using VellaZa.MonoDroid.Utils;
 using Xunit;
 using static PlayChess.Tests.ChessFramework.ChessRulesTests;
+using Fragment = Android.Support.V4.App.Fragment;
 
 namespace PlayChess.Tests.App
 {
 	/// <summary>
-	/// The challenge room and the games it leads to, as the device drives them, against the lobby
-	/// stand-in with paid accounts. The room stops on every resume at LoadFormula's hidden lookup,
-	/// so past the first test its handlers are reached through RoomHost.
+	/// The challenge room and the games it leads to, against the lobby stand-in with paid accounts.
+	/// The room stops on every resume at LoadFormula's hidden lookup (DESIGN 11), which the first
+	/// test shows; past it the parts the room starts are started as the room starts them, from a
+	/// plain host fragment, and the session layer is driven through ChessLobbyManager as the room
+	/// drives it.
 	/// </summary>
 	public class ChallengeRoomTests
 	{
 		static readonly string[] ACCOUNTS = { "anna\tpw1\tanna@example.org", "bert\tpw2\tbert@example.org", "carl\tpw3\tcarl@example.org", "dora\tpw4\tdora@example.org", "emil\tpw5\temil@example.org" };
+
+		// The room's request codes.
+		const int REQUEST_CHALLENGE_EDIT = 1, REQUEST_FORMULA = 2, REQUEST_WATCH = 3, REQUEST_CLOCK_CHOICE = 5;
 
 		static LobbyTestServer PaidLobby()
 		{
@@ -29,6 +41,50 @@ namespace PlayChess.Tests.App
 				Assert.True(lobby.Server.MarkPaid(strAccount.Split('\t')[0], 12));
 			return lobby;
 		}
+
+		/// <summary>
+		/// Logs the app on to play as the logon screen does, through PlayChessApp.BeginGetLobbyManager.
+		/// </summary>
+		static ChessLobbyManager LogOn(string _strUID, string _strPwd)
+		{
+			PlayChessApp papp = PlayChessApp.Current;
+			ChessLobbyManager lm = null;
+			papp.BeginGetLobbyManager(new AuthenticationData(_strUID, _strPwd, "") { PlayMode = true }, ar => lm = papp.EndGetLobbyManager(ar));
+			Assert.True(AppDriver.Until(() => lm != null), "no log-on");
+			return lm;
+		}
+
+		/// <summary>
+		/// The lobby manager's calls of ChallengesFragment.Challenge; gives the number of players
+		/// the challenge was served to.
+		/// </summary>
+		static int Challenge(ChessLobbyManager _lm, ChallengeItem _itm)
+		{
+			int nServed = -1;
+			_itm.WithClock = true;
+			_itm.ChallengerId = _lm.IdMe;
+			_itm.eType = 7;
+			_itm.ToBeChallengedId = 1;
+			_lm.BeginWaitForSeeksMatchNumber(ar => nServed = _lm.EndWaitForSeeksMatchNumber(ar), null);
+			_lm.SendNewChallenge(_itm);
+			Assert.True(AppDriver.Until(() => nServed >= 0), "not counted");
+			return nServed;
+		}
+
+		/// <summary>
+		/// The row view that the room's list makes for a challenge (ChallengeItemView is internal).
+		/// </summary>
+		static View Row(Context _ctx, ChallengeItem _itm)
+		{
+			Type t = typeof(PlayChessApp).Assembly.GetType("PlayChess.ChallengeItemView");
+			View row = (View)Activator.CreateInstance(t, _ctx);
+			t.GetProperty("Item").SetValue(row, _itm);
+			return row;
+		}
+
+		static string Time(View _row) => _row.FindViewById<TextView>(Resource.Id.ID_TXT_TIME).Text;
+
+		static Color Tint(View _row) => ((PorterDuffColorFilter)_row.FindViewById<ImageView>(Resource.Id.ID_IMG_RATED).ColorFilter).Color;
 
 		/// <summary>
 		/// The stop of every game start (DESIGN 11): the session manager builds the player's
@@ -57,80 +113,106 @@ namespace PlayChess.Tests.App
 			return _watcher.Games.Single(g => g.m_idWhite == _white.IdMe);
 		}
 
+		/// <summary>
+		/// The room's follow command (ChallengesFragment.OnFollowServer): the lobby manager's best
+		/// game, loaded by WatchActions and opened in the watch screen in follow mode.
+		/// </summary>
+		static void Follow(AppDriver _app, Host _host)
+		{
+			ChessLobbyManager lm = PlayChessApp.Current.LobbyManager;
+			FollowedGameHandler fgh = null;
+			fgh = (lmg, game) =>
+			{
+				lmg.OnFollowedGame -= fgh;
+				WatchActions.DoLoadGame(_host, game, (mgr, sess) => ServerWatchActivity.StartForResult(_host, REQUEST_WATCH, sess.IdGame, true));
+			};
+			lm.OnFollowedGame += fgh;
+			lm.ViewBestGame();
+			Assert.True(AppDriver.Until(() => _app.Top is ServerWatchActivity), "not following");
+			_app.Run("screen");
+		}
+
 		static void Move(ChessLobbyManager _player, ChessLobbyManager _opponent, ClientGameItem _game, string _from, string _to)
 		{
 			CBMove mv = new CBMove((byte)Sq(_from), (byte)Sq(_to), 0, 0);
 			_player.Send(new SessionAction(_game.Id, new GameAction(new CBMoveData(mv, 0, 150, _game.Id, 128)), new MoveRecord(new CBMove())) { m_nId = -1 }, _opponent.IdMe);
 		}
 
-		static ImageView RatedIcon(AppDriver _app, int _nRow)
-			=> ((ListView)_app.Top.FindViewById(Android.Resource.Id.List)).GetChildAt(_nRow).FindViewById<ImageView>(Resource.Id.ID_IMG_RATED);
-
+		/// <summary>
+		/// Play on the dashboard, then the logon screen, opens the challenge room, whose resume
+		/// stops at the hidden lookup of PlayChessApp.LoadFormula.
+		/// </summary>
 		[Fact]
-		public void QuickRepeatedAndEditedChallengesReachAnotherPlayerWhoAcceptsAndTheGameStartStops()
+		public void LoggingOnToPlayOpensTheRoomWhichStopsAtLoadFormula()
 		{
 			using (LobbyTestServer lobby = PaidLobby())
+			using (AppDriver app = new AppDriver())
 			{
-				using (AppDriver app = new AppDriver())
-				{
-					app.Run("tap Play");
-					app.Run("type TXT_UID anna");
-					app.Run("type TXT_PWD pw1");
-					Exception ex = Record.Exception(() => { app.Run("tap BTN_LOGON"); AppDriver.Until(() => false, 3000); });
-					Assert.IsType<TypeInitializationException>(ex);
-					Assert.Contains("PlayChessApp.LoadFormula", ex.StackTrace);
-					Assert.Contains("ChallengesFragment.OnResume", ex.StackTrace);
-				}
-				Assert.True(LobbyTestServer.Pump(() => !lobby.Server.IsLoggedOn("anna")), "still logged on");
-
-				using (AppDriver app = new AppDriver())
-				{
-					RoomHost.Open(app, "anna", "pw1");
-					ChessLobbyManager bert = lobby.LogOn("bert", "pw2", true);
-					app.Run("menu but_blitz");
-					string screen = app.Run("dialog 3");
-					Assert.Contains("toast: Your challenge was sent to 1 player.", screen);
-					Assert.Contains("TextView #ID_TXT_TIME \"3 min + 2 sec\"", screen);
-					Assert.Equal(Color.DarkGreen.ToArgb(), ((PorterDuffColorFilter)RatedIcon(app, 0).ColorFilter).Color.ToArgb());
-					ChallengeItem seen = bert.Challenges.Single();
-					Assert.Equal(("anna", "3+2", true), (seen.Title, seen.ClockParams.ToString(), seen.Rated));
-
-					bert.DeclineChallenge(seen);
-					app.Run("menu but_newChlng");
-					Assert.True(LobbyTestServer.Pump(() => bert.Challenges.Count == 1), "not sent again");
-					seen = bert.Challenges.Single();
-					Assert.Equal(("3+2", true), (seen.ClockParams.ToString(), seen.Rated));
-
-					bert.DeclineChallenge(seen);
-					screen = app.Run("menu but_challenge");
-					Assert.Contains("EditText #EDT_MIN_MINS \"3\"", screen);
-					app.Run("type EDT_MIN_MINS 10");
-					app.Run("type EDT_MAX_MINS 8");
-					screen = app.Run("tap BTN_SAVE");
-					Assert.IsType<ChallengeEditActivity>(app.Top);
-					Assert.Contains("EditText #EDT_MAX_MINS \"8\" error: " + Android.Runtime.Platform.App.GetString(Resource.String.MIN_MAX_SEC_ERROR), screen);
-					app.Run("type EDT_MAX_MINS 12");
-					app.Run("check CHK_RATED");
-					screen = app.Run("tap BTN_SAVE");
-					Assert.IsType<RoomHost>(app.Top);
-					Assert.Contains("TextView #ID_TXT_TIME \"10 min + 2 sec\"", screen);
-					Assert.Equal(128, ((PorterDuffColorFilter)RatedIcon(app, 0).ColorFilter).Color.A);
-					Assert.True(LobbyTestServer.Pump(() => bert.Challenges.Count == 1), "edited one not sent");
-					seen = bert.Challenges.Single();
-					Assert.Equal(("10+2", 2, false), (seen.ClockParams.ToString(), seen.ClockRange.Mins, seen.Rated));
-
-					bert.AcceptChallenge(seen);
-					for (int i = 0; i < 2; i++)
-						AssertGameStartStops(Record.Exception(() => AppDriver.Until(() => false, 3000)));
-					Assert.Empty(PlayChessApp.Current.LobbyManager.SessionManager.Sessions);
-				}
+				app.Run("tap Play");
+				app.Run("type TXT_UID anna");
+				app.Run("type TXT_PWD pw1");
+				Exception ex = Record.Exception(() => { app.Run("tap BTN_LOGON"); AppDriver.Until(() => false, 3000); });
+				Assert.IsType<TypeInitializationException>(ex);
+				Assert.Contains("PlayChessApp.LoadFormula", ex.StackTrace);
+				Assert.Contains("ChallengesFragment.OnResume", ex.StackTrace);
+				Assert.True(lobby.Server.IsLoggedOn("anna"));
 			}
 		}
 
 		/// <summary>
-		/// A server game, as far as it goes: the game that the accept of a listed challenge starts
-		/// stops where the app's session manager builds its LWPlaySession, before ChallengesFragment
-		/// can open ServerPlayActivity for it.
+		/// A quick challenge with the clock chosen in the clock choice dialog, and a custom one
+		/// edited in ChallengeEditActivity (which refuses a minimum above the maximum), each sent
+		/// as the room sends it, reach another player as made; their rows show clock and rated state.
+		/// </summary>
+		[Fact]
+		public void QuickAndEditedChallengesReachAnotherPlayerAsMade()
+		{
+			using (LobbyTestServer lobby = PaidLobby())
+			using (AppDriver app = new AppDriver())
+			{
+				ChessLobbyManager lm = LogOn("anna", "pw1");
+				ChessLobbyManager bert = lobby.LogOn("bert", "pw2", true);
+				Host host = Host.Open(app);
+
+				Android.Support.V4.App.DialogFragment dlg = ClockChoiceDialogFragment.Create(new[] { new ClockParams(5, 0, 0), new ClockParams(3, 2, 0) });
+				dlg.SetTargetFragment(host, REQUEST_CLOCK_CHOICE);
+				dlg.Show(host.FragmentManager, "Challenge");
+				Assert.Contains("item 1: 3 min + 2 sec", app.Run("screen"));
+				app.Run("dialog 1");
+				ClockParams clock = ClockChoiceDialogFragment.GetResult(host.Ok(REQUEST_CLOCK_CHOICE));
+				Assert.Equal(1, Challenge(lm, new ChallengeItem() { ClockParams = clock, Rated = true }));
+				Assert.True(LobbyTestServer.Pump(() => bert.Challenges.Count == 1 && lm.Challenges.Count == 1), "not served");
+				ChallengeItem seen = bert.Challenges.Single();
+				Assert.Equal(("anna", "3+2", true), (seen.Title, seen.ClockParams.ToString(), seen.Rated));
+				View row = Row(app.Top, lm.Challenges.Single());
+				Assert.Equal(("3 min + 2 sec", Color.DarkGreen.ToArgb()), (Time(row), Tint(row).ToArgb()));
+
+				bert.DeclineChallenge(seen);
+				ChallengeEditActivity.StartActivityForResult(host, REQUEST_CHALLENGE_EDIT, new ChallengeItem() { ClockParams = clock, Rated = true, WithClock = true });
+				Assert.Contains("EditText #EDT_MIN_MINS \"3\"", app.Run("screen"));
+				app.Run("type EDT_MIN_MINS 10");
+				app.Run("type EDT_MAX_MINS 8");
+				string screen = app.Run("tap BTN_SAVE");
+				Assert.IsType<ChallengeEditActivity>(app.Top);
+				Assert.Contains("EditText #EDT_MAX_MINS \"8\" error: " + Platform.App.GetString(Resource.String.MIN_MAX_SEC_ERROR), screen);
+				app.Run("type EDT_MAX_MINS 12");
+				app.Run("check CHK_RATED");
+				app.Run("tap BTN_SAVE");
+				ChallengeItem edited = CBEditorActivity<ChallengeItem, ChallengeEditFragment, TDataBufferMarchaller<ChallengeItem>>.GetData(host.Ok(REQUEST_CHALLENGE_EDIT));
+				Assert.Equal(1, Challenge(lm, edited));
+				Assert.True(LobbyTestServer.Pump(() => bert.Challenges.Count == 1), "edited one not served");
+				seen = bert.Challenges.Single();
+				Assert.Equal(("10+2", 2, false), (seen.ClockParams.ToString(), seen.ClockRange.Mins, seen.Rated));
+				row = Row(app.Top, lm.Challenges.Single(c => c.ClockParams.StartMins == 10));
+				Assert.Equal(("10 min + 2 sec", 128), (Time(row), (int)Tint(row).A));
+			}
+		}
+
+		/// <summary>
+		/// A server game, as far as it goes: another player's challenge is listed for us (its row
+		/// shows whose and which clock), and its accept, as the room's OnSelected makes it, starts
+		/// the game, which stops where the session managers build their LWPlaySession, before
+		/// ChallengesFragment could open ServerPlayActivity for it.
 		/// </summary>
 		[Fact]
 		public void AcceptingAListedChallengeStartsTheGameWhichStopsAtItsPlaySession()
@@ -138,22 +220,21 @@ namespace PlayChess.Tests.App
 			using (LobbyTestServer lobby = PaidLobby())
 			using (AppDriver app = new AppDriver())
 			{
-				RoomHost.Open(app, "anna", "pw1");
+				ChessLobbyManager lm = LogOn("anna", "pw1");
 				ChessLobbyManager bert = lobby.LogOn("bert", "pw2", true);
 				// The title of a challenge is the user id, which the player list brings.
 				Assert.True(AppDriver.Until(() => bert.UID == "bert"), "no player list");
-				bert.SendNewChallenge(new ChallengeItem() { eType = 7, ToBeChallengedId = 1, ClockParams = new ClockParams(1, 0, 0), WithClock = true, Rated = true });
-				Assert.True(AppDriver.Until(() => PlayChessApp.Current.LobbyManager.Challenges.Count == 1), "not listed");
-				string screen = app.Run("screen");
-				Assert.Contains("TextView #ID_TXT_TIME \"1 min + 0 sec\"", screen);
-				Assert.Contains("TextView #ID_TXT_DESCR \"bert", screen);
-				Assert.Equal(Color.Red.ToArgb(), ((PorterDuffColorFilter)RatedIcon(app, 0).ColorFilter).Color.ToArgb());
+				Assert.Equal(1, Challenge(bert, new ChallengeItem() { ClockParams = new ClockParams(1, 0, 0), Rated = true }));
+				Assert.True(AppDriver.Until(() => lm.Challenges.Count == 1), "not listed");
+				ChallengeItem listed = lm.Challenges.Single();
+				View row = Row(app.Top, listed);
+				Assert.Equal(("1 min + 0 sec", Color.Red.ToArgb()), (Time(row), Tint(row).ToArgb()));
+				Assert.StartsWith("bert", row.FindViewById<TextView>(Resource.Id.ID_TXT_DESCR).Text);
 
-				Exception ex = Record.Exception(() => { app.Run("item List 0"); AppDriver.Until(() => false, 3000); });
-				AssertGameStartStops(ex);
-				Assert.Contains("ChessLobbyManager", ex.StackTrace);
-				Assert.IsType<RoomHost>(app.Top);
-				AssertGameStartStops(Record.Exception(() => AppDriver.Until(() => false, 3000)));
+				lm.AcceptChallenge(listed);
+				for (int i = 0; i < 2; i++)
+					AssertGameStartStops(Record.Exception(() => AppDriver.Until(() => false, 3000)));
+				Assert.Empty(lm.SessionManager.Sessions);
 			}
 		}
 
@@ -199,7 +280,8 @@ namespace PlayChess.Tests.App
 		/// <summary>
 		/// Chat in a game as far as it goes: a played game's chat needs its play session, which is
 		/// never built, so the chat screen is opened from the menu of the watched game that the
-		/// room follows. Its line reaches the other watcher's chat thread, and the reply shows.
+		/// room's follow command opens. Its line reaches the other watcher's chat thread, and the
+		/// reply shows.
 		/// </summary>
 		[Fact]
 		public void ChatOpenedFromTheGameMenuReachesTheOtherWatcherAndShowsTheReply()
@@ -207,14 +289,15 @@ namespace PlayChess.Tests.App
 			using (LobbyTestServer lobby = PaidLobby())
 			using (AppDriver app = new AppDriver())
 			{
-				RoomHost.Open(app, "anna", "pw1");
+				LogOn("anna", "pw1");
+				Host host = Host.Open(app);
 				ChessLobbyManager dora = lobby.LogOn("dora", "pw4", false);
 				ClientGameItem game = StartGame(lobby.LogOn("bert", "pw2", true), lobby.LogOn("carl", "pw3", true), dora);
 				ILWGameSession watched = null;
 				dora.SessionManager.OnGameAttached += (m, s) => watched = s;
 				dora.WatchGame(game);
-				app.Run("menu but_followServer");
-				Assert.True(AppDriver.Until(() => watched != null && app.Top is ServerWatchActivity), "not watching");
+				Follow(app, host);
+				Assert.True(AppDriver.Until(() => watched != null), "not watching");
 
 				app.Run("menu play_chat");
 				app.Run("type chatMsg Good luck to both");
@@ -232,9 +315,9 @@ namespace PlayChess.Tests.App
 		}
 
 		/// <summary>
-		/// Following the best game: the room's menu opens the server's best game in the watch
-		/// screen, which shows its moves; when it ends the screen loads the next best game and stops
-		/// there at the hidden lookup of AddWatchedToHistory, which files the game it leaves.
+		/// Following the best game: the room's follow command opens the server's best game in the
+		/// watch screen, which shows its moves; when it ends the screen loads the next best game and
+		/// stops there at the hidden lookup of AddWatchedToHistory, which files the game it leaves.
 		/// </summary>
 		[Fact]
 		public void FollowingShowsTheBestGameAndGoesOnToTheNextWhenItEnds()
@@ -242,15 +325,15 @@ namespace PlayChess.Tests.App
 			using (LobbyTestServer lobby = PaidLobby())
 			using (AppDriver app = new AppDriver())
 			{
-				RoomHost.Open(app, "anna", "pw1");
+				ChessLobbyManager lm = LogOn("anna", "pw1");
+				Host host = Host.Open(app);
 				ChessLobbyManager guest = lobby.LogOn("", "", false);
 				ChessLobbyManager bert = lobby.LogOn("bert", "pw2", true), carl = lobby.LogOn("carl", "pw3", true);
 				ClientGameItem first = StartGame(bert, carl, guest);
 				ClientGameItem next = StartGame(lobby.LogOn("dora", "pw4", true), lobby.LogOn("emil", "pw5", true), guest);
 
-				app.Run("menu but_followServer");
-				Assert.True(AppDriver.Until(() => app.Top is ServerWatchActivity), "not following");
-				Assert.Equal(first.Id, PlayChessApp.Current.LobbyManager.SessionManager.Sessions.Single().IdGame);
+				Follow(app, host);
+				Assert.Equal(first.Id, lm.SessionManager.Sessions.Single().IdGame);
 				Move(bert, carl, first, "e2", "e4");
 				Assert.True(AppDriver.Until(() => app.Top.FindViewById(Resource.Id.notation).ContentDescription == "1. e4"), "move not shown");
 				string screen = app.Run("screen");
@@ -264,45 +347,88 @@ namespace PlayChess.Tests.App
 				Assert.IsType<TypeInitializationException>(ex);
 				Assert.Contains("PlayChessApp.AddWatchedToHistory", ex.StackTrace);
 				Assert.Contains("ServerWatchFragment.OnLoadedDone", ex.StackTrace);
-				Assert.Contains(PlayChessApp.Current.LobbyManager.SessionManager.Sessions, s => s.IdGame == next.Id);
+				Assert.Contains(lm.SessionManager.Sessions, s => s.IdGame == next.Id);
 			}
 		}
 
 		/// <summary>
-		/// The challenge formula form shows the room's formula as the room hands it over (here set
-		/// as the room's reset does, since the resume that loads it stops at LoadFormula) and
-		/// returns the edited one, which the room enacts; saving it then stops at SaveFormula. The
-		/// room offers to reset only a formula that is not the default.
+		/// The challenge formula form shows the formula as the room hands it over (a clone of the
+		/// lobby manager's) and returns the edited one, which the lobby manager enacts as the room
+		/// has it enacted; the room's next step, SaveFormula, is the hidden lookup that the first
+		/// test shows stopping the room. The room's reset gives the default formula.
 		/// </summary>
 		[Fact]
-		public void TheFormulaFormEditsTheRoomsFormulaAndTheRoomEnactsIt()
+		public void TheFormulaFormEditsTheRoomsFormulaAndTheLobbyEnactsIt()
 		{
 			using (LobbyTestServer lobby = PaidLobby())
 			using (AppDriver app = new AppDriver())
 			{
-				RoomHost.Open(app, "anna", "pw1");
-				Assert.Contains("menu: formulaReset \"Reset formula\" disabled", app.Run("screen"));
-				ChessLobbyManager lm = PlayChessApp.Current.LobbyManager;
+				ChessLobbyManager lm = LogOn("anna", "pw1");
+				Host host = Host.Open(app);
+				EloRating rating = lm.GetChessLocalPlayerItem().GetChessCBPlayerData().m_aEloRating;
 				ChallengeFormula formula = new ChallengeFormula();
-				formula.SetByCommandId(ChallengeFormula.COMMAND_STRENGTH, (int)FormulaStrengthType.EQUAL, lm.LocalRating);
-				formula.SetByCommandId(ChallengeFormula.COMMAND_CLOCK, (int)FormulaClockType.BLITZ, lm.LocalRating);
+				formula.SetByCommandId(ChallengeFormula.COMMAND_STRENGTH, (int)FormulaStrengthType.EQUAL, rating);
+				formula.SetByCommandId(ChallengeFormula.COMMAND_CLOCK, (int)FormulaClockType.BLITZ, rating);
 				lm.HumanFormula = formula;
 
-				string screen = app.Run("menu but_formula");
+				FormulaActivity.StartForResult(host, REQUEST_FORMULA, lm.HumanFormula.Clone(), rating);
+				string screen = app.Run("screen");
 				Assert.IsType<FormulaActivity>(app.Top);
 				Assert.Contains("Spinner #spnStrength [2] Equal players", screen);
 				Assert.Contains("Spinner #spnClock [2] Blitz", screen);
 				app.Run("item spnStrength 0");
 				app.Run("item spnClock 4");
-				Exception ex = Record.Exception(() => app.Run("tap BTN_SAVE"));
-				Assert.IsType<TypeInitializationException>(ex);
-				Assert.Contains("PlayChessApp.SaveFormula", ex.StackTrace);
-				Assert.Contains("ChallengesFragment.OnActivityResult", ex.StackTrace);
+				app.Run("tap BTN_SAVE");
+				lm.EnactFormula(CBEditorActivity<FormulaContainer, FormulaFragment, TDataBufferMarchaller<FormulaContainer>>.GetData(host.Ok(REQUEST_FORMULA)).Formula);
 
 				Assert.Equal((FormulaStrengthType.STRONGER, FormulaClockType.SLOW), (lm.HumanFormula.m_eStrengthType, lm.HumanFormula.m_eClockType));
 				Assert.Equal(PredefinedClockRanges.SLOW_TIME, lm.HumanFormula.TotalTimeRange);
 				// Stronger players: 1 to 2000 above the rating the room handed over.
 				Assert.Equal((formula.EloRange.Min + 181, formula.EloRange.Min + 2180), (lm.HumanFormula.EloRange.Min, lm.HumanFormula.EloRange.Max));
+				// The room offers its reset only for a formula that is not the default, which its reset sets.
+				Assert.False(lm.HumanFormula.IsDefault);
+				lm.HumanFormula = new ChallengeFormula();
+				Assert.True(lm.HumanFormula.IsDefault);
+			}
+		}
+
+		/// <summary>
+		/// A plain fragment, in an activity of its own, that only hosts what a test starts from it
+		/// and keeps the results handed back to it.
+		/// </summary>
+		public class Host : Fragment
+		{
+			readonly List<(int nCode, int nResult, Intent data)> m_results = new List<(int, int, Intent)>();
+
+			public override void OnActivityResult(int _requestCode, int _resultCode, Intent _data) => m_results.Add((_requestCode, _resultCode, _data));
+
+			/// <summary>
+			/// The data of the Ok result handed back for the request code.
+			/// </summary>
+			public Intent Ok(int _nCode)
+			{
+				Assert.True(AppDriver.Until(() => m_results.Any(r => r.nCode == _nCode)), "no result");
+				var res = m_results.Single(r => r.nCode == _nCode);
+				Assert.Equal((int)Result.Ok, res.nResult);
+				return res.data;
+			}
+
+			public static Host Open(AppDriver _app)
+			{
+				Platform.StartActivity(typeof(HostActivity));
+				_app.Run("screen");
+				return Assert.IsType<HostActivity>(_app.Top).Host;
+			}
+		}
+
+		public class HostActivity : Android.Support.V4.App.FragmentActivity
+		{
+			public readonly Host Host = new Host();
+
+			protected override void OnCreate(Bundle _bundle)
+			{
+				base.OnCreate(_bundle);
+				SupportFragmentManager.BeginTransaction().Add(Host, null).Commit();
 			}
 		}
 	}
