@@ -16,6 +16,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using Android.Support.V7.App;
 using Android.Support.V7.Widget;
 
 namespace Device
