@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Android.OS;
+using ChessFrameWork;
 using ChessFrameWork.SSubFrmwrk;
 using FrameWork;
 using FrameWork.SSubFrmwrk;
@@ -61,6 +63,41 @@ namespace PlayChess.Tests
 		public static bool Pump(Func<bool> _done, int _nMs = WAIT_MS)
 		{
 			return Looper.MainLooper.RunUntil(_done, _nMs);
+		}
+
+		/// <summary>
+		/// The stop of every game start (DESIGN 11): the session manager builds the player's
+		/// LWPlaySession, whose constructor reads the hidden site name.
+		/// </summary>
+		public static void AssertGameStartStops(Exception _ex)
+		{
+			Assert.IsType<TypeInitializationException>(_ex);
+			Assert.Contains("A.StringTable", _ex.Message);
+			Assert.Contains("LWPlaySession..ctor", _ex.StackTrace);
+			Assert.Contains("LWSessionManager.HandleStartGame", _ex.StackTrace);
+		}
+
+		/// <summary>
+		/// White challenges black with white's colour, black accepts, and both players' game starts
+		/// stop at the play session.
+		/// </summary>
+		public static void StartGame(ChessLobbyManager _white, ChessLobbyManager _black, int _nMins, bool _bRated, int _nMs = WAIT_MS)
+		{
+			_white.SendNewChallenge(new ChallengeItem() { eType = 1, ToBeChallengedId = _black.IdMe, ClockParams = new ClockParams(_nMins, 0, 0), WithClock = true, Rated = _bRated, ColorMode = ChallengeColorMode.WHITE });
+			Assert.True(Pump(() => _black.Challenges.Any(c => c.ChallengerId == _white.IdMe)), "no challenge");
+			_black.AcceptChallenge(_black.Challenges.Single(c => c.ChallengerId == _white.IdMe));
+			for (int i = 0; i < 2; i++)
+				AssertGameStartStops(Record.Exception(() => Pump(() => false, _nMs)));
+		}
+
+		/// <summary>
+		/// A move as LWPlaySession sends it, with the time it took and the move before it.
+		/// </summary>
+		public static CBMove Move(ChessLobbyManager _from, ChessLobbyManager _to, int _idGame, string _strFrom, string _strTo, int _nCentiSecs, CBMove _prev)
+		{
+			CBMove move = new CBMove((byte)ChessFramework.ChessRulesTests.Sq(_strFrom), (byte)ChessFramework.ChessRulesTests.Sq(_strTo), 0, 0);
+			_from.Send(new SessionAction(_idGame, new GameAction(new CBMoveData(move, 0, _nCentiSecs, _idGame, 128)), new MoveRecord(_prev)) { m_nId = -1 }, _to.IdMe);
+			return move;
 		}
 
 		public void Dispose()

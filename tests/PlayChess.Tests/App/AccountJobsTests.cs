@@ -270,11 +270,7 @@ namespace PlayChess.Tests.App
 
 				ChessLobbyManager anna = lobby.LogOn("anna", "secret1", true);
 				ChessLobbyManager bert = lobby.LogOn("bert", "secret2", true);
-				anna.SendNewChallenge(new ChallengeItem() { eType = 1, ToBeChallengedId = bert.IdMe, ClockParams = new ClockParams(5, 0, 0), WithClock = true, Rated = true, ColorMode = ChallengeColorMode.WHITE });
-				Assert.True(Pump(() => bert.Challenges.Any()), "no challenge");
-				bert.AcceptChallenge(bert.Challenges.Single());
-				for (int i = 0; i < 2; i++)
-					Assert.IsType<TypeInitializationException>(Record.Exception(() => Pump(() => false, 2000)));
+				StartGame(anna, bert, 5, true, 2000);
 				int nNewElo = 0;
 				anna.OnEloChanged += (m, a) => nNewElo = a.NewElo;
 				// Bert resigns game 1, the server's first.

@@ -4,7 +4,6 @@ using Android.Runtime;
 using ChessFrameWork;
 using ChessFrameWork.SSubFrmwrk;
 using FrameWork;
-using PlayChess.Tests.ChessFramework;
 using Xunit;
 using static PlayChess.Tests.LobbyTestServer;
 
@@ -49,29 +48,11 @@ namespace PlayChess.Tests.App
 		{
 			ChessLobbyManager white = _lobby.LogOn(_strWhite, "pw", true);
 			ChessLobbyManager black = _lobby.LogOn(_strBlack, "pw", true);
-			white.SendNewChallenge(new ChallengeItem() { eType = 1, ToBeChallengedId = black.IdMe, ClockParams = new ClockParams(_bRated ? 5 : 1, 0, 0), WithClock = true, Rated = _bRated, ColorMode = ChallengeColorMode.WHITE });
-			Assert.True(Pump(() => black.Challenges.Any()), "no challenge");
-			black.AcceptChallenge(black.Challenges.Single());
-			for (int i = 0; i < 2; i++)
-			{
-				Exception ex = Record.Exception(() => Pump(() => false));
-				Assert.IsType<TypeInitializationException>(ex);
-				Assert.Contains("LWPlaySession..ctor", ex.StackTrace);
-			}
+			LobbyTestServer.StartGame(white, black, _bRated ? 5 : 1, _bRated);
 			return (white, black);
 		}
 
 		static int Rows(AppDriver _app) => ((Android.Support.V4.App.ListFragment)((BroadCastsActivity)_app.Top).SupportFragmentManager.FindFragmentByTag(BroadCastsFragment.TAG)).ListAdapter.Count;
-
-		/// <summary>
-		/// A move as LWPlaySession sends it, with the time it took and the move before it.
-		/// </summary>
-		static CBMove Move(ChessLobbyManager _from, ChessLobbyManager _to, int _idGame, string _strFrom, string _strTo, int _nCentiSecs, CBMove _prev)
-		{
-			CBMove move = new CBMove((byte)ChessRulesTests.Sq(_strFrom), (byte)ChessRulesTests.Sq(_strTo), 0, 0);
-			_from.Send(new SessionAction(_idGame, new GameAction(new CBMoveData(move, 0, _nCentiSecs, _idGame, 128)), new MoveRecord(_prev)) { m_nId = -1 }, _to.IdMe);
-			return move;
-		}
 
 		[Fact]
 		public void BroadcastListShowsEachRunningGameAndFollowsGamesStartingAndEnding()

@@ -87,28 +87,12 @@ namespace PlayChess.Tests.App
 		static Color Tint(View _row) => ((PorterDuffColorFilter)_row.FindViewById<ImageView>(Resource.Id.ID_IMG_RATED).ColorFilter).Color;
 
 		/// <summary>
-		/// The stop of every game start (DESIGN 11): the session manager builds the player's
-		/// LWPlaySession, whose constructor reads the hidden site name.
-		/// </summary>
-		static void AssertGameStartStops(Exception _ex)
-		{
-			Assert.IsType<TypeInitializationException>(_ex);
-			Assert.Contains("A.StringTable", _ex.Message);
-			Assert.Contains("LWPlaySession..ctor", _ex.StackTrace);
-			Assert.Contains("LWSessionManager.HandleStartGame", _ex.StackTrace);
-		}
-
-		/// <summary>
 		/// A game of two players of the lobby, started as a challenge and its accept; both players'
 		/// game starts stop at the play session. The game as a watching client's list shows it.
 		/// </summary>
 		static ClientGameItem StartGame(ChessLobbyManager _white, ChessLobbyManager _black, ChessLobbyManager _watcher)
 		{
-			_white.SendNewChallenge(new ChallengeItem() { eType = 1, ToBeChallengedId = _black.IdMe, ClockParams = new ClockParams(5, 0, 0), WithClock = true, Rated = true, ColorMode = ChallengeColorMode.WHITE });
-			Assert.True(LobbyTestServer.Pump(() => _black.Challenges.Any(c => c.ChallengerId == _white.IdMe)), "no challenge");
-			_black.AcceptChallenge(_black.Challenges.Single(c => c.ChallengerId == _white.IdMe));
-			for (int i = 0; i < 2; i++)
-				AssertGameStartStops(Record.Exception(() => AppDriver.Until(() => false, 3000)));
+			LobbyTestServer.StartGame(_white, _black, 5, true, 3000);
 			Assert.True(AppDriver.Until(() => _watcher.Games.Any(g => g.m_idWhite == _white.IdMe)), "no game in the list");
 			return _watcher.Games.Single(g => g.m_idWhite == _white.IdMe);
 		}
@@ -130,12 +114,6 @@ namespace PlayChess.Tests.App
 			lm.ViewBestGame();
 			Assert.True(AppDriver.Until(() => _app.Top is ServerWatchActivity), "not following");
 			_app.Run("screen");
-		}
-
-		static void Move(ChessLobbyManager _player, ChessLobbyManager _opponent, ClientGameItem _game, string _from, string _to)
-		{
-			CBMove mv = new CBMove((byte)Sq(_from), (byte)Sq(_to), 0, 0);
-			_player.Send(new SessionAction(_game.Id, new GameAction(new CBMoveData(mv, 0, 150, _game.Id, 128)), new MoveRecord(new CBMove())) { m_nId = -1 }, _opponent.IdMe);
 		}
 
 		/// <summary>
@@ -233,7 +211,7 @@ namespace PlayChess.Tests.App
 
 				lm.AcceptChallenge(listed);
 				for (int i = 0; i < 2; i++)
-					AssertGameStartStops(Record.Exception(() => AppDriver.Until(() => false, 3000)));
+					LobbyTestServer.AssertGameStartStops(Record.Exception(() => AppDriver.Until(() => false, 3000)));
 				Assert.Empty(lm.SessionManager.Sessions);
 			}
 		}
@@ -334,7 +312,7 @@ namespace PlayChess.Tests.App
 
 				Follow(app, host);
 				Assert.Equal(first.Id, lm.SessionManager.Sessions.Single().IdGame);
-				Move(bert, carl, first, "e2", "e4");
+				LobbyTestServer.Move(bert, carl, first.Id, "e2", "e4", 150, new CBMove());
 				Assert.True(AppDriver.Until(() => app.Top.FindViewById(Resource.Id.notation).ContentDescription == "1. e4"), "move not shown");
 				string screen = app.Run("screen");
 				Assert.StartsWith("== ServerWatchActivity \"bert - carl\"", screen);

@@ -41,11 +41,7 @@ namespace PlayChess.Tests.ChessFramework
 				bert.AcceptChallenge(challenge);
 
 				for (int i = 0; i < 2; i++)
-				{
-					Exception ex = Record.Exception(() => Pump(() => false));
-					Assert.IsType<TypeInitializationException>(ex);
-					Assert.Contains("LWPlaySession..ctor", ex.StackTrace);
-				}
+					AssertGameStartStops(Record.Exception(() => Pump(() => false)));
 				Assert.True(Pump(() => guest.Games.Count == 1), "no game in the list");
 				ClientGameItem game = guest.Games[0];
 				Assert.Equal((anna.IdMe, bert.IdMe), (game.m_idWhite, game.m_idBlack));
@@ -56,8 +52,7 @@ namespace PlayChess.Tests.ChessFramework
 				guest.WatchGame(game);
 				Assert.True(Pump(() => watched != null), "not watching");
 
-				CBMove e4 = new CBMove((byte)ChessRulesTests.Sq("e2"), (byte)ChessRulesTests.Sq("e4"), 0, 0);
-				anna.Send(new SessionAction(game.Id, new GameAction(new CBMoveData(e4, 0, 150, game.Id, 128)), new MoveRecord(new CBMove())) { m_nId = -1 }, bert.IdMe);
+				CBMove e4 = Move(anna, bert, game.Id, "e2", "e4", 150, new CBMove());
 				Assert.True(Pump(() => watched.GameDescriptor.MoveNo == 1), "the watcher did not get the move");
 				Assert.Equal(e4.To, watched.GameDescriptor.PreviousMove.To);
 
