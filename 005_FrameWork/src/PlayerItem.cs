@@ -11,7 +11,7 @@ namespace FrameWork
 
 		public PlayerItem(string _strName, int _nRank) : base(_strName, _nRank)
 		{
-			this.m_strUserId = _strName;
+			this.m_aData.UID = _strName;
 		}
 
 		public int Id
@@ -38,14 +38,16 @@ namespace FrameWork
 			}
 		}
 
+		/// <summary>
+		/// The user id is the player data's.
+		/// </summary>
 		public string GetUserIdStr()
 		{
-			return this.m_strUserId;
+			return this.m_aData.UID;
 		}
 
 		public void SetUserId(string _strUserId)
 		{
-			this.m_strUserId = _strUserId;
 			this.m_aData.UID = _strUserId;
 		}
 
@@ -91,8 +93,6 @@ namespace FrameWork
 		public int m_nId;
 
 		public int m_eStatus;
-
-		protected string m_strUserId = "";
 
 		public ConnectionQuality m_aConnQuality = new ConnectionQuality();
 
