@@ -14,25 +14,18 @@ namespace VellaZa.MonoDroid.Utils
 		private const string PREFS = "ConfigUtil";
 
 		/// <summary>
-		/// The stored object read into the default; the default itself when none is stored.
+		/// The stored object; the default when none is stored.
 		/// </summary>
 		public static T GetCfgObj<T>( Context _ctx, string _strKey, T _dflt) where T : IDataBufferSerializable
 		{
 			string str = _ctx.GetSharedPreferences( PREFS, FileCreationMode.Private).GetString( _strKey, null);
-			if ( str == null)
-				return _dflt;
-			byte[] arr = Convert.FromBase64String( str);
-			T obj = _dflt != null ? _dflt : (T) Activator.CreateInstance( typeof( T), true);
-			obj.ReadFromDataBuffer( new DataBuffer( arr, arr.Length));
-			return obj;
+			return str == null ? _dflt : (T) DataBufferSerializableExt.FromBytes( Convert.FromBase64String( str), typeof( T));
 		}
 
 		public static void SetCfgObj<T>( Context _ctx, string _strKey, T _obj) where T : IDataBufferSerializable
 		{
-			var buf = new DataBuffer();
-			_obj.WriteToDataBuffer( buf);
 			_ctx.GetSharedPreferences( PREFS, FileCreationMode.Private).Edit()
-				.PutString( _strKey, Convert.ToBase64String( buf.GetPBuffer(), 0, buf.GetLength()))
+				.PutString( _strKey, Convert.ToBase64String( DataBufferSerializableExt.ToBytes( _obj)))
 				.Commit();
 		}
 	}
