@@ -328,8 +328,8 @@ namespace PlayChess
 		}
 
 		/// <summary>
-		/// On a stored logon error the manager is disconnected and dropped before the error is
-		/// thrown, so the next Begin call starts a new connection.
+		/// On a stored logon error the manager is disconnected and dropped, with the guard service
+		/// started for it, before the error is thrown, so the next Begin call starts a new connection.
 		/// </summary>
 		public ChessLobbyManager EndGetLobbyManager(IAsyncResult _ar)
 		{
@@ -338,6 +338,7 @@ namespace PlayChess
 			{
 				m_pMgr.Disconnect();
 				m_pMgr = null;
+				LobbyGuardService.StopService(this);
 				throw (m_nLogonError);
 			}
 			return m_pMgr;

@@ -220,6 +220,9 @@ namespace PlayChess.Tests.App
 			}
 		}
 
+		/// <summary>
+		/// A failed logon, then Cancel, leaves neither the notice nor the service.
+		/// </summary>
 		[Fact]
 		public void LobbyGuardNoticeShowsWhileLoggedOnAndGoesWithTheLobby()
 		{
@@ -227,6 +230,16 @@ namespace PlayChess.Tests.App
 			using (AppDriver app = new AppDriver())
 			{
 				Assert.Empty(Platform.Notifications);
+				app.Run("tap Watch");
+				app.Run("type TXT_UID anna");
+				app.Run("type TXT_PWD wrong");
+				string strWrong = Platform.App.GetString(Resource.String.err_InvlPwd);
+				Assert.True(app.Run("tap BTN_LOGON").Contains("toast: " + strWrong) || AppDriver.Until(() => Platform.Toasts.Contains(strWrong)), "wrong password not shown");
+				app.Run("tap BTN_CANCEL");
+				Assert.IsType<MainPlayChessActivity>(app.Top);
+				Assert.Empty(Platform.Notifications);
+				Assert.Empty(Platform.Services);
+
 				app.Run("tap Watch");
 				app.Run("type TXT_UID anna");
 				app.Run("type TXT_PWD pw");
