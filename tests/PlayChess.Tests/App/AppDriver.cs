@@ -31,6 +31,25 @@ namespace PlayChess.Tests.App
 		public Activity Top => Platform.Top;
 
 		/// <summary>
+		/// Taps the dashboard's action, fills the logon form and taps Log on; returns that screen.
+		/// </summary>
+		public string LogOn(string _strAction, string _strUID, string _strPwd)
+		{
+			Run("tap " + _strAction);
+			Run("type TXT_UID " + _strUID);
+			Run("type TXT_PWD " + _strPwd);
+			return Run("tap BTN_LOGON");
+		}
+
+		/// <summary>
+		/// Runs the command and waits until the toast shows, during the command or after it.
+		/// </summary>
+		public bool Toast(string _strCommand, string _strToast)
+		{
+			return Run(_strCommand).Contains("toast: " + _strToast) || Until(() => Platform.Toasts.Contains(_strToast));
+		}
+
+		/// <summary>
 		/// Runs the UI looper until the condition holds or the time is up.
 		/// </summary>
 		public static bool Until(Func<bool> _done, int _nMs = WAIT_MS) => Looper.MainLooper.RunUntil(_done, _nMs);

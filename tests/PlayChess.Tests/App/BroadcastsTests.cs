@@ -32,10 +32,7 @@ namespace PlayChess.Tests.App
 		/// </summary>
 		static string LogOnToWatch(AppDriver _app)
 		{
-			_app.Run("tap Watch");
-			_app.Run("type TXT_UID anna");
-			_app.Run("type TXT_PWD pw");
-			_app.Run("tap BTN_LOGON");
+			_app.LogOn("Watch", "anna", "pw");
 			Assert.True(AppDriver.Until(() => _app.Top is BroadCastsActivity && Platform.Dialogs.Count == 0), "not on the broadcasts");
 			return _app.Run("screen");
 		}
@@ -233,17 +230,13 @@ namespace PlayChess.Tests.App
 				app.Run("tap Watch");
 				app.Run("type TXT_UID anna");
 				app.Run("type TXT_PWD wrong");
-				string strWrong = Platform.App.GetString(Resource.String.err_InvlPwd);
-				Assert.True(app.Run("tap BTN_LOGON").Contains("toast: " + strWrong) || AppDriver.Until(() => Platform.Toasts.Contains(strWrong)), "wrong password not shown");
+				Assert.True(app.Toast("tap BTN_LOGON", Platform.App.GetString(Resource.String.err_InvlPwd)), "wrong password not shown");
 				app.Run("tap BTN_CANCEL");
 				Assert.IsType<MainPlayChessActivity>(app.Top);
 				Assert.Empty(Platform.Notifications);
 				Assert.Empty(Platform.Services);
 
-				app.Run("tap Watch");
-				app.Run("type TXT_UID anna");
-				app.Run("type TXT_PWD pw");
-				string screen = app.Run("tap BTN_LOGON");
+				string screen = app.LogOn("Watch", "anna", "pw");
 				Assert.Contains("notification: PlayChess: " + Platform.App.GetString(Resource.String.notify_waitForLogin), screen);
 				Assert.True(AppDriver.Until(() => app.Top is BroadCastsActivity && lobby.Server.IsLoggedOn("anna")), "not logged on");
 				Assert.Single(Platform.Notifications);

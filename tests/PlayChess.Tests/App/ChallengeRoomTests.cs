@@ -126,10 +126,7 @@ namespace PlayChess.Tests.App
 			using (LobbyTestServer lobby = PaidLobby())
 			using (AppDriver app = new AppDriver())
 			{
-				app.Run("tap Play");
-				app.Run("type TXT_UID anna");
-				app.Run("type TXT_PWD pw1");
-				Exception ex = Record.Exception(() => { app.Run("tap BTN_LOGON"); AppDriver.Until(() => false, 3000); });
+				Exception ex = Record.Exception(() => { app.LogOn("Play", "anna", "pw1"); AppDriver.Until(() => false, 3000); });
 				Assert.IsType<TypeInitializationException>(ex);
 				Assert.Contains("PlayChessApp.LoadFormula", ex.StackTrace);
 				Assert.Contains("ChallengesFragment.OnResume", ex.StackTrace);

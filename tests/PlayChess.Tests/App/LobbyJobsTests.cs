@@ -20,22 +20,6 @@ namespace PlayChess.Tests.App
 
 		static string Str(int _nId) => Platform.App.GetString(_nId);
 
-		static void LogOn(AppDriver _app, string _strAction, string _strUID, string _strPwd)
-		{
-			_app.Run("tap " + _strAction);
-			_app.Run("type TXT_UID " + _strUID);
-			_app.Run("type TXT_PWD " + _strPwd);
-			_app.Run("tap BTN_LOGON");
-		}
-
-		/// <summary>
-		/// Runs the command and waits until the toast shows, during the command or after it.
-		/// </summary>
-		static bool Toast(AppDriver _app, string _strCommand, string _strToast)
-		{
-			return _app.Run(_strCommand).Contains("toast: " + _strToast) || AppDriver.Until(() => Platform.Toasts.Contains(_strToast));
-		}
-
 		/// <summary>
 		/// The challenge room stops on its first resume at the hidden formula key
 		/// (ChallengesFragment.Subscribe -> PlayChessApp.LoadFormula -> A.MH.T, DESIGN section 11).
@@ -48,7 +32,7 @@ namespace PlayChess.Tests.App
 			{
 				Exception ex = Record.Exception(() =>
 				{
-					LogOn(app, "Play", "anna", "secret");
+					app.LogOn("Play", "anna", "secret");
 					AppDriver.Until(() => app.Top is ChallengesActivity);
 				});
 				Assert.IsType<TypeInitializationException>(ex);
@@ -77,7 +61,7 @@ namespace PlayChess.Tests.App
 				carl.Send(challenge.GetSocketsMessage(), bert.Id);
 				carl.Await(UserDataMsgType.STARTGAME_CLIENT);
 
-				LogOn(app, "Watch", "anna", "secret");
+				app.LogOn("Watch", "anna", "secret");
 				Assert.True(AppDriver.Until(() => app.Top is BroadCastsActivity && PlayChessApp.Current.LobbyManager.Games.Count == 1), "no game listed");
 				string screen = app.Run("screen");
 				Assert.Contains("ListView #List (1 items)", screen);
@@ -93,18 +77,18 @@ namespace PlayChess.Tests.App
 				app.Run("tap Play");
 				app.Run("type TXT_UID anna");
 				app.Run("type TXT_PWD wrong");
-				Assert.True(Toast(app, "tap BTN_LOGON", Str(Resource.String.err_Unreachable)), "not unreachable");
+				Assert.True(app.Toast("tap BTN_LOGON", Str(Resource.String.err_Unreachable)), "not unreachable");
 				Assert.IsType<MainPlayChessActivity>(app.Top);
 
 				using (LobbyTestServer lobby = new LobbyTestServer(ANNA))
 				{
 					// The stored account logs on without the form, and is refused.
-					Assert.True(Toast(app, "tap Play", Str(Resource.String.err_InvlPwd)), "wrong password not shown");
+					Assert.True(app.Toast("tap Play", Str(Resource.String.err_InvlPwd)), "wrong password not shown");
 					Assert.True(AppDriver.Until(() => app.Top is LogonActivity), "no logon form");
 
 					lobby.LogOn("anna", "secret", false);
 					app.Run("type TXT_PWD secret");
-					Assert.True(Toast(app, "tap BTN_LOGON", Str(Resource.String.err_AlreadyLoggedOn)), "second logon not refused");
+					Assert.True(app.Toast("tap BTN_LOGON", Str(Resource.String.err_AlreadyLoggedOn)), "second logon not refused");
 					Assert.IsType<MainPlayChessActivity>(app.Top);
 					Assert.Null(PlayChessApp.Current.LobbyManager);
 				}
@@ -134,7 +118,7 @@ namespace PlayChess.Tests.App
 				Assert.Contains("#editPWD2 \"Dora2024y\" error: " + Str(Resource.String.vald_error_msg_pwds_diff), screen);
 
 				app.Run("type editPWD2 Dora2024x");
-				Assert.True(Toast(app, "tap BTN_SAVE", string.Format(Str(Resource.String.MSG_UID_ALREADY_TAKEN), "anna")), "taken id not refused");
+				Assert.True(app.Toast("tap BTN_SAVE", string.Format(Str(Resource.String.MSG_UID_ALREADY_TAKEN), "anna")), "taken id not refused");
 				Assert.True(AppDriver.Until(() => app.Top is PlayerDataEditActivity), "form not reopened");
 				Assert.Contains("#editEMailAddress \"dora@example.org\"", app.Run("type editUID dora"));
 				app.Run("tap BTN_SAVE");
@@ -154,7 +138,7 @@ namespace PlayChess.Tests.App
 				app.Run("type TXT_UID anna");
 				Assert.Contains("EditText #Edit", app.Run("tap BTN_REQUEST_PWD"));
 				app.Run("type Edit anna@example.org");
-				Assert.True(Toast(app, "dialog ok", Str(Resource.String.MSG_EMAIL_HAS_BEEN_SENT)), "no answer");
+				Assert.True(app.Toast("dialog ok", Str(Resource.String.MSG_EMAIL_HAS_BEEN_SENT)), "no answer");
 			}
 		}
 
@@ -165,7 +149,7 @@ namespace PlayChess.Tests.App
 			using (AppDriver app = new AppDriver())
 			{
 				Assert.True(lobby.Server.MarkPaid("anna", 1));
-				LogOn(app, "Watch", "anna", "secret");
+				app.LogOn("Watch", "anna", "secret");
 				Assert.True(AppDriver.Until(() => app.Top is BroadCastsActivity), "not watching");
 				app.Run("back");
 				Assert.True(AppDriver.Until(() => app.Top is MainPlayChessActivity && !lobby.Server.IsLoggedOn("anna")), "not logged off");
@@ -179,7 +163,7 @@ namespace PlayChess.Tests.App
 			using (LobbyTestServer lobby = new LobbyTestServer(ANNA))
 			using (AppDriver app = new AppDriver())
 			{
-				LogOn(app, "Watch", "anna", "secret");
+				app.LogOn("Watch", "anna", "secret");
 				Assert.True(AppDriver.Until(() => app.Top is BroadCastsActivity), "not watching");
 				Assert.True(lobby.Server.Drop("anna"));
 				Assert.True(AppDriver.Until(() => Platform.Toasts.Contains(Str(Resource.String.txtConnectionLostReconnecting))), "no lost notice");
