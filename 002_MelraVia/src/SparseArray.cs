@@ -242,9 +242,8 @@ namespace MelraVia
         {
             SparseItem srch = new SparseItem { Index = _inx, Data = m_dataDummy };
             int inxItem = m_lstData.BinarySearch(srch, new CmpItems());
-            // A direct hit on the first chunk returns the index itself; a hit on a later chunk
-            // gives a non-negative result and is complemented as well.
-            if(inxItem == 0)
+            // A direct hit on any chunk returns the index itself.
+            if(inxItem >= 0)
             {
                 return _inx;
             }
