@@ -129,11 +129,12 @@ namespace MelraVia
                 {
                     bool bReplaced = false;
                     // When a cached chunk lies before the position, the query resumes after its
-                    // last Id instead of skipping from the start.
-                    if(m_lstIndx.UpperBound > 0)
+                    // last Id instead of skipping from the start; Id > last Id matches the sort
+                    // order only when sorting by ascending Id.
+                    if(m_lstIndx.UpperBound > 0 && m_cfg.DefaultSort == CB1Config.DefaultSortCol.ID_ASC)
                     {
                         // GetUpperBound returns the end of the chunk before the position, or the
-                        // position itself inside the first chunk; the index before it is an anchor
+                        // position itself inside a chunk; the index before it is an anchor
                         // only when cached, not -1 gap padding.
                         int inx = m_lstIndx.GetUpperBound(_inx) - 1;
                         if (inx > 0 && m_lstIndx[inx] >= 0)
@@ -145,8 +146,6 @@ namespace MelraVia
                             int step = _inx- inx - 1 - PREFETCH_BACKWARD;
                             step = Math.Max(0, step);
                             startchunkInx = inx + step + 1;
-                            // Filtering on Id > idLast matches the sort order only when sorting by
-                            // ascending Id.
                             qItms = qItms.Where(_itm => _itm.Id > idLast).Skip(step);
                             bReplaced = true;
                         }
