@@ -169,6 +169,14 @@ namespace MelraVia
                 selectStr = "*";
             
             var cmd = GenerateCommand(selectStr);
+            // GenerateCommand binds only the filter's values; the projection's placeholders come
+            // first in the text, so its values go before the filter's.
+            if (args.Count > 0)
+            {
+                if (_where != null)
+                    CompileExpr(_where, args);
+                cmd = Connection.CreateCommand(cmd.CommandText, args.ToArray());
+            }
             // Deferred queries stream rows from the reader; otherwise all rows are read into a
             // list first.
             if (!_deferred)
