@@ -600,10 +600,10 @@ LIMIT {0}";
 			}
 			if (_fltr.MaxYear != 0)
 			{
-				// The upper bound is the start of the following year, so with MaxYear 1990 games
-				// dated in 1990 are still included.
+				// The upper bound is the start of the following year, excluded, so with MaxYear
+				// 1990 games dated in 1990 are still included and those of 1991 are not.
 				var dt = new CBDate(_fltr.MaxYear + 1, 0, 0).GetDate();
-				_stt.WHERE.Add(new LEqCond("G.date", dt));
+				_stt.WHERE.Add(new OpCond("G.date", "<", dt));
 			}
 			if (_fltr.IsSetRes || !string.IsNullOrEmpty(_fltr.WhiteMask) || !string.IsNullOrEmpty(_fltr.BlackMask))
 			{

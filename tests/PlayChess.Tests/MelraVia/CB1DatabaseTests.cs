@@ -4,6 +4,8 @@ using System.Linq;
 using ChessFrameWork;
 using FrameWork;
 using MelraVia;
+using MelraVia.Schema;
+using SQLite;
 using Xunit;
 
 namespace PlayChess.Tests.MelraVia
@@ -74,6 +76,45 @@ namespace PlayChess.Tests.MelraVia
 				Assert.Equal(new[] { m_ids[2] }, Search(db, new ChessDBFilter { Loses = true }));
 				Assert.Equal(3, Search(db, new ChessDBFilter { WhiteMask = " ", Wins = true, Draws = true, Loses = true }).Length);
 			}
+		}
+
+		[Fact]
+		public void SearchUpToAYear()
+		{
+			using (IChessDatabase db = Create())
+			{
+				CBGame gm = Game("Carlsen, Magnus", "Caruana, Fabiano", GameResult.DRAW);
+				gm.Header.Date = new CBDate(2025, 0, 0);
+				((IUpdatableChessDatabase)db).AppendGame(gm);
+				Assert.Equal(m_ids, Search(db, new ChessDBFilter { MaxYear = 2024 }).OrderBy(_i => _i));
+			}
+		}
+
+		[Fact]
+		public void BrowseNewestFirstPastTheFirstThousand()
+		{
+			Create().Close();
+			// 1100 games; the higher the id, the later its last use
+			using (SQLiteConnection cnn = new SQLiteConnection(m_strFile))
+			{
+				cnn.Execute("WITH RECURSIVE n(i) AS (SELECT 4 UNION ALL SELECT i + 1 FROM n WHERE i < 1100) INSERT INTO items SELECT i, 0, 0 FROM n");
+				cnn.Execute("INSERT INTO games (Id, Game) SELECT I.Id, G.Game FROM items AS I, games AS G WHERE I.Id > 3 AND G.Id = 1");
+				cnn.Execute("UPDATE items SET LastUsage = Id");
+			}
+			using (IChessDatabase db = CB1Factory.Factory(m_strFile, false, false, new CB1Config { DefaultSort = CB1Config.DefaultSortCol.LAST_USE_DESC }))
+			{
+				IIndexSubset set = ((ISearchableChessDatabase)db).Search(null, null);
+				Assert.Equal(1100, set[0]);
+				Assert.Equal(100, set[1000]);
+			}
+		}
+
+		[Fact]
+		public void SelectAComputedColumnWithAFilter()
+		{
+			Create().Close();
+			using (SQLiteConnection cnn = new SQLiteConnection(m_strFile))
+				Assert.Equal(2, cnn.Table<DBItem>().Where(_i => _i.Id > 1).SelectEx<DBItem, bool, DBItem>(_i => _i.Id == 2).AsEnumerable().Count());
 		}
 
 		[Fact]
