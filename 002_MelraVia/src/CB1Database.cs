@@ -60,8 +60,8 @@ namespace MelraVia
 		}
 
 		/// <summary>
-		/// Migrations run in a partial order. Those marked Once are recorded by name before Up runs
-		/// and are skipped when already recorded; all others run on every open.
+		/// Migrations run in a partial order. Those marked Once are recorded by name after Up has
+		/// run and are skipped when already recorded; all others run on every open.
 		/// </summary>
 		private void ExecMigrations()
 		{
@@ -74,9 +74,10 @@ namespace MelraVia
 				{
 					if (m_cnnSync.Table<Schema.Migration>().FirstOrDefault(_m => _m.Name == migr.Name) != null)
 						continue;
-					m_cnnSync.Insert(new Schema.Migration { Name = migr.Name });
 				}
 				migr.Up(m_cnnSync, m_cfg);
+				if (migr.Once)
+					m_cnnSync.Insert(new Schema.Migration { Name = migr.Name });
 		    }
 		    // Never lowers the stored version.
 		    if (!m_cfg.ReadOnly)
