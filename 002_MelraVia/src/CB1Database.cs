@@ -212,21 +212,21 @@ namespace MelraVia
         }
 
         /// <summary>
-        /// UNION rather than UNION ALL removes duplicate (key, cnt) rows before summing, so the
-        /// same name with the same count in two columns is counted once.
+        /// UNION ALL keeps every (key, cnt) row for the sum, so the same name with the same count
+        /// in two columns is counted in each.
         /// </summary>
         const string SELECT_KEYWORDS = @"SELECT key, SUM(cnt) 
 FROM(
 SELECT event as key, COUNT(*) as cnt FROM vgames WHERE event LIKE ? GROUP BY event
-UNION
+UNION ALL
 SELECT site as key, COUNT(*) as cnt FROM vgames WHERE site LIKE ? GROUP BY site
-UNION
+UNION ALL
 SELECT whfirst as key, COUNT(*) as cnt FROM vgames WHERE whfirst LIKE ? GROUP BY whfirst
-UNION
+UNION ALL
 SELECT whlast as key, COUNT(*) as cnt FROM vgames WHERE whlast LIKE ? GROUP BY whlast
-UNION
+UNION ALL
 SELECT blfirst as key, COUNT(*) as cnt FROM vgames WHERE blfirst LIKE ? GROUP BY blfirst
-UNION
+UNION ALL
 SELECT bllast as key, COUNT(*) as cnt FROM vgames WHERE bllast LIKE ? GROUP BY bllast
 )
 GROUP BY key
