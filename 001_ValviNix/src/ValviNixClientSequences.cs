@@ -579,15 +579,15 @@ namespace ValviNix
             DateTime dtNewExpiry = GetConvertedExpiry(sub.Expiry);
             bool bAutoRenew = sub.AutoRenewal;
 
-            // BASIC is removed before PREMIUM is set, and neither result is checked. If the set
-            // step fails, the user is left with neither subscription, yet the method still returns
-            // true.
+            // PREMIUM is set before BASIC is removed: if the set step fails, the user keeps BASIC
+            // and the method returns false.
+            // Setting new Premium subscription..
+            if (!await authClient.SetSubscription(_strAdminToken, _strUser, AccountSubscriptionType.PREMIUM, dtNewExpiry, sub.Days,
+                bAutoRenew))
+                return false;
+
             await authClient.RemoveSubscription(_strAdminToken, _strUser,
                 AccountSubscriptionType.BASIC);
-
-            // Setting new Premium subscription..
-            await authClient.SetSubscription(_strAdminToken, _strUser, AccountSubscriptionType.PREMIUM, dtNewExpiry, sub.Days,
-                bAutoRenew);
 
             await authClient.InfoAsync(_strAdminToken, _strUser, string.Format(StringTable.Get(774), sub.Expiry, dtNewExpiry));
 
