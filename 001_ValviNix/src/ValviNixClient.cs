@@ -216,7 +216,7 @@ namespace ValviNix
                         parameters.Add(value);
                     }
                 }
-                else if (!(key is string) && !(key is DateTime))
+                else if (!(key is string) && !key.GetType().IsValueType)
                 {
                     var value2 = FormatParamIteratively(key, string.Format(StringTable.Get(74), name));
                     parameters.Add(value2);
@@ -238,12 +238,14 @@ namespace ValviNix
 
                 PrepareHttpWebRequest(request, _bKeepAlive, _sDebug);
 
-                var requestStream = await request.GetRequestStreamAsync();
-                var baReqPostData = Encoding.ASCII.GetBytes(requestPostData);
-                await requestStream.WriteAsync(baReqPostData, 0, baReqPostData.Count());
-                await requestStream.FlushAsync();
+                using (var requestStream = await request.GetRequestStreamAsync())
+                {
+                    var baReqPostData = Encoding.ASCII.GetBytes(requestPostData);
+                    await requestStream.WriteAsync(baReqPostData, 0, baReqPostData.Count());
+                    await requestStream.FlushAsync();
+                }
 
-                using (var httpResponse = (HttpWebResponse)request.GetResponse())
+                using (var httpResponse = (HttpWebResponse)await request.GetResponseAsync())
                 {
                     return HttpReceiveResponse<T>(httpResponse);
                 }
@@ -285,10 +287,12 @@ namespace ValviNix
 
                 PrepareHttpWebRequest(request, _bKeepAlive, _sDebug);
 
-                var requestStream = request.GetRequestStream();
-                var baReqPostData = Encoding.ASCII.GetBytes(requestPostData);
-                requestStream.Write(baReqPostData, 0, baReqPostData.Count());
-                requestStream.Flush();
+                using (var requestStream = request.GetRequestStream())
+                {
+                    var baReqPostData = Encoding.ASCII.GetBytes(requestPostData);
+                    requestStream.Write(baReqPostData, 0, baReqPostData.Count());
+                    requestStream.Flush();
+                }
 
                 using (var httpResponse = (HttpWebResponse)request.GetResponse())
                 {
