@@ -18,6 +18,7 @@ namespace FrameWork.SSubFrmwrk
 			this.m_nLoginMode = rAD.m_nMode;
 			this.m_strName = rAD.UID;
 			this.m_netAddr = rAddr;
+			this.m_nIdTimeout = nTimeout;
 			// Key used before the connect handler or the id reply replaces it.
 			this.m_nCryptKey = 3850448929L;
 		}
@@ -45,7 +46,7 @@ namespace FrameWork.SSubFrmwrk
 		/// </summary>
 		public void DoLogon(AuthenticationData rAD)
 		{
-			this.StartIdTimer(15);
+			this.StartIdTimer(this.m_nIdTimeout);
 			this.m_strName = rAD.UID;
 			this.m_strPassword = rAD.PWD;
 			this.m_nLoginMode = rAD.m_nMode;
@@ -61,8 +62,8 @@ namespace FrameWork.SSubFrmwrk
 				this.Send(csocketsMessage);
 			}
 			// Makes both the first fire and the repeat equal the timeout, so the callback repeats
-			// until the timer is disposed.
-			this.m_pIdTimer.Change(TimeSpan.FromSeconds((double)this.m_nIdTimeout), TimeSpan.FromSeconds((double)this.m_nIdTimeout));
+			// until the timer is disposed. An id reply handled meanwhile has already stopped the timer.
+			this.m_pIdTimer?.Change(TimeSpan.FromSeconds((double)this.m_nIdTimeout), TimeSpan.FromSeconds((double)this.m_nIdTimeout));
 		}
 
 		public override void ConnectHdl(object sender, ConnectArgs e)
@@ -117,13 +118,14 @@ namespace FrameWork.SSubFrmwrk
 		}
 
 		/// <summary>
-		/// The timer is disposed but the field is not cleared.
+		/// The timer is disposed and the field cleared, so no timeout follows the reply.
 		/// </summary>
 		public virtual void HandleYourIdMsg(CSocketsMessage rMsg)
 		{
 			if (this.m_pIdTimer != null)
 			{
 				this.m_pIdTimer.Dispose();
+				this.m_pIdTimer = null;
 			}
 			// Reads six ints: the 1st is the session id, the 4th the crypt key, the rest are
 			// skipped. The buffer is rewound first so the read starts at the front.
@@ -220,6 +222,8 @@ namespace FrameWork.SSubFrmwrk
 		private void StartIdTimer(int nSeconds)
 		{
 			this.m_nIdTimeout = nSeconds;
+			// A timer left from an earlier logon is stopped first, so only one fires.
+			this.StopIdTimer();
 			// Repeats every nSeconds; for 15 the callback fires at 15 s, 30 s and so on until
 			// disposed.
 			this.m_pIdTimer = new Timer(new TimerCallback(this.ReceiveIdTimeoutHdl), null, TimeSpan.FromSeconds((double)((float)nSeconds)), TimeSpan.FromSeconds((double)((float)nSeconds)));
@@ -243,8 +247,11 @@ namespace FrameWork.SSubFrmwrk
 
 		public void StopIdTimer()
 		{
-			// Drops the reference without disposing, so the timer may keep firing.
-			this.m_pIdTimer = null;
+			if (this.m_pIdTimer != null)
+			{
+				this.m_pIdTimer.Dispose();
+				this.m_pIdTimer = null;
+			}
 		}
 
 		public void SetLogonListener(ILogonListener _lstnr)

@@ -36,12 +36,12 @@ namespace PlayChess.Tests.FrameWork
 		/// Starts a connection to a listener of the test; it logs on as soon as it is connected,
 		/// as LobbyManager.OnConnected does. Returns the server side of the socket.
 		/// </summary>
-		private static (LobbyClientConnection, Listener, NetworkStream, TcpListener) Connect(string _strUid, string _strPwd)
+		private static (LobbyClientConnection, Listener, NetworkStream, TcpListener) Connect(string _strUid, string _strPwd, int _nTimeoutSecs = 15)
 		{
 			TcpListener server = new TcpListener(IPAddress.Loopback, 0);
 			server.Start();
 			AuthenticationData ad = new AuthenticationData(_strUid, _strPwd, "");
-			LobbyClientConnection cnn = new LobbyClientConnection(ad, 1, new NetAddress("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port), 15);
+			LobbyClientConnection cnn = new LobbyClientConnection(ad, 1, new NetAddress("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port), _nTimeoutSecs);
 			Listener lstnr = new Listener();
 			cnn.SetLogonListener(lstnr);
 			cnn.OnLobbyConnect += (s, e) => cnn.DoLogon(ad);
@@ -78,6 +78,33 @@ namespace PlayChess.Tests.FrameWork
 			Assert.Equal(4711, cnn.m_nId);
 			cnn.LogOff();
 			Assert.Equal((short)SocketsMessageType.LOGOFF, CSocketsMessage.ReadFrame(stream).GetSType());
+			cnn.Disconnect();
+			server.Stop();
+		}
+
+		[Fact]
+		public void StoppedIdTimerReportsNoTimeout()
+		{
+			var (cnn, lstnr, stream, server) = Connect("anna", "secret", 2);
+			CSocketsMessage.ReadFrame(stream);
+			cnn.StopIdTimer();
+			Assert.False(lstnr.Events.TryTake(out string strEvent, TimeSpan.FromSeconds(3)), strEvent);
+			cnn.Disconnect();
+			server.Stop();
+		}
+
+		[Fact]
+		public void SecondLogonThenYourIdReportsNoTimeout()
+		{
+			var (cnn, lstnr, stream, server) = Connect("anna", "secret", 2);
+			CSocketsMessage.ReadFrame(stream);
+			cnn.DoLogon(new AuthenticationData("anna", "secret", ""));
+			CSocketsMessage.ReadFrame(stream);
+			CSocketsMessage reply = new CSocketsMessage(SocketsMessageType.YOURID, 1, 4711);
+			new YourIdData { m_nId = 4711 }.WriteToDataBuffer(reply.GetPDataBuf());
+			Reply(stream, reply);
+			Assert.Equal("IdReceived", lstnr.Next());
+			Assert.False(lstnr.Events.TryTake(out string strEvent, TimeSpan.FromSeconds(3)), strEvent);
 			cnn.Disconnect();
 			server.Stop();
 		}
