@@ -788,7 +788,7 @@ public class CPlayerStatus : IntFlags
          if (strMessage.Length>0)
           strMessage += ", ";
          strMessage += Messages.TildLessMess(
-      "PLAYER IS USING A CENTAUR BOARD");
+      "PLAYER IS USING A DGT BOARD");
          }
         if ((nFlags & ((int)Status.PS_TOURNDIRECTOR))>0)
          {
