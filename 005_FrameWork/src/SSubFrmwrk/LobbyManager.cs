@@ -437,6 +437,7 @@ namespace FrameWork.SSubFrmwrk
             }
 
             DisposeReconnectTimer();
+            DisposeTimer();
         }
 
         public void OnConnected(object sender, ConnectArgs e)
@@ -772,12 +773,12 @@ namespace FrameWork.SSubFrmwrk
 
         void OnPingAnswer(CSocketsMessage bMsg)
         {
-            // A non-positive tick count means no ping is outstanding, so a reply without a ping
+            // A zero tick count means no ping is outstanding, so a reply without a ping
             // does not change the latency estimate but still counts as answered.
-            if (m_nPingTickCount > 0)
+            if (m_nPingTickCount != 0)
             {
                 var dTicks = Environment.TickCount - m_nPingTickCount;
-                LogIntoChat(string.Format("CLOGON01024", dTicks * 0.001));
+                LogIntoChat(string.Format("CLOGON01024 {0}", dTicks * 0.001));
 
                 // Running average of the old estimate and the new round trip, halving the weight
                 // of older samples each time. Example: an estimate of 1000 ms and a reply after
@@ -786,7 +787,7 @@ namespace FrameWork.SSubFrmwrk
                 m_lastPingTime /= 2;
             }
             // Marks the ping as answered so a duplicate reply cannot be measured twice.
-            m_nPingTickCount = -1;
+            m_nPingTickCount = 0;
             m_nConnectQueriesAnswered++;
         }
 
