@@ -35,8 +35,9 @@ namespace ChessFrameWork.SSubFrmwrk
     }
     public override void HandleYourIdMsg(CSocketsMessage rMsg)
     {
-      // Stop the id timer first so a timeout cannot fire after the id has already arrived.
-      m_pIdTimer.Dispose();
+      // Stop the id timer first so a timeout cannot fire after the id has already arrived; the
+      // field is cleared too, so DoLogon does not re-arm a disposed timer.
+      StopIdTimer();
       YourIdData yid = new YourIdData(rMsg);
       // The key sent in the id message replaces the version-based key for all later traffic.
       SetCodeKey(yid.m_nCryptKey);
