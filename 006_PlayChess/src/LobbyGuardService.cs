@@ -40,6 +40,7 @@ namespace PlayChess
         //
 
         private bool _serviceStarted = false;
+        private ChessLobbyManager _lobbyManager;
         const string LOG_TAG = "LobbyGuardService";
 
         /// <summary>
@@ -58,7 +59,8 @@ namespace PlayChess
         {
             base.OnCreate();
 
-            ((PlayChessApp)ChessAppInst.Current).LobbyManager.OnChallengesChanged += new ChessLobbyEventHandler(OnChallengesChanged);
+            _lobbyManager = ((PlayChessApp)ChessAppInst.Current).LobbyManager;
+            _lobbyManager.OnChallengesChanged += new ChessLobbyEventHandler(OnChallengesChanged);
         }
 
         #region event handlers
@@ -86,7 +88,8 @@ namespace PlayChess
         /// </summary>
         private void OnCommand(Intent intent)
         {
-            var action = intent.Action;
+            // A sticky service restarted by the system gets a null intent.
+            var action = intent?.Action;
             // A start while already running replaces the visible notification with the generic
             // one.
             if (action == Consts.ActionStart)
@@ -182,10 +185,12 @@ namespace PlayChess
 
         /// <summary>
         /// The notification is cancelled here as well, so it does not outlive the service even when
-        /// OnStop was not the path that ended it.
+        /// OnStop was not the path that ended it. The lobby manager subscribed to in OnCreate is
+        /// left, so a destroyed service gets no more of its events.
         /// </summary>
         public override void OnDestroy()
         {
+            _lobbyManager.OnChallengesChanged -= OnChallengesChanged;
             var nMgr = (NotificationManager)GetSystemService(Context.NotificationService);
 
             // Cancel the notification

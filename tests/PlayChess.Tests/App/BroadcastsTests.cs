@@ -218,7 +218,8 @@ namespace PlayChess.Tests.App
 		}
 
 		/// <summary>
-		/// A failed logon, then Cancel, leaves neither the notice nor the service.
+		/// A failed logon, then Cancel, leaves neither the notice nor the service; nor does a
+		/// challenges change of the lobby left behind.
 		/// </summary>
 		[Fact]
 		public void LobbyGuardNoticeShowsWhileLoggedOnAndGoesWithTheLobby()
@@ -241,11 +242,14 @@ namespace PlayChess.Tests.App
 				Assert.True(AppDriver.Until(() => app.Top is BroadCastsActivity && lobby.Server.IsLoggedOn("anna")), "not logged on");
 				Assert.Single(Platform.Notifications);
 
+				ChessLobbyManager lm = PlayChessApp.Current.LobbyManager;
 				app.Run("back");
 				Assert.IsType<MainPlayChessActivity>(app.Top);
 				Assert.True(AppDriver.Until(() => !lobby.Server.IsLoggedOn("anna")), "still logged on");
 				Assert.Empty(Platform.Notifications);
 				Assert.Empty(Platform.Services);
+				lm.EnactFormula(new ChallengeFormula());
+				Assert.False(AppDriver.Until(() => Platform.Services.Count > 0, 1000), "service started again");
 			}
 		}
 	}
