@@ -135,7 +135,7 @@ namespace PlayChess
 		/// </summary>
 		public void OnActivityResult(int _requestCode, int _resultCode, Android.Content.Intent _data)
 		{
-			Logger.Debug("LogonActions", "+OnActivityResult reqCode={0}", new object[0]);
+			Logger.Debug("LogonActions", "+OnActivityResult reqCode={0}", _requestCode);
 
 			switch (_requestCode)
 			{
@@ -305,6 +305,7 @@ namespace PlayChess
 				}
 				catch (Exception exception)
 				{
+					playChessApp.OnNewAccountResponse -= responseHandler;
 					Toast.MakeText(this.m_host.Context, exception.Message, ToastLength.Short).Show();
 					this.m_host.OnActivityResult(extra.RequestCode, (int) CBGuiResult.ERROR, null);
 					return;

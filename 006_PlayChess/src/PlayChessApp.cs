@@ -261,8 +261,8 @@ namespace PlayChess
 
 		/// <summary>
 		/// Reuses the current manager only when it is connected and in the same play mode;
-		/// otherwise the request waits in m_pPendingOpRequests until an ID or a logon error
-		/// arrives.
+		/// otherwise the current one is logged out and disconnected, and the request waits in
+		/// m_pPendingOpRequests until an ID or a logon error arrives.
 		/// </summary>
 		public IAsyncResult BeginGetLobbyManager(AuthenticationData _logon,
 		                                         AsyncCallback _cb, object _ctx = null)
@@ -278,6 +278,12 @@ namespace PlayChess
 				// caller.
 				_cb(arRet);
 				return arRet;
+			}
+			if (m_pMgr != null)
+			{
+				m_pMgr.OnLostConnect -= HandleOnLostConnect;
+				m_pMgr.LogOut();
+				m_pMgr.Disconnect();
 			}
 			m_pMgr = null;
 
@@ -443,7 +449,7 @@ namespace PlayChess
 		{
 			int nRes = 0;
 			var res = new TAsyncResult<int>(nRes, m_ctxWaitForPWDReset, _ => true);
-			m_pCbOnPWDReq.Invoke(res);;
+			m_pCbOnPWDReq?.Invoke(res);;
 			m_ctxWaitForPWDReset = null;
 			m_pCbOnPWDReq = null;
 		}

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using Android.Runtime;
 using ChessFrameWork;
+using ChessFrameWork.SSubFrmwrk;
 using FrameWork;
 using LobbyServer;
 using Xunit;
@@ -125,6 +127,54 @@ namespace PlayChess.Tests.App
 				Assert.True(AppDriver.Until(() => app.Top is BroadCastsActivity), "not logged on");
 				Assert.True(lobby.Server.IsLoggedOn("dora"));
 				Assert.Contains("dora\tDora2024x\tdora@example.org", File.ReadAllLines(lobby.AccountsFile));
+			}
+		}
+
+		/// <summary>
+		/// A new account tried while the lobby is down leaves no answer handler behind: the next
+		/// try's refusal reopens the form once.
+		/// </summary>
+		[Fact]
+		public void NewAccountTriedWhileTheLobbyIsDownIsAnsweredOnceLater()
+		{
+			string[] arrForm = { "tap BTN_NEW_ACCOUNT", "type editPWD1 Dora2024x", "type editPWD2 Dora2024x", "type editEMailAddress dora@example.org", "type editFirstName Dora", "type editLastName Berg", "item nationSelector 80" };
+			using (AppDriver app = new AppDriver())
+			{
+				app.Run("tap Watch");
+				app.Run("type TXT_UID anna");
+				foreach (string cmd in arrForm)
+					app.Run(cmd);
+				Assert.True(app.Toast("tap BTN_SAVE", Str(Resource.String.err_Unreachable)), "not unreachable");
+
+				using (LobbyTestServer lobby = new LobbyTestServer(ANNA))
+				{
+					// The account stored by the first try is refused, and the form comes back.
+					app.Run("tap Watch");
+					Assert.True(AppDriver.Until(() => app.Top is LogonActivity), "no logon form");
+					foreach (string cmd in arrForm)
+						app.Run(cmd);
+					Assert.True(app.Toast("tap BTN_SAVE", string.Format(Str(Resource.String.MSG_UID_ALREADY_TAKEN), "anna")), "taken id not refused");
+					Assert.False(AppDriver.Until(() => Platform.Activities.Count(a => a is PlayerDataEditActivity) > 1, 1000), "answered twice");
+				}
+			}
+		}
+
+		/// <summary>
+		/// Logging on in the other mode, as the logon screen does, ends the connection of the first.
+		/// </summary>
+		[Fact]
+		public void LoggingOnToPlayWhileWatchingEndsTheWatchingConnection()
+		{
+			using (LobbyTestServer lobby = new LobbyTestServer(ANNA, "bert\tpw2\tb@example.org"))
+			using (AppDriver app = new AppDriver())
+			{
+				app.LogOn("Watch", "anna", "secret");
+				Assert.True(AppDriver.Until(() => app.Top is BroadCastsActivity && lobby.Server.IsLoggedOn("anna")), "not watching");
+				PlayChessApp papp = PlayChessApp.Current;
+				ChessLobbyManager lm = null;
+				papp.BeginGetLobbyManager(new AuthenticationData("bert", "pw2", "") { PlayMode = true }, ar => lm = papp.EndGetLobbyManager(ar));
+				Assert.True(AppDriver.Until(() => lm != null && !lobby.Server.IsLoggedOn("anna")), "watching connection left open");
+				Assert.True(lobby.Server.IsLoggedOn("bert"));
 			}
 		}
 
