@@ -232,6 +232,11 @@ namespace PlayChess
 			}
 			if (_resultCode != (int)Result.Ok)
 			{
+				// A play screen left with back returns Canceled; the guard is cleared all the same.
+				if (_requestCode == REQUEST_PLAY)
+				{
+					ResetGameStarted();
+				}
 				return;
 			}
 			PlayChessApp papp = (PlayChessApp)ChessAppInst.Current;
@@ -334,6 +339,8 @@ namespace PlayChess
 		{
 			PlayChessApp app = (PlayChessApp)ChessAppInst.Current;
 			app.LobbyManager.HumanFormula = new ChallengeFormula();
+			// Saved, so Subscribe does not reload the old formula on the next resume.
+			app.SaveFormula(app.LobbyManager.HumanFormula);
 		}
 		private void OnClockChosen(ClockParams[] _clocks, object _sender, DialogClickEventArgs _args)
 		{
@@ -378,10 +385,11 @@ namespace PlayChess
 		}
 		private void OnMatchesCounted(IAsyncResult _result)
 		{
-			// A detached fragment returns here and the flag stays true, so later challenges don't
-			// start a new count.
+			// A detached fragment shows no toast, but clears the flag so later challenges start a
+			// new count.
 			if (!this.IsAdded)
 			{
+				m_waitingForMatches = false;
 				return;
 			}
 			else
