@@ -180,12 +180,14 @@ namespace PlayChess {
 				viwNextElo.Visibility = ViewStates.Gone;
 				viwNextGamesCount.Visibility = ViewStates.Gone;
 			} else {
+				viwNextElo.Visibility = ViewStates.Visible;
+				viwNextGamesCount.Visibility = ViewStates.Visible;
 				// Shows the number of games still needed, that is the required games minus the
-				// games already played.
-				viwNextGamesCount.Val = nextGames - iGames;
+				// games already played, and none once they are played.
+				viwNextGamesCount.Val = Math.Max(0, nextGames - iGames);
 				viwNextElo.Val = nextElo;
 			}
-			// Each refresh adds another series; ZoomGraph and RefreshZoomState read only the first
+			// Each refresh replaces the series; ZoomGraph and RefreshZoomState read only the first
 			// one.
 			RefreshElogram (ratings, nextElo);
 			RefreshZoomState ();
@@ -193,6 +195,7 @@ namespace PlayChess {
 
 		private void RefreshElogram(int[] _arrRatings, int _iTargetElo) {
 			var series=new Serie(_arrRatings, viwGraph.DefaultColor, viwGraph.DefaultWidth);
+			viwGraph.Series.Clear();
 			viwGraph.Series.Add(series);
 		}
 
