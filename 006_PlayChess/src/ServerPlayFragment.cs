@@ -200,9 +200,12 @@ namespace PlayChess
 				if(value!=null)
 					ConfigSession(value);
 				// Per-game flags reset only when the session really changes. Setting the same
-				// session again keeps them.
-				if(value!=base.Session)
+				// session again keeps them. The old session's and game's handlers go with it.
+				if(value!=base.Session) {
+					if(base.Session!=null)
+						DetachSessionEvents();
 					SessionChanged();
+				}
 				base.Session=value;
 			}
 		}
@@ -289,14 +292,16 @@ namespace PlayChess
 		void HandleChallenge(ChallengeItem _challenge) {
 			// open dialog ask user to accept or decline challenge
 			m_bChallengeDialogOpen=true;
-			new AlertDialog.Builder(Activity)
+			var dlg=new AlertDialog.Builder(Activity)
 				.SetMessage(Context.GetString(Resource.String.serv_accept_decline_challenge))
 				.SetPositiveButton(Context.GetString(Resource.String.ok_Text), OnAcceptChallenge)
 				.SetNegativeButton(Context.GetString(Resource.String.cancel_Text), OnDeclineChallenge)
 				.SetTitle(Context.GetString(Resource.String.play_title))
 				.SetCancelable(true)
-				.Create()
-				.Show();
+				.Create();
+			// Back or a tap outside dismisses it with no button, so the flag is cleared here too.
+			dlg.DismissEvent+=(_s, _e) => m_bChallengeDialogOpen=false;
+			dlg.Show();
 		}
 
 		void OnDeclineChallenge(object _sender, DialogClickEventArgs _e) {
