@@ -555,9 +555,13 @@ namespace PlayChess
                 {
                     iRotateStream = ccrCursor.GetInt(0);
                 }
+                ccrCursor.Close();
             }
             // set the new image
-            SetNewPlayerImage(streamImage, iRotateStream);
+            using (streamImage)
+            {
+                SetNewPlayerImage(streamImage, iRotateStream);
+            }
         }
 
         private void SetNewPlayerImage(Stream _streamImage, int _iRotate)
