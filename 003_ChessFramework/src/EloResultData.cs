@@ -83,7 +83,8 @@ namespace ChessFrameWork {
 				m_apResults [i].WriteToDataBuffer (_pDataBuf);
 			}
 			// Per-type stats go in a versioned block: types 0–4 first, then types 5–9, each as
-			// (games, last rating) pairs, then start Elo values, then last-game dates.
+			// (games, last rating) pairs, then start Elo values, then last-game dates; type 10
+			// (engine bullet) last, so readers of the block without it skip it.
 			using (_pDataBuf.BeginWrite ()) {
 				for (i = 0; i < 5; i++) {
 					_pDataBuf.WriteInt (m_anNbGames [i]);
@@ -105,6 +106,11 @@ namespace ChessFrameWork {
 				for (i = 5; i < 10; i++) {
 					_pDataBuf.WriteInt (m_aLastGame [i]);
 				}
+				i = (int)EloConsts.ELOREPORT_TYPE_ENGINE_BULLET;
+				_pDataBuf.WriteInt (m_anNbGames [i]);
+				_pDataBuf.WriteInt (m_anLastRating [i]);
+				_pDataBuf.WriteDouble (m_adStartElo [i]);
+				_pDataBuf.WriteInt (m_aLastGame [i]);
 			}
 		}
 
@@ -135,24 +141,28 @@ namespace ChessFrameWork {
                         }
                         m_nNumResults = j;
                     }
+                    // The block's length tells whether it holds the engine bullet slot.
+                    int nBlockEnd = _pDataBuf.ReadInt();
+                    _pDataBuf.SetPos(_pDataBuf.GetPos() - 4);
+                    nBlockEnd += _pDataBuf.GetPos() + 4;
                     using (_pDataBuf.BeginRead()) {
                         for (int l = 0; l < 5; l++) {
                             m_anNbGames[l] = _pDataBuf.ReadInt();
                             m_anLastRating[l] = _pDataBuf.ReadInt();
                             // A stored value of 0 means unknown. Game counts and ratings are then
                             // rebuilt from the result list, so those loops must run after the
-                            // results have been read.
+                            // results have been read, and ratings after the start Elo values.
                             if (m_anNbGames[l] == 0) {
                                 m_anNbGames[l] = CountGamesOfType(GetRatingTypeOfIndex(l));
-                            }
-                            if (m_anLastRating[l] == 0) {
-                                m_anLastRating[l] = GetRating(GetRatingTypeOfIndex(l));
                             }
                         }
                         for (int l = 0; l < 5; l++) {
                             m_adStartElo[l] = _pDataBuf.ReadDouble();
                             if (m_adStartElo[l] == 0.0) {
                                 m_adStartElo[l] = GetStartElo(GetRatingTypeOfIndex(l));
+                            }
+                            if (m_anLastRating[l] == 0) {
+                                m_anLastRating[l] = GetRating(GetRatingTypeOfIndex(l));
                             }
                         }
                         for (int l = 0; l < 5; l++) {
@@ -164,18 +174,35 @@ namespace ChessFrameWork {
                             if (m_anNbGames[l] == 0) {
                                 m_anNbGames[l] = CountGamesOfType(GetRatingTypeOfIndex(l));
                             }
-                            if (m_anLastRating[l] == 0) {
-                                m_anLastRating[l] = GetRating(GetRatingTypeOfIndex(l));
-                            }
                         }
                         for (int l = 5; l < 10; l++) {
                             m_adStartElo[l] = _pDataBuf.ReadDouble();
                             if (m_adStartElo[l] == 0.0) {
                                 m_adStartElo[l] = GetStartElo(GetRatingTypeOfIndex(l));
                             }
+                            if (m_anLastRating[l] == 0) {
+                                m_anLastRating[l] = GetRating(GetRatingTypeOfIndex(l));
+                            }
                         }
                         for (int l = 5; l < 10; l++) {
                             m_aLastGame[l] = _pDataBuf.ReadInt();
+                        }
+                        // The engine bullet slot comes last, and only in data written with it;
+                        // without it, its values are unknown (0) as above.
+                        int b = (int)EloConsts.ELOREPORT_TYPE_ENGINE_BULLET;
+                        bool bStored = _pDataBuf.GetPos() < nBlockEnd;
+                        m_anNbGames[b] = bStored ? _pDataBuf.ReadInt() : 0;
+                        m_anLastRating[b] = bStored ? _pDataBuf.ReadInt() : 0;
+                        m_adStartElo[b] = bStored ? _pDataBuf.ReadDouble() : 0.0;
+                        m_aLastGame[b] = bStored ? _pDataBuf.ReadInt() : 0;
+                        if (m_anNbGames[b] == 0) {
+                            m_anNbGames[b] = CountGamesOfType(GetRatingTypeOfIndex(b));
+                        }
+                        if (m_adStartElo[b] == 0.0) {
+                            m_adStartElo[b] = GetStartElo(GetRatingTypeOfIndex(b));
+                        }
+                        if (m_anLastRating[b] == 0) {
+                            m_anLastRating[b] = GetRating(GetRatingTypeOfIndex(b));
                         }
                     }
                     return true;
@@ -349,6 +376,8 @@ namespace ChessFrameWork {
 			double fElo = m_adStartElo [GetArrayIndex (_type)];
 			anRatings [0] = (int)Math.Round (fElo);
 			int t = m_anNbGames [GetArrayIndex (_type)];
+			if (t < nn)
+				t = nn;
 			int hc = 0;
 			for (int i = 0; i < m_nNumResults; i++) {
 				if (m_apResults [i].Type == _type) {

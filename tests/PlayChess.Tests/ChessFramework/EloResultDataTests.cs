@@ -17,9 +17,10 @@ namespace PlayChess.Tests.ChessFramework
 
 		/// <summary>
 		/// Elo data as the server sends it: blitz win, draw, loss, win and one bullet win, then the
-		/// per-type block with 0 (unknown) everywhere but the stored blitz game count and start.
+		/// per-type block with 0 (unknown) everywhere but the stored blitz game count and start,
+		/// and with _nEngineBulletDate the engine bullet slot after the others.
 		/// </summary>
-		static EloResultData Received(int _nBlitzGames, double _fBlitzStart)
+		static EloResultData Received(int _nBlitzGames, double _fBlitzStart, int _nEngineBulletDate = 0)
 		{
 			CSocketsMessage msg = new CSocketsMessage(SocketsMessageType.USERDATAMSG);
 			DataBuffer buf = msg.GetPDataBuf();
@@ -43,6 +44,13 @@ namespace PlayChess.Tests.ChessFramework
 				buf.WriteData(new byte[36], 36);
 				buf.WriteDouble(_fBlitzStart);
 				buf.WriteData(new byte[144], 144);
+				if (_nEngineBulletDate != 0)
+				{
+					buf.WriteInt(12);
+					buf.WriteInt(0);
+					buf.WriteDouble(2300);
+					buf.WriteInt(_nEngineBulletDate);
+				}
 			}
 			return new EloResultData(msg);
 		}
@@ -66,6 +74,24 @@ namespace PlayChess.Tests.ChessFramework
 			data = Received(10, 1700);
 			Assert.Equal(new[] { 1700, 1747, 1709, 1610, 1648 }, data.CalcAllRatings(RatingType.BLITZ));
 			Assert.Equal(1648, data.GetRating(RatingType.BLITZ));
+		}
+
+		[Fact]
+		public void SavedDataKeepsTheRebuiltRatingAndTheEngineBulletSlot()
+		{
+			int nDate = new CBDate(2024, 5, 17).GetDate();
+			DataBuffer buf = new DataBuffer();
+			Received(0, 0, nDate).WriteToDataBuffer(buf);
+			// The blitz rating unknown in the message is stored as rebuilt from the blitz start:
+			// after the five results, the block's length and the bullet pair, the blitz pair.
+			buf.SetPos(8 + 5 * 10 + 4 + 8 + 4);
+			Assert.Equal(1582, buf.ReadInt());
+
+			buf.Rewind();
+			EloResultData data = new EloResultData();
+			Assert.True(data.ReadFromDataBuffer(buf));
+			Assert.Equal(nDate, data.GetLastGame(RatingType.ENGINE_BULLET).GetDate());
+			Assert.Equal(2300, data.CalcAllRatings(RatingType.ENGINE_BULLET)[0]);
 		}
 	}
 }
