@@ -32,30 +32,35 @@ namespace ChessFrameWork
           }
 
           /// <summary>
-          /// The result of each string read is ignored; only the image read decides the return
-          /// value.
+          /// Returns false when a string is over its limit or the image cannot be read.
           /// </summary>
           public bool ReadFromDataBuffer(DataBuffer rBuf)
           {
               bool ret;
               ret = rBuf.ReadString(ref m_strRealName, 50);
-              bool retBool = rBuf.ReadString(ref m_strRealFirst, 40); retBool = rBuf.ReadString(ref m_strRealLast, 40);
-              retBool = rBuf.ReadString(ref m_strStreet, 400); retBool = rBuf.ReadString(ref m_strCity, 300);
-              retBool = rBuf.ReadString(ref m_strState, 100);
+              bool retBool = rBuf.ReadString(ref m_strRealFirst, 40); retBool &= rBuf.ReadString(ref m_strRealLast, 40);
+              retBool &= rBuf.ReadString(ref m_strStreet, 400); retBool &= rBuf.ReadString(ref m_strCity, 300);
+              retBool &= rBuf.ReadString(ref m_strState, 100);
               m_nation = new CBNation(rBuf.ReadInt());
 
-              bool isOK = true;
+              bool isOK = ret && retBool;
               m_nImageLength = rBuf.ReadInt();
-              // Images of 0 bytes, negative length or 160 KB and above are not read. Their bytes
-              // stay in the buffer, so the date and rating reads that follow start at the wrong
-              // position.
+              // Images of 0 bytes, negative length or 160 KB and above are not kept. The bytes of
+              // a larger image are skipped, so the date and rating reads that follow start after
+              // it; a negative length fails the read.
               if (m_nImageLength > 0 && m_nImageLength < 160 * 1024)
               {
                   m_pImage = new byte[m_nImageLength];
-                  isOK = rBuf.ReadData(m_pImage, (ulong)m_nImageLength);
+                  isOK &= rBuf.ReadData(m_pImage, (ulong)m_nImageLength);
               }
-              // Date, evaluation results and rank are only read if the image read succeeded;
-              // otherwise they keep their earlier values.
+              else if (m_nImageLength != 0)
+              {
+                  isOK &= m_nImageLength > 0;
+                  if (isOK)
+                      rBuf.Skip(m_nImageLength);
+              }
+              // Date, evaluation results and rank are only read if the strings and the image were
+              // read; otherwise they keep their earlier values.
               if (isOK)
               {
                   m_cDate = rBuf.ReadCBDate();
