@@ -128,8 +128,8 @@ namespace ChessFrameWork
         }
 
         /// <summary>
-        /// pData is wrapped in a fixed-size MemoryStream, so output longer than it throws and is
-        /// swallowed; the returned value is the stream length.
+        /// pData is wrapped in a fixed-size MemoryStream, so output longer than it throws; a
+        /// decompression error is passed on to the caller. The returned value is the stream length.
         /// </summary>
         uint UncompressData(byte[] pbData, uint uLen, byte[] pData, uint uMaxUncompressLen)
         {
@@ -154,6 +154,7 @@ namespace ChessFrameWork
                 }
                 catch(Exception)
                 {
+                    throw;
                 }
                 finally
                 {

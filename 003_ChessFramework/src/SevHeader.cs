@@ -15,8 +15,8 @@ namespace ChessFrameWork
         public SevHeader() {}
 
         /// <summary>
-        /// Any read failure is swallowed and still reports true; fields read before the failure
-        /// keep their new values, the rest keep their old ones.
+        /// Any read failure, or a title over its limit, reports false; fields read before the
+        /// failure keep their new values, the rest keep their old ones.
         /// </summary>
         public bool ReadFromDataBuffer(FrameWork.DataBuffer rBuf)
         {
@@ -24,6 +24,8 @@ namespace ChessFrameWork
             {
                 type = (DBType)rBuf.ReadInt();
                 bool ok = rBuf.ReadString(ref title, 200);
+                if (!ok)
+                    return false;
                 titleId = rBuf.ReadInt();
                 // This flag and the index read below are consumed only to keep the read position
                 // aligned for the next fields.
@@ -35,6 +37,7 @@ namespace ChessFrameWork
             }
             catch
             {
+                return false;
             }
             return true;
         }
