@@ -786,8 +786,10 @@ namespace ChessFrameWork.SSubFrmwrk
             if (aChll != null)
             {
                 _pItem.ExchangeColors();
+                m_Challenges[m_Challenges.IndexOf(aChll)] = _pItem;
                 aChll = _pItem;
                 aChll.Title = GetUserNameById(aChll.ChallengerId);
+                ChallengesChangedDelegates?.Invoke(this);
             }
         }
 
@@ -995,19 +997,19 @@ namespace ChessFrameWork.SSubFrmwrk
                         }
                         else
                         {
-                            LogIntoChat("E30_MSG_CHL_ACCEPT_ERR");
+                            LogIntoChat(Messages.Mess("E30_MSG_CHL_ACCEPT_ERR"));
                         }
                         // Only a challenge that was actually sent becomes the last accepted one. A
                         // failed attempt resets it so the user can retry.
                         _pLastAccepted = (doAccept) ? _pItem : null;
                         return;
                     }
-                    LogIntoChat("E30_MSG_CHL_ACCEPT_DBL");
+                    LogIntoChat(Messages.Mess("E30_MSG_CHL_ACCEPT_DBL"));
                     _pLastAccepted = null;
                     return;
                 }
             }
-            LogIntoChat("E30_MSG_CHL_ACCEPT_NOT");
+            LogIntoChat(Messages.Mess("E30_MSG_CHL_ACCEPT_NOT"));
         }
 
         private void SendLocalPlayerDataChange(ClientDataChange _aChange)
@@ -2182,7 +2184,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         public override void HandleReconnectMsg(CSocketsMessage _rMsg)
         {
-            LogIntoChat("E30_MSG_SVR_RECONNECTION_ON");
+            LogIntoChat(Messages.Mess("E30_MSG_SVR_RECONNECTION_ON"));
             SelectInitialGroup();
         }
 

@@ -69,6 +69,39 @@ namespace PlayChess.Tests.ChessFramework
 		}
 
 		[Fact]
+		public void AMirrorAnswerToAnOutgoingChallengeTakesItsPlace()
+		{
+			using (LobbyTestServer lobby = new LobbyTestServer(ANNA, BERT))
+			{
+				ChessLobbyManager anna = lobby.LogOn("anna", "pw1", true);
+				ChessLobbyManager bert = lobby.LogOn("bert", "pw2", true);
+				anna.SendNewChallenge(new ChallengeItem() { eType = 1, ToBeChallengedId = bert.IdMe, ClockParams = new ClockParams(5, 0, 0), WithClock = true, ColorMode = ChallengeColorMode.WHITE });
+				Assert.True(Pump(() => bert.Challenges.Any()), "no challenge");
+
+				ChallengeItem answer = new ChallengeItem() { Title = "bert", ChallengerId = bert.IdMe, ToBeChallengedId = anna.IdMe, ClockParams = new ClockParams(5, 0, 0), WithClock = true, ColorMode = ChallengeColorMode.BLACK };
+				answer.SetStatus(5);
+				bert.Send(answer, anna.IdMe);
+				Assert.True(Pump(() => anna.Challenges.Single().ChallengerId == bert.IdMe), "the answer was not kept");
+				Assert.Equal((5, ChallengeColorMode.WHITE), (anna.Challenges[0].Status, anna.Challenges[0].ColorMode));
+			}
+		}
+
+		[Fact]
+		public void AnotherPlayersStatusChangeReachesItsListItemOnly()
+		{
+			using (LobbyTestServer lobby = new LobbyTestServer(ANNA, BERT))
+			{
+				ChessLobbyManager anna = lobby.LogOn("anna", "pw1", true);
+				ChessLobbyManager bert = lobby.LogOn("bert", "pw2", true);
+				Assert.True(Pump(() => anna.GetPlayerItemById(bert.IdMe) != null), "bert is not listed");
+				int nOwn = anna.LocalPlayer.m_eStatus;
+				bert.CheckIdleStatus();
+				Assert.True(Pump(() => (anna.GetPlayerItemById(bert.IdMe).m_eStatus & 0x80) != 0), "bert's item did not change");
+				Assert.Equal(nOwn, anna.LocalPlayer.m_eStatus);
+			}
+		}
+
+		[Fact]
 		public void WrongPasswordAndSecondLogonAreRefusedAndANewAccountLogsOn()
 		{
 			using (LobbyTestServer lobby = new LobbyTestServer(ANNA))
