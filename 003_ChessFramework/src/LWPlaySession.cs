@@ -173,6 +173,10 @@ namespace ChessFrameWork
 		/// </summary>
 		void OnBothReady()
 		{
+			// When both sides asked at once, each also confirms the other's query; the second
+			// start is not run again.
+			if (m_bBothReady)
+				return;
 			m_dtOfLastMove = DateTime.Now;
 			m_bBothReady = true;
             m_tmLastAction = Environment.TickCount;
@@ -269,7 +273,7 @@ namespace ChessFrameWork
 
             if (GameResultExt.Finished(m_gd.Game.Result))
                 return;
-            if (m_nTickDisconTimer > 0)
+            if (m_nTickDisconTimer != -1)
             {
                 if (Environment.TickCount - m_nTickDisconTimer < 30 * 1000)
                     return;
