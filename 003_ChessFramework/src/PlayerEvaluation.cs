@@ -36,8 +36,8 @@ namespace ChessFrameWork
 		}
 
 		/// <summary>
-		/// Reads in the order written; the name is limited to MAX_CBSTRING and the result is always
-		/// true.
+		/// Reads in the order written; the name is limited to MAX_CBSTRING and a longer one makes
+		/// the result false.
 		/// </summary>
 		public override bool ReadFromDataBuffer(DataBuffer _pDataBuf)
 		{
@@ -49,7 +49,7 @@ namespace ChessFrameWork
 			m_nGameApplause = _pDataBuf.ReadShort();
 			m_nEventApplause = _pDataBuf.ReadShort();
 			m_nSupportApplause = _pDataBuf.ReadShort();
-			return true;
+			return bOk;
 		}
 
 		protected override int GetUserMsgType()

@@ -83,6 +83,8 @@ namespace ChessFrameWork
             if (m_subset is IDataBufferSerializable)
             {
                 var res = ((IDataBufferSerializable) m_subset).ReadFromDataBuffer(_pDataBuf);
+                if (!res)
+                    return false;
             }
             return true;
         }
