@@ -125,11 +125,11 @@ namespace ChessFrameWork {
             meta = _meta;
         }
 
-        private static readonly Regex REGEX_ID_NAME = new Regex((String) @"^id\s+name\s+(?<name> .+)$");
-        private static readonly Regex REGEX_OPT_MIN = new Regex((String) @"(^|\s+)min\s+(?<min> \S+)(\s+default\s+|$)");
-        private static readonly Regex REGEX_OPT_MAX = new Regex((String) @"(^|\s+)max\s+(?<max> \S+)(\s+default\s+|$)");
-        private static readonly Regex REGEX_OPT_DEF = new Regex((String) @"(^|\s+)default\s+(?<default> \S+)(\s+default\s+|$)");
-        private static readonly Regex REGEX_OPT_VAR = new Regex((String) @"(^|\s+)var\s+(?<var> \S+)(\s+(var|$))");
+        private static readonly Regex REGEX_OPT_NAME = new Regex((String) @"^option\s+name\s+(?<name>.+?)\s+type\s+(?<type>\S+)");
+        private static readonly Regex REGEX_OPT_MIN = new Regex((String) @"(^|\s+)min\s+(?<min>\S+)");
+        private static readonly Regex REGEX_OPT_MAX = new Regex((String) @"(^|\s+)max\s+(?<max>\S+)");
+        private static readonly Regex REGEX_OPT_DEF = new Regex((String) @"(^|\s+)default\s+(?<default>\S+)");
+        private static readonly Regex REGEX_OPT_VAR = new Regex((String) @"(\s+var\s+(?<var>.+?)(?=\s+var\s|$))+");
 
         /// <summary>
         /// Once Quit has closed the streams, writes are silently dropped, so later commands never
@@ -224,7 +224,7 @@ namespace ChessFrameWork {
         }
 
         private bool HandleOption(String _str) {
-            Match matches = REGEX_ID_NAME.Match(_str);
+            Match matches = REGEX_OPT_NAME.Match(_str);
 
             if (!matches.Success) {
                 return true;
@@ -290,7 +290,7 @@ namespace ChessFrameWork {
 
             Match varMatch = REGEX_OPT_VAR.Match(_str);
             if (varMatch.Success) {
-                // Only the first var match is used, and its group holds a single capture.
+                // The var group captures once for each var entry of the line.
                 foreach (Capture cap in varMatch.Groups[(String) "var"].Captures) {
                     String s = cap.Value.Trim();
                     varList.Add(s);
@@ -388,22 +388,22 @@ namespace ChessFrameWork {
                 }
 
                 if (data.CurrMoveNumber >= 0) {
-                    listeners.ForEach(l => l.OnCurrMove(this, data.CurrMoveNumber, data.CurrMove));
+                    listeners.ToList().ForEach(l => l.OnCurrMove(this, data.CurrMoveNumber, data.CurrMove));
                 }
 
                 if (data.Depth >= 0) {
-                    listeners.ForEach(l => l.OnInfo(this, data.Depth, data.SelDepth, data.Nodes, data.NPS));
+                    listeners.ToList().ForEach(l => l.OnInfo(this, data.Depth, data.SelDepth, data.Nodes, data.NPS));
                 }
 
                 // PV callbacks pass false for the bound flag and the full PV length.
                 if (data.PV != null) {
                     if (data.PV.Any()) {
-                        listeners.ForEach(l => l.OnLine(this, data.Depth, data.SelDepth, data.EvalType, false, data.Eval, data.MultiPV, data.PV, data.PV.Length));
+                        listeners.ToList().ForEach(l => l.OnLine(this, data.Depth, data.SelDepth, data.EvalType, false, data.Eval, data.MultiPV, data.PV, data.PV.Length));
                     }
                 }
 
                 if (!String.IsNullOrEmpty(data.DebugString)) {
-                    listeners.ForEach(l => l.OnDebugString(this, data.DebugString));
+                    listeners.ToList().ForEach(l => l.OnDebugString(this, data.DebugString));
                 }
             };
 
@@ -421,7 +421,7 @@ namespace ChessFrameWork {
                     return;
                 }
 
-                listeners.ForEach(l => l.OnBestMove(this, cmd.Best, cmd.Ponder));
+                listeners.ToList().ForEach(l => l.OnBestMove(this, cmd.Best, cmd.Ponder));
             };
 
             HandleInSyncContext(method);

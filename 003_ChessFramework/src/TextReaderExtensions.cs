@@ -20,6 +20,10 @@ namespace ChessFrameWork {
                     break;
                 }
                 else if (ch == '\r' || ch == '\n') {
+                    // A line feed after a carriage return belongs to the same line end.
+                    if (ch == '\r' && _reader.Peek() == '\n') {
+                        _reader.Read();
+                    }
                     lineEnded = true;
                     break;
                 }
