@@ -40,10 +40,10 @@ namespace ChessFrameWork
             // when an opponent is set.
             if ( m_idChannel != 0 ) { if ( chat.IdChannel            != m_idChannel ) { return; } }
             if ( m_idOpponent  != 0 ) { if ( chat.IdSender                 != m_idOpponent  ) { return; } }
-            // Consecutive messages from the same sender are merged into the last entry. The stored
-            // message object itself is changed, so entries can hold several lines.
+            // Consecutive messages from the same sender are merged into the last entry. Each thread
+            // stores its own copy of a message, so merging lines into it changes no other thread's.
             if ( m_chats.Any() && m_chats.Last().IdSender == chat.IdSender ) { m_chats.Last().MSG += "\n" + chat.MSG; }
-            else { m_chats.Add( chat ); }
+            else { m_chats.Add( new CBChatStreamData( chat.GetSocketsMessage() ) ); }
             // Trims the oldest entries so at most m_szMax remain. For example, 102 entries with a
             // cap of 100 removes entries 0 and 1.
             if ( m_chats.Count > m_szMax ) { m_chats.RemoveRange( 0, m_chats.Count - m_szMax ); }

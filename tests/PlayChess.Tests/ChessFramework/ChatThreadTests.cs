@@ -47,5 +47,18 @@ namespace PlayChess.Tests.ChessFramework
 			Receive(mgr, 23, 7, "late");
 			Assert.Equal("bye", channel[1].MSG);
 		}
+
+		[Fact]
+		public void TwoThreadsTakingOneSendersLinesEachMergeThemOnce()
+		{
+			ChessLobbyManager mgr = new ChessLobbyManager(new LobbyManagerAlertListener(), new AuthenticationData("anna", "secret", ""));
+			ChatThread channel = new ChatThread(mgr, 7);
+			ChatThread opponent = new ChatThread(mgr, 21, 7);
+
+			Receive(mgr, 21, 7, "hi");
+			Receive(mgr, 21, 7, "there");
+			Assert.Equal("hi\nthere", channel[0].MSG);
+			Assert.Equal("hi\nthere", opponent[0].MSG);
+		}
 	}
 }
