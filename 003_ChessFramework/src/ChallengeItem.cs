@@ -61,6 +61,10 @@ namespace ChessFrameWork
             this.ClockRange = new ClockRange(_aItem.ClockRange);
 			this.ChallengerId = _aItem.ChallengerId;
 			this.ToBeChallengedId = _aItem.ToBeChallengedId;
+			m_nSenderId = _aItem.m_nSenderId;
+			m_nLegacyTotalMins = _aItem.m_nLegacyTotalMins;
+			m_nLegacyIncSecs = _aItem.m_nLegacyIncSecs;
+			m_ducatsStake = _aItem.m_ducatsStake;
 			this.ColorMode = _aItem.ColorMode;
 			this.Flags = _aItem.Flags;
 			this.TickCount = _aItem.TickCount;
@@ -212,7 +216,7 @@ namespace ChessFrameWork
 				{
 					if (WithClock == _pIn.WithClock) 
 					{
-						if (GetDucatsStake() == _pIn.GetDucatsStake()) 
+						if (GetDucatsStake().Equals(_pIn.GetDucatsStake())) 
 						{
 							return true;
 						}
@@ -247,9 +251,8 @@ namespace ChessFrameWork
 		public int ToBeChallengedId { get { return m_nToBeChallengedId; } set { m_nToBeChallengedId = value; } }
 		public int GetUniqueId()
 		{
-			// Packs the challenger's low 16 bits above the challenged id. The challenged id is not
-			// masked, so values of 65536 or more overlap the challenger's bits.
-			return (m_nChallengerId & 65535) << 16 | m_nToBeChallengedId;
+			// Packs the challenger's low 16 bits above the challenged id's low 16 bits.
+			return (m_nChallengerId & 65535) << 16 | (m_nToBeChallengedId & 65535);
 		}
 		public string OpponentName { get { return m_strTitle; } }
 		public int Status { get { return m_eType; } }
@@ -403,8 +406,7 @@ namespace ChessFrameWork
         public int GetLiveTimeSecs() { return m_nLiveTimeSeconds; }
 
         /// <summary>
-        /// Equality uses ids and clock only, but GetHashCode also mixes in the flags, so equal
-        /// items with different flags hash differently.
+        /// Equality uses ids and clock only, and so does GetHashCode.
         /// </summary>
         public override bool Equals(Object _obj)
         {
@@ -419,7 +421,7 @@ namespace ChessFrameWork
 
         public override int GetHashCode()
         {
-            return m_nChallengerId ^ m_nToBeChallengedId ^ m_nFlags  ^ m_clockParams.GetHashCode();
+            return m_nChallengerId ^ m_nToBeChallengedId ^ m_clockParams.GetHashCode();
         }
 
         public RatingType RatingType

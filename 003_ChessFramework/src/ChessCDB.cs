@@ -40,6 +40,21 @@ namespace ChessFrameWork
             rBuf.EndSizedRead();
             return true;
         }
+
+        /// <summary>
+        /// Stakes are equal when ante and stake are; the challenger id is left out, as each side
+        /// of a mirror challenge names itself.
+        /// </summary>
+        public override bool Equals(object _obj)
+        {
+            DucatsStake other = _obj as DucatsStake;
+            return other != null && other.m_nAnte == m_nAnte && other.m_nStake == m_nStake;
+        }
+
+        public override int GetHashCode()
+        {
+            return m_nAnte ^ m_nStake;
+        }
     }
 
     /// <summary>
