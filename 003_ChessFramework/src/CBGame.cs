@@ -226,8 +226,7 @@ namespace ChessFrameWork
         public event GameResultChangedHandler OnResultChanged;
 
         /// <summary>
-        /// Always returns true. The header result is overwritten and the moves result is dropped,
-        /// so callers cannot detect a failed read here.
+        /// Returns false when the header or the moves fail to read.
         /// </summary>
         public bool CReadFromDataBuffer(DataBuffer rBuf)
         {
@@ -235,12 +234,12 @@ namespace ChessFrameWork
 
             bool retVal = m_tag_header.CReadFromDataBuffer(rBuf);
 
-            retVal = m_moves.ReadFromDataBuffer(rBuf);
+            retVal = m_moves.ReadFromDataBuffer(rBuf) && retVal;
 
             rBuf.BeginSizedRead();
             int iTotalBytes = rBuf.EndSizedRead();
 
-            return true;
+            return retVal;
         }
 
         public void CWriteToDataBuffer(DataBuffer rBuf)

@@ -33,16 +33,16 @@ namespace ChessFrameWork
             m_iRating = rBuf.ReadInt();
             m_eFIDETitle = rBuf.ReadInt();
             m_eStatus = rBuf.ReadInt();
-            // Geo coordinate and Elo read results are ignored; the method still returns true.
+            // A failed geo coordinate or Elo read makes the method return false.
             bool bOK = m_aGeoCoords.ReadFromDataBuffer(rBuf);
             m_sFlags = rBuf.ReadShort();
             m_nReserved = rBuf.ReadShort();
             // Elo data sits in a sized block so the reader can stay aligned if the block's
             // contents differ in length.
             rBuf.BeginSizedRead();
-            bOK = m_aEloRating.ReadFromDataBuffer(rBuf); // ELO 
+            bOK &= m_aEloRating.ReadFromDataBuffer(rBuf); // ELO 
             rBuf.EndSizedRead();                        
-            return true;
+            return bOK;
         }
 
         public override void WriteToDataBuffer(DataBuffer rBuf)

@@ -143,12 +143,11 @@ namespace ChessFrameWork
         {
             using (_pDataBuf.BeginRead())
             {
-                // The data read result is ignored; the picture is read and true returned
-                // regardless.
+                // The picture is read whatever the data read gives; that result is returned.
                 bool bOK = m_aData.ReadFromDataBuffer(_pDataBuf);
                 m_bPicture = _pDataBuf.ReadByteArray(); // picture
 
-                return true;
+                return bOK;
             }
         }
         #endregion

@@ -165,7 +165,7 @@ namespace ChessFrameWork
             if (bHasError)
             {
                 bHasError = Execute(rGD);
-                if (NeedPostCheck())
+                if (bHasError && NeedPostCheck())
                 {
                     bHasError = CheckControlMove(rGD, rControlMove);
                 }

@@ -413,9 +413,9 @@ namespace ChessFrameWork
                 return false;
             }
             m_pData = new byte[length];
-            // The outcome of ReadData is ignored, so a short read still returns true.
+            // A short read returns false.
             bool x = _pDataBuf.ReadData(m_pData, (ulong)length);
-            return true;
+            return x;
         }
 
         public override void WriteToDataBuffer(DataBuffer _pDataBuf)
