@@ -304,8 +304,10 @@ namespace PlayChess
 			m_pMgr.SyncContext = SynchronizationContext;
 			m_pMgr.OnNewAccountResponse += InvokeOnNewAccountResponse;
 			m_pMgr.OnLostConnect += HandleOnLostConnect;
-			m_pMgr.Connect();
+			// Started before Connect, so the service is created (and finds this manager) before
+			// any connect result, such as an unreachable server, is handled.
 			LobbyGuardService.StartService(this);
+			m_pMgr.Connect();
 		}
 
 		/// <summary>

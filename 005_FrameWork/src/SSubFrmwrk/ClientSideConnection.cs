@@ -23,7 +23,9 @@ namespace FrameWork.SSubFrmwrk
 		{
 			TcpClient client = new TcpClient();
 			this.m_client = client;
-			Task.Run(() => this.Run(client));
+			// The receive loop blocks for the connection's life, so it gets a thread of its own
+			// rather than holding one of the pool's, which the app's callbacks need.
+			Task.Factory.StartNew(() => this.Run(client), TaskCreationOptions.LongRunning);
 			return true;
 		}
 
