@@ -142,9 +142,8 @@ namespace ChessFrameWork {
                         m_nNumResults = j;
                     }
                     // The block's length tells whether it holds the engine bullet slot.
-                    int nBlockEnd = _pDataBuf.ReadInt();
+                    int nBlockEnd = _pDataBuf.GetPos() + 4 + _pDataBuf.ReadInt();
                     _pDataBuf.SetPos(_pDataBuf.GetPos() - 4);
-                    nBlockEnd += _pDataBuf.GetPos() + 4;
                     using (_pDataBuf.BeginRead()) {
                         for (int l = 0; l < 5; l++) {
                             m_anNbGames[l] = _pDataBuf.ReadInt();
