@@ -25,7 +25,7 @@ namespace MelraVia
         /// </summary>
         private int m_cnt = -1;
         private int m_idMin = -1;
-        private bool m_noDelOptimizatiom = false;
+        private bool m_noDelOptimization = false;
         private bool m_noDelChecked = false;
 
         /// <summary>
@@ -43,10 +43,10 @@ namespace MelraVia
             m_cnn = _db.Connection;
             m_cfg = _db.Config;
 
-            m_db.TableChanged += M_cnn_TableChanged;
+            m_db.TableChanged += DbOnTableChanged;
         }
 
-        private void M_cnn_TableChanged(object sender, NotifyTableChangedEventArgs e)
+        private void DbOnTableChanged(object sender, NotifyTableChangedEventArgs e)
         {
             // Any change to games or items can shift positions, so the count, the cached Ids and
             // the contiguity check are all dropped.
@@ -54,7 +54,7 @@ namespace MelraVia
             {
                 m_cnt = -1;
                 m_lstIndx = null;
-                m_noDelOptimizatiom = false;
+                m_noDelOptimization = false;
                 m_noDelChecked = false;
             }
         }
@@ -95,15 +95,15 @@ namespace MelraVia
                             int ma = m_db.MaxId;
                             // Contiguous only when the range spans exactly the row count, e.g. Ids
                             // 5..104 with 100 rows.
-                            m_noDelOptimizatiom = (ma - m_idMin == m_cnt - 1);
+                            m_noDelOptimization = (ma - m_idMin == m_cnt - 1);
                         }
                         else
                         {
-                            m_noDelOptimizatiom = false;
+                            m_noDelOptimization = false;
                         }
                         m_noDelChecked = true;
                     }
-                    if(m_noDelOptimizatiom)
+                    if(m_noDelOptimization)
                     {
                         return m_idMin + _inx;
                     }
@@ -200,7 +200,7 @@ namespace MelraVia
 
         public void Dispose()
         {
-            m_db.TableChanged -= M_cnn_TableChanged;
+            m_db.TableChanged -= DbOnTableChanged;
         }
 
         /// <summary>
