@@ -187,8 +187,7 @@ namespace MelraVia
                     continue;
                 if (!typeof(IDBMigration).IsAssignableFrom(tp))
                     continue;
-                IDBMigration it = (IDBMigration)tp.GetConstructor(new Type[0]).Invoke(null);
-                yield return it;
+                yield return (IDBMigration)tp.GetConstructor(new Type[0]).Invoke(null);
             }
         }
     }

@@ -201,9 +201,7 @@ namespace MelraVia
             string str = (string)tp.GetProperty("CommandText").GetValue(oRes);
             object val = tp.GetProperty("Value").GetValue(oRes);
 
-            Pair<string, object> pres = new Pair<string, object>(str, val);
-            
-            return pres;
+            return new Pair<string, object>(str, val);
         }
 
         IEnumerator IEnumerable.GetEnumerator()
