@@ -194,14 +194,12 @@ namespace ValviNix
                 {
                     if (key is double)
                     {
-                        var num = (double)key;
-                        key = num.ToString(CultureInfo.InvariantCulture);
+                        key = ((double)key).ToString(CultureInfo.InvariantCulture);
                     }
 
                     if (key is float)
                     {
-                        var num2 = (float)key;
-                        key = num2.ToString(CultureInfo.InvariantCulture);
+                        key = ((float)key).ToString(CultureInfo.InvariantCulture);
                     }
                 }
                 else if (key.GetType().IsArray)
@@ -212,14 +210,12 @@ namespace ValviNix
                     for (int i = 0; i < length; i++)
                     {
                         if (array.GetValue(i) is string) { parameters[string.Format(StringTable.Get(55), name, i)] = (string)array.GetValue(i); continue; }
-                        var value = FormatParamIteratively(array.GetValue(i), string.Format(StringTable.Get(55), name, i));
-                        parameters.Add(value);
+                        parameters.Add(FormatParamIteratively(array.GetValue(i), string.Format(StringTable.Get(55), name, i)));
                     }
                 }
                 else if (!(key is string) && !key.GetType().IsValueType)
                 {
-                    var value2 = FormatParamIteratively(key, string.Format(StringTable.Get(74), name));
-                    parameters.Add(value2);
+                    parameters.Add(FormatParamIteratively(key, string.Format(StringTable.Get(74), name)));
                 }
 
                 parameters[prefix + name] = key.ToString();
@@ -229,8 +225,7 @@ namespace ValviNix
 
         static async Task<T> HttpPostAsync<T>(NameValueCollection _nvc, bool _bKeepAlive = false, string _sDebug = null) where T : IGenericResult
         {
-            var Param = HttpBuildQuery(_nvc);
-            var requestPostData = Param;
+            var requestPostData = HttpBuildQuery(_nvc);
 
             try
             {
@@ -278,8 +273,7 @@ namespace ValviNix
 
         static T HttpPost<T>(NameValueCollection _nvc, bool _bKeepAlive = false, string _sDebug = null) where T : IGenericResult
         {
-            var isoEncodedParams = HttpBuildQuery(_nvc);
-            var requestPostData = isoEncodedParams;
+            var requestPostData = HttpBuildQuery(_nvc);
 
             try
             {
