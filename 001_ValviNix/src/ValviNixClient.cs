@@ -104,25 +104,25 @@ namespace ValviNix
         /// <summary>
         /// Execute a single IGenericRequest with default _bKeepAlive.
         /// </summary>
-        public static T Execute<T>(IGenericRequest _obj) where T : IGenericResult
+        public static T Execute<T>(IGenericRequest _req) where T : IGenericResult
         {
-            return Execute<T>(_obj, KeepAlive);
+            return Execute<T>(_req, KeepAlive);
         }
 
         /// <summary>
         /// Execute a single IGenericRequest over one HTTP transaction using the specified _bKeepAlive.
         /// </summary>
-        public static T Execute<T>(IGenericRequest _obj, bool _bKeepAlive) where T : IGenericResult
+        public static T Execute<T>(IGenericRequest _req, bool _bKeepAlive) where T : IGenericResult
         {
-            var collParam = FormatParamIteratively(_obj);
+            var collParam = FormatParamIteratively(_req);
 
             try
             {
-                return HttpPost<T>(collParam, _bKeepAlive, _obj.Debug);
+                return HttpPost<T>(collParam, _bKeepAlive, _req.Debug);
             }
             catch (ValviNixException ex)
             {
-                ex.LastRequest = ex.LastRequest ?? _obj;
+                ex.LastRequest = ex.LastRequest ?? _req;
                 throw;
             }
         }
@@ -130,25 +130,25 @@ namespace ValviNix
         /// <summary>
         /// Execute a single IGenericRequest with default _bKeepAlive.
         /// </summary>
-        public static Task<T> ExecuteAsync<T>(IGenericRequest _obj) where T : IGenericResult
+        public static Task<T> ExecuteAsync<T>(IGenericRequest _req) where T : IGenericResult
         {
-            return ExecuteAsync<T>(_obj, KeepAlive);
+            return ExecuteAsync<T>(_req, KeepAlive);
         }
 
         /// <summary>
         /// Execute a single IGenericRequest over one HTTP transaction using the specified _bKeepAlive.
         /// </summary>
-        public static async Task<T> ExecuteAsync<T>(IGenericRequest _obj, bool _bKeepAlive) where T : IGenericResult
+        public static async Task<T> ExecuteAsync<T>(IGenericRequest _req, bool _bKeepAlive) where T : IGenericResult
         {
-            var collParam = FormatParamIteratively(_obj);
+            var collParam = FormatParamIteratively(_req);
 
             try
             {
-                return await HttpPostAsync<T>(collParam, _bKeepAlive, _obj.Debug);
+                return await HttpPostAsync<T>(collParam, _bKeepAlive, _req.Debug);
             }
             catch (ValviNixException ex)
             {
-                ex.LastRequest = ex.LastRequest ?? _obj;
+                ex.LastRequest = ex.LastRequest ?? _req;
                 throw;
             }
         }
@@ -158,13 +158,13 @@ namespace ValviNix
         /// </summary>
         public static object[] Execute(IGenericRequest[] _arrReqs)
         {
-            var BatchResponses = new object[_arrReqs.Count()];
+            var batchResponses = new object[_arrReqs.Count()];
             for (var i = 0; i < _arrReqs.Count(); ++i)
             {
                 var request = _arrReqs[i];
-                BatchResponses[i] = Execute<GenericResult>(request, i < _arrReqs.Count() - 1);
+                batchResponses[i] = Execute<GenericResult>(request, i < _arrReqs.Count() - 1);
             }
-            return BatchResponses;
+            return batchResponses;
         }
 
         static NameValueCollection FormatParamIteratively(object obj, string prefix = "")
@@ -185,26 +185,26 @@ namespace ValviNix
 
                 name = name.ToLowerInvariant();
 
-                var key = property.GetValue(obj);
+                var value = property.GetValue(obj);
 
-                if (key == null)
-                    key = "";
+                if (value == null)
+                    value = "";
 
-                if (key.GetType().IsPrimitive)
+                if (value.GetType().IsPrimitive)
                 {
-                    if (key is double)
+                    if (value is double)
                     {
-                        key = ((double)key).ToString(CultureInfo.InvariantCulture);
+                        value = ((double)value).ToString(CultureInfo.InvariantCulture);
                     }
 
-                    if (key is float)
+                    if (value is float)
                     {
-                        key = ((float)key).ToString(CultureInfo.InvariantCulture);
+                        value = ((float)value).ToString(CultureInfo.InvariantCulture);
                     }
                 }
-                else if (key.GetType().IsArray)
+                else if (value.GetType().IsArray)
                 {
-                    var array = (Array)key;
+                    var array = (Array)value;
                     var length = array.Length;
                     parameters[string.Format(StringTable.Get(36), name)] = length.ToString();
                     for (int i = 0; i < length; i++)
@@ -213,12 +213,12 @@ namespace ValviNix
                         parameters.Add(FormatParamIteratively(array.GetValue(i), string.Format(StringTable.Get(55), name, i)));
                     }
                 }
-                else if (!(key is string) && !key.GetType().IsValueType)
+                else if (!(value is string) && !value.GetType().IsValueType)
                 {
-                    parameters.Add(FormatParamIteratively(key, string.Format(StringTable.Get(74), name)));
+                    parameters.Add(FormatParamIteratively(value, string.Format(StringTable.Get(74), name)));
                 }
 
-                parameters[prefix + name] = key.ToString();
+                parameters[prefix + name] = value.ToString();
             }
             return parameters;
         }
@@ -351,9 +351,9 @@ namespace ValviNix
             var query = new StringBuilder();
             for (var i = 0; i < nvc.Count; i++)
             {
-                var text = nvc.AllKeys[i];
-                var value = WebUtility.UrlEncode(nvc[text]);
-                query.Append(string.Format(StringTable.Get(208), text, value));
+                var key = nvc.AllKeys[i];
+                var value = WebUtility.UrlEncode(nvc[key]);
+                query.Append(string.Format(StringTable.Get(208), key, value));
                 if (i != nvc.Count - 1)
                 {
                     query.Append(StringTable.Get(223));
