@@ -42,11 +42,11 @@ namespace ValviNix.Objects
             var addresses = await AuthClient.ExecuteAsync(Ticket.To<SetAddressRequest>(D => D.Address = obj));
             // The newly created address is taken to be the last one in the returned list; this
             // relies on the service appending new entries at the end of the list.
-            var IDL = addresses.Addresses.LastOrDefault()?.ID;
+            var id = addresses.Addresses.LastOrDefault()?.ID;
 
             // -1 is returned when the response lists no addresses, so callers must treat -1 as "no
             // ID".
-            return IDL ?? -1;
+            return id ?? -1;
         }
 
         public async Task DeleteAsync(int key)
@@ -56,9 +56,9 @@ namespace ValviNix.Objects
 
         public async Task<Address> PrepareNewAsync()
         {
-            var User = await AuthClient.ExecuteAsync(Ticket.To<GetUserRequest>());
+            var user = await AuthClient.ExecuteAsync(Ticket.To<GetUserRequest>());
 
-            return new Address(){ EMail = User.EMail };
+            return new Address(){ EMail = user.EMail };
         }
 
         public async Task SetDefaultAsync(int id)
