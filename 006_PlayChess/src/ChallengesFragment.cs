@@ -366,7 +366,7 @@ namespace PlayChess
 
 			a_itm.ChallengerId = lm.IdMe;
 			// Fixed values for every posted challenge; their meaning lies in ChessLobbyManager.
-			a_itm.eType = 7;
+			a_itm.eType = CHListItemType.OutgoingChall;
 			a_itm.ToBeChallengedId = 1;
 
 			// Starts at most one pending match count; further challenges posted meanwhile don't

@@ -120,16 +120,16 @@ namespace PlayChess
 
 		protected EngDBGameController m_ctrl;
 
-		[View(2131427535)]
+		[View(Resource.Id.board)]
 		protected PlayBoardView m_viwBoard;
 
-		[View(2131427934)]
+		[View(Resource.Id.notation)]
 		protected NotationView m_viwNota;
 
-		[View(2131427537)]
+		[View(Resource.Id.clock)]
 		protected ClockView m_viwClock;
 
-		[View(2131427580)]
+		[View(Resource.Id.toolbar)]
 		protected Android.Support.V7.Widget.ActionMenuView m_tb;
 
 		protected SoundManager m_snd;
