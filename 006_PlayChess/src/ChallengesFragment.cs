@@ -297,7 +297,7 @@ namespace PlayChess
 		private void ClockChoice(ClockParams[] _clocks)
 		{
 			Android.Support.V4.App.DialogFragment frg = ClockChoiceDialogFragment.Create(_clocks);
-			frg.SetTargetFragment(this, (int)ChallengesFragment.REQUEST_CLOCK_CHOICE);
+			frg.SetTargetFragment(this, ChallengesFragment.REQUEST_CLOCK_CHOICE);
 			frg.Show(FragmentManager, "Challenge");
 		}
 		public override void OnCreateOptionsMenu(IMenu _menu, MenuInflater _infl)
@@ -330,7 +330,7 @@ namespace PlayChess
 		{
 			if (!base.OnOptionsItemSelected(_itm))
 			{
-				return new VellaZa.MonoDroid.Utils.FallToDash.MenuListener((Activity)Activity).OnMenuItemClick(_itm);
+				return new VellaZa.MonoDroid.Utils.FallToDash.MenuListener(Activity).OnMenuItemClick(_itm);
 			}
 			return true;
 		}

@@ -68,7 +68,7 @@ namespace PlayChess
     }
     public static ClockParams GetResult(Intent _intent)
     {
-      return (ClockParams)_intent.GetDataBufferSerializable<ClockParams>(RESULT_CLOCK_PARAMS);
+      return _intent.GetDataBufferSerializable<ClockParams>(RESULT_CLOCK_PARAMS);
     }
   }
 }
