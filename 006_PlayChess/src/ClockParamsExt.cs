@@ -16,21 +16,21 @@ public static class ClockParamsExt
     /// The two strings are loaded from resources on the first call and reused after that, so a
     /// later change of language is not picked up.
     /// </summary>
-    private static string           D = null;
-    private static string           T = null;
+    private static string           s_strClockFormat = null;
+    private static string           s_strRatedText = null;
     public static string ToString(Context _ctx, ClockParams _clk)
     {
-        if (D == null)
+        if (s_strClockFormat == null)
         {
-            D = _ctx.GetString(Resource.String.clkmember);   //"{0} mins, {1} sec";
-            T = _ctx.GetString(Resource.String.ratedText); //"Rated game";
+            s_strClockFormat = _ctx.GetString(Resource.String.clkmember);   //"{0} mins, {1} sec";
+            s_strRatedText = _ctx.GetString(Resource.String.ratedText); //"Rated game";
         }
         // A null or undefined clock is shown as the rated-game text.
         if ((_clk == null) || !_clk.IsDefined)
         {
-            return T;
+            return s_strRatedText;
         }
-        return string.Format(D, _clk.StartMins, _clk.IncSecs);
+        return string.Format(s_strClockFormat, _clk.StartMins, _clk.IncSecs);
     }
 
     public static string ToString(this ClockParams _clk, Context _ctx)
