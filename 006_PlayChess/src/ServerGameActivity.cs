@@ -154,7 +154,7 @@ namespace PlayChess
 			InitControls(rootView, _saved);
 			// Restore runs after InitControls, so the views are injected and registered with the
 			// controller before setting the session triggers LoadData.
-			RestrSate(rootView, _saved);
+			RestoreState(rootView, _saved);
 			return rootView;
 		}
 
@@ -314,7 +314,7 @@ namespace PlayChess
 
 		#region Parcelization
 
-		private void RestrSate(View _view, Bundle _saved)
+		private void RestoreState(View _view, Bundle _saved)
 		{
 			// On first creation there is no saved state, so the session id is taken from the
 			// Arguments filled in by Create; after a restart the saved bundle holds the id written
@@ -338,9 +338,9 @@ namespace PlayChess
 			var args = new Bundle();
 			args.PutInt(ServerGameFragment.PARAM_SESSION_ID, _sessionID);
 
-			var obj = new TFrag();
-			obj.Arguments = args;
-			return obj;
+			var frag = new TFrag();
+			frag.Arguments = args;
+			return frag;
 		}
 	}
 
