@@ -40,7 +40,7 @@ namespace PlayChess
         public static void DoLoadGame(Android.Support.V4.App.Fragment _invoker, ClientGameItem _itm, OnGame _onGameAttached, int _tsTimeout, DialogFragment dlg)
         {
 
-            var activity = (PlayChessApp)ChessAppInst.Current;
+            var app = (PlayChessApp)ChessAppInst.Current;
 
             var bDone = false;
             var bTimeout = false;
@@ -59,7 +59,7 @@ namespace PlayChess
                 bTimeout = true;
                 // Unsubscribing here means a later attach for this game is ignored and
                 // _onGameAttached never fires after a timeout.
-                activity.LobbyManager.SessionManager.OnGameAttached -= handler; 
+                app.LobbyManager.SessionManager.OnGameAttached -= handler; 
 
                 dlg?.DismissAllowingStateLoss();
 
@@ -80,7 +80,7 @@ namespace PlayChess
             {
                 // Timer ticks come on a pool thread, so the timeout work is posted to the sync
                 // context.
-                activity.LobbyManager.SyncContext.Post(onCheckTimeout, _state);
+                app.LobbyManager.SyncContext.Post(onCheckTimeout, _state);
             };
 
             // Created disarmed (-1, -1); it is armed only after the handler is subscribed.
@@ -104,17 +104,17 @@ namespace PlayChess
 
                 _onGameAttached(_manager, _session);
 
-                activity.LobbyManager.SessionManager.OnGameAttached -= handler;
+                app.LobbyManager.SessionManager.OnGameAttached -= handler;
                dlg?.DismissAllowingStateLoss();
             };
 
             // to adjust the invoker behaviour
-            activity.LobbyManager.SessionManager.OnGameAttached += handler;
+            app.LobbyManager.SessionManager.OnGameAttached += handler;
 
             // Fires once after _tsTimeout seconds; -1 ms period means no repeat.
             var bFine = tout.Change(TimeSpan.FromSeconds(_tsTimeout), TimeSpan.FromMilliseconds(-1));
             
-            activity.LobbyManager.WatchGame(_itm);
+            app.LobbyManager.WatchGame(_itm);
         }
     }
 }
