@@ -80,14 +80,14 @@ namespace PlayChess
         _viwReuse = new ChatItemView(bLocal, m_ctx);
       }
       ChatItemView itmView = (ChatItemView)_viwReuse;
-      CBChatStreamData csdx = itmView.ChatData = this[_pos];
-      Android.Graphics.Bitmap bmp = ((PlayChessApp)m_ctx.ApplicationContext).UPicCache.GetUPic(csdx.SenderName);
+      CBChatStreamData chatData = itmView.ChatData = this[_pos];
+      Android.Graphics.Bitmap bmp = ((PlayChessApp)m_ctx.ApplicationContext).UPicCache.GetUPic(chatData.SenderName);
       if (bmp == null)
       {
         // A placeholder avatar is shown until the picture arrives; each miss sends a fresh
         // request, so one sender may be requested several times.
         bmp = UpicPretify.Pretify(m_ctx, null);
-        RequestPicture(csdx.SenderName);
+        RequestPicture(chatData.SenderName);
       }
       itmView.SetUPic(bmp);
       return _viwReuse;
@@ -103,7 +103,7 @@ namespace PlayChess
 
     private void OnPictureLoaded(IAsyncResult _result)
     {
-      String a_itmID = (String)_result.AsyncState;
+      String userName = (String)_result.AsyncState;
       PlayChessApp pia = (PlayChessApp)m_ctx.ApplicationContext;
       ChessLobbyManager lm = pia.LobbyManager;
       var cchUPic = pia.UPicCache;
@@ -112,7 +112,7 @@ namespace PlayChess
       Bitmap bmp = UpicPretify.Pretify(m_ctx, buff);
 
       // The cached picture is keyed by sender name, which was passed as the async state.
-      cchUPic.PutUPic(a_itmID, bmp);
+      cchUPic.PutUPic(userName, bmp);
 
       // Redraws so rows holding the placeholder pick up the cached picture.
       NotifyDataSetChanged();

@@ -95,9 +95,9 @@ namespace PlayChess
       Bundle arg = Arguments;
       int sessIdGame = arg.GetInt(PARAM_SESSION_ID);
 
-      LWSessionManager senm = ((PlayChessApp)ChessAppInst.Current).LobbyManager.SessionManager;
+      LWSessionManager sessMgr = ((PlayChessApp)ChessAppInst.Current).LobbyManager.SessionManager;
 
-      ILWGameSession sessWithCt = senm.Sessions.FirstOrDefault((w) => w.IdGame == sessIdGame);
+      ILWGameSession sessWithCt = sessMgr.Sessions.FirstOrDefault((w) => w.IdGame == sessIdGame);
 
       // With no matching session, an empty thread stands in so the adapter and handlers still have
       // a thread.
@@ -131,8 +131,8 @@ namespace PlayChess
     private void InitSpeech()
     {
       // The default is false, so speech is off until the user enables it.
-      bool gst = PreferenceManager.GetDefaultSharedPreferences(Activity).GetBoolean("glc_speakopponent",false);
-      if (gst)
+      bool bSpeak = PreferenceManager.GetDefaultSharedPreferences(Activity).GetBoolean("glc_speakopponent",false);
+      if (bSpeak)
       {
         // Initialize TTS, this call is asynchronous.
         m_tts = new TextToSpeech(Activity.ApplicationContext, this);
