@@ -46,12 +46,12 @@ namespace PlayChess
     public override Dialog OnCreateDialog(Bundle savedInstanceState)
     {
       AlertDialog.Builder builder = new AlertDialog.Builder(Context);
-      ClockParams[] arrClChPa = Arguments.GetDataBufferSerializableArray<ClockParams>(ARG_CLOCK_PARAMS);
+      ClockParams[] arrClocks = Arguments.GetDataBufferSerializableArray<ClockParams>(ARG_CLOCK_PARAMS);
 
       // Rows follow array order, so a tapped row's position indexes the same array.
       builder.SetAdapter(new ArrayAdapter<String>(Context,Android.Resource.Layout.SimpleListItem1,
-        new List<String>(arrClChPa.Select(n => ClockParamsExt.ToString(n, Context)))),
-        (o, e) => { this.OnClockChosen(arrClChPa, o, e); });
+        new List<String>(arrClocks.Select(n => ClockParamsExt.ToString(n, Context)))),
+        (o, e) => { this.OnClockChosen(arrClocks, o, e); });
 
       return builder.Create();
     }
@@ -60,11 +60,11 @@ namespace PlayChess
       int i = _args.Which;
 
       ClockParams cps = _clocks[i];
-      Intent a_in = new Intent();
-      a_in.PutDataBufferSerializable(RESULT_CLOCK_PARAMS, cps);
+      Intent intent = new Intent();
+      intent.PutDataBufferSerializable(RESULT_CLOCK_PARAMS, cps);
       // The result is delivered straight to the target fragment with the code set by
       // SetTargetFragment; it fails if no target was set.
-      TargetFragment.OnActivityResult(TargetRequestCode, (int)Result.Ok, a_in);
+      TargetFragment.OnActivityResult(TargetRequestCode, (int)Result.Ok, intent);
     }
     public static ClockParams GetResult(Intent _intent)
     {
