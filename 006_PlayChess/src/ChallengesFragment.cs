@@ -189,11 +189,11 @@ namespace PlayChess
 		[Handler(Resource.Id.but_formula)]
 		private void OnEditFormula()
 		{
-			ChessLobbyManager dsc = ((PlayChessApp)ChessAppInst.Current).LobbyManager;
+			ChessLobbyManager lm = ((PlayChessApp)ChessAppInst.Current).LobbyManager;
 			// The editor works on a clone, so cancelling leaves the live formula untouched; only
 			// an Ok result enacts it.
-			ChallengeFormula fla = dsc.HumanFormula.Clone();
-			ChessCBPlayerData cbd = dsc.GetChessLocalPlayerItem().GetChessCBPlayerData();
+			ChallengeFormula fla = lm.HumanFormula.Clone();
+			ChessCBPlayerData cbd = lm.GetChessLocalPlayerItem().GetChessCBPlayerData();
 			FormulaActivity.StartForResult(this, REQUEST_FORMULA, fla, cbd.m_aEloRating);
 		}
 		[Handler(Resource.Id.but_followServer)]
@@ -352,27 +352,27 @@ namespace PlayChess
 		[Handler(Resource.Id.but_challenge)]
 		private void OnEditChallenge()
 		{
-			ChallengeItem a_itm = LoadLastChallenge();
-			ChallengeEditActivity.StartActivityForResult(this, REQUEST_CHALLENGE_EDIT, a_itm);
+			ChallengeItem itm = LoadLastChallenge();
+			ChallengeEditActivity.StartActivityForResult(this, REQUEST_CHALLENGE_EDIT, itm);
 		}
-		private void Challenge(ChallengeItem a_itm)
+		private void Challenge(ChallengeItem _itm)
 		{
 			ChessLobbyManager lm = ((PlayChessApp)ChessAppInst.Current).LobbyManager;
 
 			// The challenge is saved after WithClock is set but before the id, type and target
 			// fields are filled, so the next load starts from what the user chose.
-			a_itm.WithClock = true;
-			ConfigUtil.SetCfgObj(Context, "ChlngCstm", a_itm);
+			_itm.WithClock = true;
+			ConfigUtil.SetCfgObj(Context, "ChlngCstm", _itm);
 
-			a_itm.ChallengerId = lm.IdMe;
+			_itm.ChallengerId = lm.IdMe;
 			// Fixed values for every posted challenge; their meaning lies in ChessLobbyManager.
-			a_itm.eType = CHListItemType.OutgoingChall;
-			a_itm.ToBeChallengedId = 1;
+			_itm.eType = CHListItemType.OutgoingChall;
+			_itm.ToBeChallengedId = 1;
 
 			// Starts at most one pending match count; further challenges posted meanwhile don't
 			// start another count.
 			StartWaitForMatches(lm);
-			lm.SendNewChallenge(a_itm);
+			lm.SendNewChallenge(_itm);
 		}
 		private void StartWaitForMatches(ChessLobbyManager _lobby)
 		{
