@@ -245,7 +245,7 @@ namespace PlayChess
 
 
 		#region Operations  
-		void lobbyManager_OnChallengesChanged(ChessLobbyManager _obj) {
+		void lobbyManager_OnChallengesChanged(ChessLobbyManager _lobby) {
 			if(!IsVisible)
 				return;
 			if(Ctrl.Game==null)
@@ -258,7 +258,7 @@ namespace PlayChess
 				return;
 
 			// show dialog if there is challenge waiting accept or decline
-			var challenge=FindNew(_obj.Challenges);
+			var challenge=FindNew(_lobby.Challenges);
 			if(challenge!=null) {
 				if(m_bChallengeDeclined) {
 					// The user already declined from this screen, so a repeated challenge is
@@ -273,7 +273,7 @@ namespace PlayChess
 				// With no open challenge, a declined challenge to the opponent after our rematch
 				// offer means the rematch was refused.
 				if(PlaySession.RematchSent && !m_bRematchCancelled) {
-					var declined=FindDeclined(_obj.Challenges);
+					var declined=FindDeclined(_lobby.Challenges);
 					if(declined!=null) {
 						m_bRematchCancelled=true; // rematch refused
 						ShowRematchCanceled();
@@ -380,8 +380,8 @@ namespace PlayChess
 
 		void OnDrawOffered(ILWGameSession _session, IOffer _offer)
 		{
-			var _s=PlaySession.OpponentName;
-			Snackbar.Make(View, string.Format(GetString(Resource.String.play_offer_draw_msg), _s), Snackbar.LengthLong)
+			var opp=PlaySession.OpponentName;
+			Snackbar.Make(View, string.Format(GetString(Resource.String.play_offer_draw_msg), opp), Snackbar.LengthLong)
 				.SetAction(Resource.String.play_accept, _v=> _offer.Accept())
 				.Show();
 		}
