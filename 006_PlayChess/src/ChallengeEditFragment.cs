@@ -36,7 +36,7 @@ namespace PlayChess {
 			secsPair=new MinMaxPairHandler(minSecsTxt, maxSecsTxt);
 			minsPair=new MinMaxPairHandler(minMinsTxt, maxMinsTxt);
 			btnBullet.Click += OnBulletClock_Click;
-			btnFastBleitz.Click += OnFastBlitzClock_Click;
+			btnFastBlitz.Click += OnFastBlitzClock_Click;
 			btnBlitz.Click += OnBlitzClock_Click;
 			btnBlitzInc.Click += OnBlitzClockInc_Click;
 			btnSlowClock.Click += OnSlowClock_Click;
@@ -123,7 +123,7 @@ namespace PlayChess {
 		[View(Resource.Id.BTN_BULLET)]
 		private ImageButton btnBullet;
 		[View(Resource.Id.BTN_FAST_BLITZ)]
-		private ImageButton btnFastBleitz;
+		private ImageButton btnFastBlitz;
 		[View(Resource.Id.BTN_BLITZ)]
 		private ImageButton btnBlitz;
 		[View(Resource.Id.BTN_BLITZ_INC)]
