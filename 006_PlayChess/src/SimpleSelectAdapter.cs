@@ -43,24 +43,24 @@ namespace PlayChess
 
         public override View GetView(int _pos, View convertView, ViewGroup parent)
         {
-            View viw_root = null;
+            View viwRoot = null;
                 
             using (var infl = GetLayoutInflater()) 
             {
-                viw_root = infl.Inflate(layoutId, null, false);
+                viwRoot = infl.Inflate(layoutId, null, false);
             }
 
-            var ivw_text = viw_root.FindViewById<TextView>(Android.Resource.Id.Text1);
-            int val_ = this[_pos]; 
-            ivw_text.Text = m_ctx.Resources.GetQuantityString(pluralId, val_, val_);
+            var tvText = viwRoot.FindViewById<TextView>(Android.Resource.Id.Text1);
+            int nVal = this[_pos]; 
+            tvText.Text = m_ctx.Resources.GetQuantityString(pluralId, nVal, nVal);
 
-            var ivw_drw = viw_root.FindViewById<ImageView>(Android.Resource.Id.Icon);
+            var ivIcon = viwRoot.FindViewById<ImageView>(Android.Resource.Id.Icon);
             if (drawables != null)
             {
-                ivw_drw.SetImageResource(drawables[_pos]); 
+                ivIcon.SetImageResource(drawables[_pos]); 
             }
 
-            return viw_root;
+            return viwRoot;
         }
     }
 }
