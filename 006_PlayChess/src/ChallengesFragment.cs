@@ -323,7 +323,7 @@ namespace PlayChess
 			}
 			ChessLobbyManager lm = ((PlayChessApp)ChessAppInst.Current).LobbyManager;
 			// Reset is offered only when the formula differs from the default.
-			IMenuItem resetFormulaItem = _menu.FindItem(Resource.Id.formulaReset).SetEnabled(!lm.HumanFormula.IsDefault);
+			_menu.FindItem(Resource.Id.formulaReset).SetEnabled(!lm.HumanFormula.IsDefault);
 			base.OnPrepareOptionsMenu(_menu);
 		}
 		public override bool OnOptionsItemSelected(IMenuItem _itm)

@@ -97,8 +97,7 @@ namespace PlayChess
     {
       PlayChessApp pia = ((PlayChessApp)m_ctx.ApplicationContext);
       ChessLobbyManager lm = pia.LobbyManager;
-      var cchUPic = pia.UPicCache;
-      IAsyncResult ir = lm.BeginGetPicture(_userName, OnPictureLoaded, _userName);
+      lm.BeginGetPicture(_userName, OnPictureLoaded, _userName);
     }
 
     private void OnPictureLoaded(IAsyncResult _result)

@@ -124,7 +124,7 @@ namespace PlayChess
             return;
           // Messages are queued rather than interrupting speech; the text's hash serves as the
           // utterance id, so equal texts share one id.
-          OperationResult result = tts.Speak(s, QueueMode.Add, null, s.GetHashCode().ToString());
+          tts.Speak(s, QueueMode.Add, null, s.GetHashCode().ToString());
         }
       }
     }

@@ -143,7 +143,7 @@ namespace PlayChess
 		public override void OnCreate(Bundle bundle)
 		{
 			base.OnCreate(bundle);
-			var fKilled = PlayChessApp.CheckKilledInBackround(this);
+			PlayChessApp.CheckKilledInBackround(this);
 		}
 
 		protected virtual int LayoutResId => Resource.Layout.play_activity;

@@ -164,7 +164,7 @@ namespace PlayChess
 					session.OnReadyBoth+=OnReadyBoth;
 					// If both are not ready yet, subscribe before signalling local readiness. This
 					// way a reply that comes quickly is not missed.
-					bool bPosted=m_viwBoard.PostDelayed(LocalReady, ReadyDelayMs);
+					m_viwBoard.PostDelayed(LocalReady, ReadyDelayMs);
 					m_viwClock.SetWait();
 				}
 				else

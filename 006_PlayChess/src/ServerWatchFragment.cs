@@ -204,7 +204,7 @@ namespace PlayChess
 		{
 			// Marked as handled so the board does not also move forward itself.
 			_e.Handled=true; // indicate that event is handled here
-			var b=base.OnGotoNext();
+			base.OnGotoNext();
 		}
 
 

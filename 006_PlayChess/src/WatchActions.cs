@@ -112,7 +112,7 @@ namespace PlayChess
             app.LobbyManager.SessionManager.OnGameAttached += handler;
 
             // Fires once after _tsTimeout seconds; -1 ms period means no repeat.
-            var bFine = tout.Change(TimeSpan.FromSeconds(_tsTimeout), TimeSpan.FromMilliseconds(-1));
+            tout.Change(TimeSpan.FromSeconds(_tsTimeout), TimeSpan.FromMilliseconds(-1));
             
             app.LobbyManager.WatchGame(_itm);
         }
