@@ -16,15 +16,15 @@ namespace PlayChess
 		private ClientGameItem m_broadcast;
 
 		[View(Resource.Id.idviwClock2)]
-		private TextView m_tvBlack;
+		private TextView m_tvEvent;
 		[View(Resource.Id.idviwClock1)]
-		private TextView m_tvWhite;
+		private TextView m_tvPlayers;
 		[View(Resource.Id.idviwUrgency)]
 		private ImageView m_ivUrgency;
 		[View(Resource.Id.idviwPopup)]
 		private ImageButton m_popup;
 
-		private Android.Text.SpannableStringBuilder m_white = new Android.Text.SpannableStringBuilder();
+		private Android.Text.SpannableStringBuilder m_players = new Android.Text.SpannableStringBuilder();
 		private Android.Text.SpannableStringBuilder m_event = new Android.Text.SpannableStringBuilder();
 
 		private IListener m_listener;
@@ -47,7 +47,7 @@ namespace PlayChess
 			AddView(view);
 		}
 
-		private static readonly ColorFilter s_cf2 = BitmapUtil.GetAlphaFilter(0.5f);
+		private static readonly ColorFilter s_cfDimmed = BitmapUtil.GetAlphaFilter(0.5f);
 
 		private void OnDispMnu(object _sender, EventArgs _e)
 		{
@@ -66,27 +66,27 @@ namespace PlayChess
 		}
 		private void DispHeader()
 		{
-			m_white.ClearSpans();
-			m_white.Clear();
+			m_players.ClearSpans();
+			m_players.Clear();
 			if (!string.IsNullOrEmpty(m_broadcast.Title))
-				m_white.Append(m_broadcast.Title);
+				m_players.Append(m_broadcast.Title);
 			if (!string.IsNullOrEmpty(m_broadcast.m_strBlack))
 			{
-				m_white.Append('-');
-				m_white.Append(m_broadcast.m_strBlack);
+				m_players.Append('-');
+				m_players.Append(m_broadcast.m_strBlack);
 			}
 			// Bold covers only the player names; the result appended later is outside the span
 			// since InclusiveExclusive does not extend over text added at the end.
 			Android.Text.Style.StyleSpan b = new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Bold);
-			m_white.SetSpan(b, 0, m_white.Length(), Android.Text.SpanTypes.InclusiveExclusive);
+			m_players.SetSpan(b, 0, m_players.Length(), Android.Text.SpanTypes.InclusiveExclusive);
 
 			if (m_broadcast.m_eGameResult != GameResult.GAME_UNFINISHED)
 			{
-				m_white.Append(' ');
-				m_white.Append(m_broadcast.m_eGameResult.ToDisplayString());
+				m_players.Append(' ');
+				m_players.Append(m_broadcast.m_eGameResult.ToDisplayString());
 			}
 
-			m_tvWhite.SetText(m_white, TextView.BufferType.Spannable);
+			m_tvPlayers.SetText(m_players, TextView.BufferType.Spannable);
 
 			// The flag and spans are removed before the builder is reused so a recycled row shows
 			// none from its previous game.
@@ -124,7 +124,7 @@ namespace PlayChess
 					m_event.Append(')');
 				}
 			}
-			m_tvBlack.SetText(m_event, TextView.BufferType.Spannable);
+			m_tvEvent.SetText(m_event, TextView.BufferType.Spannable);
 
 			int icon = 0;
 			if (m_broadcast.Important)
@@ -136,7 +136,7 @@ namespace PlayChess
 			// Finished games get a half-alpha urgency dot; the filter is cleared otherwise because
 			// views are recycled.
 			if (m_broadcast.m_eGameResult != GameResult.GAME_UNFINISHED)
-				m_ivUrgency.SetColorFilter(s_cf2);
+				m_ivUrgency.SetColorFilter(s_cfDimmed);
 			else
 				m_ivUrgency.SetColorFilter(null);
 
