@@ -47,8 +47,8 @@ namespace PlayChess
 			// across recreation.
 			if (_bundle == null)
 			{
-				var host = CreateGameFragment(Intent.GetIntExtra(PARAM_SESSION_ID, 0));
-				InstallContentFragment(host, ServerGameFragment.TAG);
+				var fragGame = CreateGameFragment(Intent.GetIntExtra(PARAM_SESSION_ID, 0));
+				InstallContentFragment(fragGame, ServerGameFragment.TAG);
 			}
 
 			var frag = (ServerGameFragment)SupportFragmentManager.FindFragmentByTag(ServerGameFragment.TAG);
@@ -205,10 +205,10 @@ namespace PlayChess
 
 		protected void OnChat()
 		{
-			var fnCall = Listener;
-			if (fnCall == null) return;
+			var listener = Listener;
+			if (listener == null) return;
 
-			fnCall.OnChatRequested(this, this.session);
+			listener.OnChatRequested(this, this.session);
 		}
 
 		public override bool OnOptionsItemSelected(IMenuItem _item)
