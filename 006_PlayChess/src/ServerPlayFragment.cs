@@ -221,16 +221,16 @@ namespace PlayChess
 			if(string.IsNullOrEmpty(header.Event)) {
 				var cp=header.ClockParams;
 				var appCtx=ChessAppInst.Current;
-				var s1=cp.ToString(appCtx);
-				var s2=(session.Rated
+				var strClock=cp.ToString(appCtx);
+				var strRated=(session.Rated
 							? appCtx.GetString(Resource.String.play_rated)
 							: appCtx.GetString(Resource.String.play_not_rated));
-				header.Event=$"{s2}, {s1}";
+				header.Event=$"{strRated}, {strClock}";
 			}
 		}
 
-		void SessionManager_OnGameStarted(LWSessionManager _sender, ILWGameSession _res) {
-			Session=_res;
+		void SessionManager_OnGameStarted(LWSessionManager _sender, ILWGameSession _session) {
+			Session=_session;
 		}
 
 		void SessionChanged() {

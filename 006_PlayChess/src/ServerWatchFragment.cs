@@ -173,7 +173,7 @@ namespace PlayChess
 			WatchActions.DoLoadGame(this, _game, OnLoadedDone);
 		}
 
-		void OnLoadedDone(LWSessionManager _mgr, ILWGameSession _res)
+		void OnLoadedDone(LWSessionManager _mgr, ILWGameSession _session)
 		{
 			if(!IsVisible)
 				return;
@@ -182,7 +182,7 @@ namespace PlayChess
 			if(Session != null) { // update history watched
 				UploadGame();
 			}
-			Session=_res;
+			Session=_session;
 		}
 
 		public override void OnDestroy()
