@@ -176,9 +176,9 @@ namespace PlayChess
 			return itm;
 		}
 
-		public override void OnCreate(Bundle _p0)
+		public override void OnCreate(Bundle _bundle)
 		{
-			base.OnCreate(_p0);
+			base.OnCreate(_bundle);
 		}
 		protected override void LoadData()
 		{
