@@ -176,9 +176,9 @@ namespace PlayChess
 			return itm;
 		}
 
-		public override void OnCreate(Bundle _p0)
+		public override void OnCreate(Bundle _bundle)
 		{
-			base.OnCreate(_p0);
+			base.OnCreate(_bundle);
 		}
 		protected override void LoadData()
 		{
@@ -189,11 +189,11 @@ namespace PlayChess
 		[Handler(Resource.Id.but_formula)]
 		private void OnEditFormula()
 		{
-			ChessLobbyManager dsc = ((PlayChessApp)ChessAppInst.Current).LobbyManager;
+			ChessLobbyManager lm = ((PlayChessApp)ChessAppInst.Current).LobbyManager;
 			// The editor works on a clone, so cancelling leaves the live formula untouched; only
 			// an Ok result enacts it.
-			ChallengeFormula fla = dsc.HumanFormula.Clone();
-			ChessCBPlayerData cbd = dsc.GetChessLocalPlayerItem().GetChessCBPlayerData();
+			ChallengeFormula fla = lm.HumanFormula.Clone();
+			ChessCBPlayerData cbd = lm.GetChessLocalPlayerItem().GetChessCBPlayerData();
 			FormulaActivity.StartForResult(this, REQUEST_FORMULA, fla, cbd.m_aEloRating);
 		}
 		[Handler(Resource.Id.but_followServer)]
@@ -297,7 +297,7 @@ namespace PlayChess
 		private void ClockChoice(ClockParams[] _clocks)
 		{
 			Android.Support.V4.App.DialogFragment frg = ClockChoiceDialogFragment.Create(_clocks);
-			frg.SetTargetFragment(this, (int)ChallengesFragment.REQUEST_CLOCK_CHOICE);
+			frg.SetTargetFragment(this, ChallengesFragment.REQUEST_CLOCK_CHOICE);
 			frg.Show(FragmentManager, "Challenge");
 		}
 		public override void OnCreateOptionsMenu(IMenu _menu, MenuInflater _infl)
@@ -323,14 +323,14 @@ namespace PlayChess
 			}
 			ChessLobbyManager lm = ((PlayChessApp)ChessAppInst.Current).LobbyManager;
 			// Reset is offered only when the formula differs from the default.
-			IMenuItem resetFormulaItem = _menu.FindItem(Resource.Id.formulaReset).SetEnabled(!lm.HumanFormula.IsDefault);
+			_menu.FindItem(Resource.Id.formulaReset).SetEnabled(!lm.HumanFormula.IsDefault);
 			base.OnPrepareOptionsMenu(_menu);
 		}
 		public override bool OnOptionsItemSelected(IMenuItem _itm)
 		{
 			if (!base.OnOptionsItemSelected(_itm))
 			{
-				return new VellaZa.MonoDroid.Utils.FallToDash.MenuListener((Activity)Activity).OnMenuItemClick(_itm);
+				return new VellaZa.MonoDroid.Utils.FallToDash.MenuListener(Activity).OnMenuItemClick(_itm);
 			}
 			return true;
 		}
@@ -352,27 +352,27 @@ namespace PlayChess
 		[Handler(Resource.Id.but_challenge)]
 		private void OnEditChallenge()
 		{
-			ChallengeItem a_itm = LoadLastChallenge();
-			ChallengeEditActivity.StartActivityForResult(this, REQUEST_CHALLENGE_EDIT, a_itm);
+			ChallengeItem itm = LoadLastChallenge();
+			ChallengeEditActivity.StartActivityForResult(this, REQUEST_CHALLENGE_EDIT, itm);
 		}
-		private void Challenge(ChallengeItem a_itm)
+		private void Challenge(ChallengeItem _itm)
 		{
 			ChessLobbyManager lm = ((PlayChessApp)ChessAppInst.Current).LobbyManager;
 
 			// The challenge is saved after WithClock is set but before the id, type and target
 			// fields are filled, so the next load starts from what the user chose.
-			a_itm.WithClock = true;
-			ConfigUtil.SetCfgObj(Context, "ChlngCstm", a_itm);
+			_itm.WithClock = true;
+			ConfigUtil.SetCfgObj(Context, "ChlngCstm", _itm);
 
-			a_itm.ChallengerId = lm.IdMe;
+			_itm.ChallengerId = lm.IdMe;
 			// Fixed values for every posted challenge; their meaning lies in ChessLobbyManager.
-			a_itm.eType = 7;
-			a_itm.ToBeChallengedId = 1;
+			_itm.eType = CHListItemType.OutgoingChall;
+			_itm.ToBeChallengedId = 1;
 
 			// Starts at most one pending match count; further challenges posted meanwhile don't
 			// start another count.
 			StartWaitForMatches(lm);
-			lm.SendNewChallenge(a_itm);
+			lm.SendNewChallenge(_itm);
 		}
 		private void StartWaitForMatches(ChessLobbyManager _lobby)
 		{

@@ -47,8 +47,8 @@ namespace PlayChess
 			// across recreation.
 			if (_bundle == null)
 			{
-				var host = CreateGameFragment(Intent.GetIntExtra(PARAM_SESSION_ID, 0));
-				InstallContentFragment(host, ServerGameFragment.TAG);
+				var fragGame = CreateGameFragment(Intent.GetIntExtra(PARAM_SESSION_ID, 0));
+				InstallContentFragment(fragGame, ServerGameFragment.TAG);
 			}
 
 			var frag = (ServerGameFragment)SupportFragmentManager.FindFragmentByTag(ServerGameFragment.TAG);
@@ -120,16 +120,16 @@ namespace PlayChess
 
 		protected EngDBGameController m_ctrl;
 
-		[View(2131427535)]
+		[View(Resource.Id.board)]
 		protected PlayBoardView m_viwBoard;
 
-		[View(2131427934)]
+		[View(Resource.Id.notation)]
 		protected NotationView m_viwNota;
 
-		[View(2131427537)]
+		[View(Resource.Id.clock)]
 		protected ClockView m_viwClock;
 
-		[View(2131427580)]
+		[View(Resource.Id.toolbar)]
 		protected Android.Support.V7.Widget.ActionMenuView m_tb;
 
 		protected SoundManager m_snd;
@@ -143,7 +143,7 @@ namespace PlayChess
 		public override void OnCreate(Bundle bundle)
 		{
 			base.OnCreate(bundle);
-			var fKilled = PlayChessApp.CheckKilledInBackround(this);
+			PlayChessApp.CheckKilledInBackround(this);
 		}
 
 		protected virtual int LayoutResId => Resource.Layout.play_activity;
@@ -154,7 +154,7 @@ namespace PlayChess
 			InitControls(rootView, _saved);
 			// Restore runs after InitControls, so the views are injected and registered with the
 			// controller before setting the session triggers LoadData.
-			RestrSate(rootView, _saved);
+			RestoreState(rootView, _saved);
 			return rootView;
 		}
 
@@ -205,10 +205,10 @@ namespace PlayChess
 
 		protected void OnChat()
 		{
-			var fnCall = Listener;
-			if (fnCall == null) return;
+			var listener = Listener;
+			if (listener == null) return;
 
-			fnCall.OnChatRequested(this, this.session);
+			listener.OnChatRequested(this, this.session);
 		}
 
 		public override bool OnOptionsItemSelected(IMenuItem _item)
@@ -314,7 +314,7 @@ namespace PlayChess
 
 		#region Parcelization
 
-		private void RestrSate(View _view, Bundle _saved)
+		private void RestoreState(View _view, Bundle _saved)
 		{
 			// On first creation there is no saved state, so the session id is taken from the
 			// Arguments filled in by Create; after a restart the saved bundle holds the id written
@@ -338,9 +338,9 @@ namespace PlayChess
 			var args = new Bundle();
 			args.PutInt(ServerGameFragment.PARAM_SESSION_ID, _sessionID);
 
-			var obj = new TFrag();
-			obj.Arguments = args;
-			return obj;
+			var frag = new TFrag();
+			frag.Arguments = args;
+			return frag;
 		}
 	}
 
