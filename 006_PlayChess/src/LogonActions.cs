@@ -88,7 +88,7 @@ namespace PlayChess
 		private const string LOG_TAG = "LogonActions";
 
 		/// <summary>
-		/// These three codes must match the literal cases in OnActivityResult and the code used in
+		/// These three codes are the cases in OnActivityResult and the code used in
 		/// ShowLogon.
 		/// </summary>
 		private const int REQ_LOGON = 10000;
@@ -135,17 +135,17 @@ namespace PlayChess
 		/// </summary>
 		public void OnActivityResult(int _requestCode, int _resultCode, Android.Content.Intent _data)
 		{
-			Logger.Debug("LogonActions", "+OnActivityResult reqCode={0}", _requestCode);
+			Logger.Debug(LOG_TAG, "+OnActivityResult reqCode={0}", _requestCode);
 
 			switch (_requestCode)
 			{
-				case 10001:
+				case REQ_NEW_ACCOUNT:
 					this.OnNewAccountResult((CBGuiResult)_resultCode, _data);
 					break;
-				case 10000:
+				case REQ_LOGON:
 					this.OnLogonResult((CBGuiResult)_resultCode, _data);
 					break;
-				case 10002:
+				case REQ_LOST_PWD:
 					this.OnLostPwdResult((CBGuiResult)_resultCode, _data);
 					break;
 			}
@@ -185,7 +185,7 @@ namespace PlayChess
 					case CBGuiResult.CANCEL:
 					{
 						int requestCode = extra.RequestCode;
-						this.m_host.OnActivityResult(requestCode, 0, null);
+						this.m_host.OnActivityResult(requestCode, (int) CBGuiResult.CANCEL, null);
 						break;
 					}
 					// The logon screen reports the new-account button as IGNORE, carrying the
@@ -229,7 +229,7 @@ namespace PlayChess
 			if (_result == CBGuiResult.CANCEL)
 			{
 				int requestCode = extra.RequestCode;
-				this.m_host.OnActivityResult(requestCode, 0, null);
+				this.m_host.OnActivityResult(requestCode, (int) CBGuiResult.CANCEL, null);
 				playChessApp.OnDoneWithLobby();
 				return;
 			}
@@ -313,7 +313,7 @@ namespace PlayChess
 				chessLobbyManager.SendPlayerData();
 				chessLobbyManager.Send(new CBSetPicture(chessLobbyManager.UID, playerItem.m_bPicture), 1);
 				playChessApp.OnNewAccountResponse -= responseHandler;
-				this.m_host.OnActivityResult(extra.RequestCode, -1, null);
+				this.m_host.OnActivityResult(extra.RequestCode, (int) CBGuiResult.OK, null);
 			};
 			playChessApp.OnNewAccountResponse += responseHandler;
 			playChessApp.BeginGetLobbyManager(authenticationData, callback, null);
@@ -434,7 +434,7 @@ namespace PlayChess
 				{
 					playChessApp.EndGetLobbyManager(asyncResult);
 					var resActivity = _extra.RequestCode;
-					this.m_host.OnActivityResult(resActivity, -1, null);
+					this.m_host.OnActivityResult(resActivity, (int) CBGuiResult.OK, null);
 
 				}
 				catch (InvalidPasswordException exception)
@@ -485,13 +485,13 @@ namespace PlayChess
 
 			if (!_extra.ForceEdit && data != null)
 			{
-				int requestCode = 10000;
-				int resultCode = -1;
+				int requestCode = REQ_LOGON;
+				int resultCode = (int) CBGuiResult.OK;
 				Android.Content.Intent intent_results = LogonActivity.FakeResults<LogonActions.LogonExtra>(data, _extra);
 				this.OnActivityResult(requestCode, resultCode, intent_results);
 				return;
 			}
-			LogonActivity.StartForResult<LogonActions.LogonExtra>(this.m_host, 10000, _ad, _extra);
+			LogonActivity.StartForResult<LogonActions.LogonExtra>(this.m_host, REQ_LOGON, _ad, _extra);
 		}
 
 		private Android.App.Result GetLobbyResult(IAsyncResult _asyncResult, out AuthenticationData _ad)

@@ -28,7 +28,7 @@ namespace PlayChess
 		/// </summary>
 		protected override void InitAddParams(Bundle _bundle)
 		{
-			base.MarchallToFrag<byte[], ByteArrayMarchaller>("extra", _bundle);
+			base.MarchallToFrag<byte[], ByteArrayMarchaller>(EXTRA_KEY, _bundle);
 		}
 
 		protected override void InitAddFrag(LogonFragment _frag)
@@ -44,13 +44,13 @@ namespace PlayChess
 		{
 			CBEditorActivity<AuthenticationData, LogonFragment, TDataBufferMarchaller<AuthenticationData>>.StartActivityForResult<LogonActivity>(_host, _reqCode, _ad, delegate(Intent intent_putter)
 			{
-				intent_putter.PutExtra<T>("extra", _extra);
+				intent_putter.PutExtra<T>(EXTRA_KEY, _extra);
 			});
 		}
 
 		public static T GetExtra<T>(Intent _data) where T : IDataBufferSerializable
 		{
-			return _data.GetDataBufferSerializable<T>("extra");
+			return _data.GetDataBufferSerializable<T>(EXTRA_KEY);
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace PlayChess
 		public static Intent FakeResults<T>(FrameWork.AuthenticationData _data, T _extra) where T : IDataBufferSerializable
 		{
 			Intent intent = CBEditorActivity<AuthenticationData, LogonFragment, TDataBufferMarchaller<AuthenticationData>>.FakeResults(_data);
-			intent.PutExtra<T>("extra", _extra);
+			intent.PutExtra<T>(EXTRA_KEY, _extra);
 
 			return intent;
 		}
