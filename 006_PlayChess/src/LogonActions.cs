@@ -114,8 +114,7 @@ namespace PlayChess
 
 		public void GetLobbyManager(int _reqCode, AuthenticationData _ad, bool _playMode, bool _foceEdit)
 		{
-			LogonExtra extra;
-			extra = new LogonExtra(_reqCode, _playMode, _foceEdit);
+			LogonExtra extra = new LogonExtra(_reqCode, _playMode, _foceEdit);
 			this.StartLogon(_ad, extra);
 		}
 
@@ -184,8 +183,7 @@ namespace PlayChess
 				}
 					case CBGuiResult.CANCEL:
 					{
-						int requestCode = extra.RequestCode;
-						this.m_host.OnActivityResult(requestCode, (int) CBGuiResult.CANCEL, null);
+						this.m_host.OnActivityResult(extra.RequestCode, (int) CBGuiResult.CANCEL, null);
 						break;
 					}
 					// The logon screen reports the new-account button as IGNORE, carrying the
@@ -228,8 +226,7 @@ namespace PlayChess
 			// back to the host and releases the lobby.
 			if (_result == CBGuiResult.CANCEL)
 			{
-				int requestCode = extra.RequestCode;
-				this.m_host.OnActivityResult(requestCode, (int) CBGuiResult.CANCEL, null);
+				this.m_host.OnActivityResult(extra.RequestCode, (int) CBGuiResult.CANCEL, null);
 				playChessApp.OnDoneWithLobby();
 				return;
 			}
@@ -381,8 +378,7 @@ namespace PlayChess
 					string result = EditTextDialogFragment.GetResult(_data);
 					string infoContext = EditTextDialogFragment.GetInfoContext(_data);
 					result = result.Trim();
-					PlayChessApp playChessApp;
-					playChessApp = (PlayChessApp) (ChessAppInst.Current);
+					PlayChessApp playChessApp = (PlayChessApp) (ChessAppInst.Current);
 					Context context = this.m_host.Context;
 					// The progress dialog comes back as AsyncState and is dismissed with state
 					// loss allowed, because the activity may already have saved its state.
@@ -421,8 +417,7 @@ namespace PlayChess
 
 		private void Authenticate(FrameWork.AuthenticationData _ad, LogonActions.LogonExtra _extra)
 		{
-			PlayChessApp playChessApp;
-			playChessApp = (PlayChessApp) (ChessAppInst.Current);
+			PlayChessApp playChessApp = (PlayChessApp) (ChessAppInst.Current);
 			ProgressDialogFragment fragment =
 				ProgressDialogFragment.Show(this.m_host, Resource.String.PROGRESS_AUTHENTICATING, null);
 			// On a wrong password the logon screen reopens in forced-edit mode; otherwise
@@ -433,8 +428,7 @@ namespace PlayChess
 				try
 				{
 					playChessApp.EndGetLobbyManager(asyncResult);
-					var resActivity = _extra.RequestCode;
-					this.m_host.OnActivityResult(resActivity, (int) CBGuiResult.OK, null);
+					this.m_host.OnActivityResult(_extra.RequestCode, (int) CBGuiResult.OK, null);
 
 				}
 				catch (InvalidPasswordException exception)
@@ -446,8 +440,7 @@ namespace PlayChess
 					}
 					else
 					{
-						var resActivity = _extra.RequestCode;
-						this.m_host.OnActivityResult(resActivity, (int) CBGuiResult.ERROR, null);
+						this.m_host.OnActivityResult(_extra.RequestCode, (int) CBGuiResult.ERROR, null);
 					}
 				}
 				catch (Exception exception2)
@@ -456,14 +449,13 @@ namespace PlayChess
 					{
 						Toast.MakeText(this.m_host.Context, exception2.Message, ToastLength.Short).Show();
 					}
-					var resActivity = _extra.RequestCode;
-					this.m_host.OnActivityResult(resActivity, (int) CBGuiResult.ERROR, null);
+					this.m_host.OnActivityResult(_extra.RequestCode, (int) CBGuiResult.ERROR, null);
 				}
 			};
 			// Mutates the caller's credentials object so the lobby connection uses the requested
 			// play mode.
 			_ad.PlayMode = _extra.PlayMode;
-			IAsyncResult result = playChessApp.BeginGetLobbyManager(_ad, stateCallback, null);
+			playChessApp.BeginGetLobbyManager(_ad, stateCallback, null);
 		}
 
 		/// <summary>
@@ -481,14 +473,10 @@ namespace PlayChess
 				authenticationData = accountsManager.AuthenticationData;
 			}
 
-			AuthenticationData data = authenticationData;
-
-			if (!_extra.ForceEdit && data != null)
+			if (!_extra.ForceEdit && authenticationData != null)
 			{
-				int requestCode = REQ_LOGON;
-				int resultCode = (int) CBGuiResult.OK;
-				Android.Content.Intent intent_results = LogonActivity.FakeResults<LogonActions.LogonExtra>(data, _extra);
-				this.OnActivityResult(requestCode, resultCode, intent_results);
+				Android.Content.Intent intent_results = LogonActivity.FakeResults<LogonActions.LogonExtra>(authenticationData, _extra);
+				this.OnActivityResult(REQ_LOGON, (int) CBGuiResult.OK, intent_results);
 				return;
 			}
 			LogonActivity.StartForResult<LogonActions.LogonExtra>(this.m_host, REQ_LOGON, _ad, _extra);
