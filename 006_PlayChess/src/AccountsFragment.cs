@@ -63,31 +63,31 @@ namespace PlayChess
 				// The five requests below run in parallel and complete in any order; each stores
 				// its part in ctx and only the callback that finds ctx.Complete true goes on, so
 				// OnAccountDataFetched is reached once all parts are in.
-				var asr0 = lobMgr.BeginGetPlayerData(lobMgr.UID, (iar) =>
+				lobMgr.BeginGetPlayerData(lobMgr.UID, (iar) =>
 				{
 					ctx.PlayData = lobMgr.EndGetPlayerData(iar);
 					if (ctx.Complete)
 						OnAccountDataFetched(ctx);
 				}, null);
-				var asr0b = lobMgr.BeginGetPicture(lobMgr.UID, (iar) =>
+				lobMgr.BeginGetPicture(lobMgr.UID, (iar) =>
 				{
 					ctx.Picture = lobMgr.EndGetPicture(iar);
 					if (ctx.Complete)
 						OnAccountDataFetched(ctx);
 				}, null);
-				var asr1 = lobMgr.BeginGetEloData((iar) =>
+				lobMgr.BeginGetEloData((iar) =>
 				{
 					ctx.EloData = lobMgr.EndGetEloData(iar);
 					if (ctx.Complete)
 						OnAccountDataFetched(ctx);
 				}, null);
-				var asr2 = lobMgr.BeginGetRankInfo((iar) =>
+				lobMgr.BeginGetRankInfo((iar) =>
 				{
 					ctx.RankInfo = lobMgr.EndGetRankInfo(iar);
 					if (ctx.Complete)
 						OnAccountDataFetched(ctx);
 				}, null);
-				var asr3 = lobMgr.BeginGetAccountData((iar) =>
+				lobMgr.BeginGetAccountData((iar) =>
 				{
 					ctx.PaymentAccount = lobMgr.EndGetAccountData(iar);
 					if (ctx.Complete)
@@ -194,8 +194,6 @@ namespace PlayChess
 				// the new value.
 				if (player.PWDChanged)
 					lmgr.AuthenticationData.PWD = player.PWD;
-
-				int nMax = player.MaximumRank;
 
 				lmgr.SetPlayerItem(playerItem);
 

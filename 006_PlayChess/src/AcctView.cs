@@ -131,8 +131,8 @@ namespace PlayChess
 
 			SpannableStringBuilder bld = new SpannableStringBuilder();
 			FlagUtil.AddFlagToSpannable(Context, bld, m_eNation, false);
-			Java.Lang.IAppendable a = bld.Append(' ');
-			a = bld.Append(country);
+			bld.Append(' ');
+			bld.Append(country);
 
 			tvDetails.SetText(bld, TextView.BufferType.Spannable);
 		}

@@ -285,7 +285,7 @@ namespace PlayChess
 
         public void AddAuthentication(FrameWork.AuthenticationData _ad)
         {
-            var seshLogin = AddAuthentication(_ad.UID, _ad.PWD, _ad.Hint);
+            AddAuthentication(_ad.UID, _ad.PWD, _ad.Hint);
         }
 
         public bool Exists(string _uid)

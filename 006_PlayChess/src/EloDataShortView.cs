@@ -31,7 +31,7 @@ namespace PlayChess {
 			// The layout is inflated into this view and attached, and Inject then binds the marked
 			// fields to the inflated children.
 			using(var inflater=LayoutInflater.From(Context)) {
-				var view=inflater.Inflate(Resource.Layout.elo_shortinfo_view, this, true);
+				inflater.Inflate(Resource.Layout.elo_shortinfo_view, this, true);
 			}
 			this.Inject ();
 		}

@@ -65,7 +65,7 @@ namespace PlayChess {
 		private void Init ()
 		{
 			using(var inflater=LayoutInflater.From(Context)) {
-			     var view=inflater.Inflate(Resource.Layout.elo_info_view, this, true);
+			     inflater.Inflate(Resource.Layout.elo_info_view, this, true);
 			}
             this.Inject();
 			viwGraphZooms.ZoomInClick += OnZoomIn_Click;

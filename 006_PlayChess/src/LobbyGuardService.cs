@@ -77,7 +77,7 @@ namespace PlayChess
             var chlng_num = sender.Challenges.Count;
             intent.PutExtra(Consts.PARAM_CHALLENGES_NUMBER, chlng_num);
 
-            ComponentName pendingIntent = StartService(intent);
+            StartService(intent);
         }
 
         #endregion
@@ -170,10 +170,8 @@ namespace PlayChess
             // extras of any existing pending intent with request code 0.
             main_intent.AddCategory("vellaza.android.playchess.intent.category.LAUNCHERHACK");
             // Build the pending intent action
-            PendingIntent pi = PendingIntent.GetActivity(this, 0, main_intent, 
+            return PendingIntent.GetActivity(this, 0, main_intent, 
                                                          PendingIntentFlags.UpdateCurrent);
-                
-            return pi;                
         }
 
         
@@ -214,14 +212,14 @@ namespace PlayChess
         {
             var intent = new Intent(_ctx, typeof(LobbyGuardService));
             intent.SetAction(Consts.ActionInChallengesRoom);
-            var pendingIntent = _ctx.StartService(intent);
+            _ctx.StartService(intent);
         }
 
         public static void StartService(Context _ctx)
         {
             var intent = new Intent(_ctx, typeof(LobbyGuardService));
             intent.SetAction(Consts.ActionStart);
-            var pendingIntent = _ctx.StartService(intent);
+            _ctx.StartService(intent);
         }
     }
 }

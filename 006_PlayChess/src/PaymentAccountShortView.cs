@@ -46,7 +46,7 @@ namespace PlayChess
 
             using (infl)
             {
-                var viw_ = infl.Inflate(Resource.Layout.viw_pymt_acc_info, this, true);
+                infl.Inflate(Resource.Layout.viw_pymt_acc_info, this, true);
 
                 // initialize inject container: 
                 Injector.Inject(this);

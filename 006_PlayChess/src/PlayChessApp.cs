@@ -433,8 +433,7 @@ namespace PlayChess
 			acc.m_nMode = REQ_LOST_PWD_MODE;
 
 			SetupMgr(acc);
-			var pRes = m_pMgr.BeginWaitForPWDReset(_cb, _ctx);
-			return pRes;
+			return m_pMgr.BeginWaitForPWDReset(_cb, _ctx);
 		}
 
 		public void EndRequestLostPWD(IAsyncResult _ar)
@@ -519,7 +518,7 @@ namespace PlayChess
 				{
 					m_pHistoryDB = OpenCurrentHistoryDB();
 				}
-				var id = m_pHistoryDB?.AppendGame(_gm);
+				m_pHistoryDB?.AppendGame(_gm);
 			}
 			catch (Exception)
 			{
@@ -538,7 +537,7 @@ namespace PlayChess
 			{
 				if (m_pWatchedHistoryDB == null)
 					m_pWatchedHistoryDB = OpenWatchedHistoryDB();
-				var name3 = m_pWatchedHistoryDB?.AppendGame(_gm);
+				m_pWatchedHistoryDB?.AppendGame(_gm);
 			}
 			catch
 			{

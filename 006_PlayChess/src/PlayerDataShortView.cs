@@ -53,7 +53,7 @@ namespace PlayChess
 		    var inflater = LayoutInflater.From(Context);
 		    using (inflater)
 		    {
-				View layout = inflater.Inflate(Resource.Layout.PlayChess_PlayerDataShortView, this, true);
+				inflater.Inflate(Resource.Layout.PlayChess_PlayerDataShortView, this, true);
 				this.Inject();
 		    }
 	    }
