@@ -215,9 +215,9 @@ namespace PlayChess
 			// copy.
 			if (playerItem != null)
 			{
-				((CBPlayerData)playerItem.GetChessCBPlayerData()).Rank.m_nRank = 1;
+				playerItem.GetChessCBPlayerData().Rank.m_nRank = 1;
 				localPlayerItem = new LocalChessPlayerItem(playerItem);
-				((CBPlayerData)localPlayerItem.GetChessCBPlayerData()).Rank.m_nRank = 1;
+				localPlayerItem.GetChessCBPlayerData().Rank.m_nRank = 1;
 			}
 
 			LogonExtra extra = PlayerDataEditActivity.GetExtra<LogonExtra>(_data);
@@ -237,7 +237,7 @@ namespace PlayChess
 
 			AuthenticationData authenticationData = new AuthenticationData()
 			{
-				PWD = ((CBPlayerData)playerItem.GetChessCBPlayerData()).PWD,
+				PWD = playerItem.GetChessCBPlayerData().PWD,
 				UID = playerItem.UID,
 				m_nMode = 2,
 				PlayMode = extra.PlayMode
@@ -261,7 +261,7 @@ namespace PlayChess
 				if (response == FrameWork.NewAccount.WAITFORDATA)
 				{
 					((ChessFrameWork.SSubFrmwrk.ChessLobbyManager)lobbyManager).SetPlayerItem(localPlayerItem);
-					lobbyManager.Send(((CBPlayerData)playerItem.GetChessCBPlayerData()).GetSocketsMessage(SocketsMessageType.NEW_ACCOUNT));
+					lobbyManager.Send(playerItem.GetChessCBPlayerData().GetSocketsMessage(SocketsMessageType.NEW_ACCOUNT));
 					return;
 				}
 				// SUCCESS needs no action here and leaves the handler subscribed.
@@ -356,7 +356,7 @@ namespace PlayChess
 			LocalChessPlayerItem data = new LocalChessPlayerItem();
 			((PlayChessApp) ChessAppInst.Current).PrepareNewAccount(data);
 
-			((CBPlayerData)data.GetChessCBPlayerData()).Rank.m_nRank = 1;
+			data.GetChessCBPlayerData().Rank.m_nRank = 1;
 
 			if (_ad != null)
 			{

@@ -376,7 +376,7 @@ namespace PlayChess
         protected override void LoadData()
         {
             ChessPlayerItem cedIn = this.Data;
-            ChessCBPlayerData pdCED = (ChessCBPlayerData)cedIn.GetChessCBPlayerData();
+            ChessCBPlayerData pdCED = cedIn.GetChessCBPlayerData();
             mb_bPwdChanged |= pdCED.PWDChanged;
 
             // Fill in enabled fields.
@@ -432,7 +432,7 @@ namespace PlayChess
             Java.IO.File fileCamera = new Java.IO.File(strPlayerPicFile);
             Android.Net.Uri uriFromFile = ShareManager.GetUriForFile(Context, fileCamera);
 
-            byte[] bPlayerPic = ((PlayerItem)Data).m_bPicture;
+            byte[] bPlayerPic = Data.m_bPicture;
             // Throws when there is no picture; the revert button that leads here is hidden in that
             // case by SetPlayerImage.
             File.WriteAllBytes(strPlayerPicFile, bPlayerPic);
