@@ -14,10 +14,10 @@ namespace PlayChess {
 		/// StartForResult and OnSaveData and read back by the static getters must always go through
 		/// the same mapping.
 		/// </summary>
-		private const string XT = "AccountCallCtx";
-		private const string FT = "pic";
-		private const string ZT = "ChessCBPlayerData";
-		private const string VT = "PWDCHNG";
+		private const string EXTRA_CTX = "AccountCallCtx";
+		private const string EXTRA_PIC = "pic";
+		private const string EXTRA_PLAYER_DATA = "ChessCBPlayerData";
+		private const string EXTRA_PWD_CHANGE = "PWDCHNG";
 		protected override void InitControls(Bundle _bundle) {
 			base.InitControls(_bundle);
 			Fragment subFragment = null;
@@ -27,7 +27,7 @@ namespace PlayChess {
 			if(_bundle == null) {
 				subFragment = AccountDataFragment.Create(
 					    IntentParamStore.GetParam<AccountCallCtx>(Intent,
-							    A.P.M(XT)));
+							    A.P.M(EXTRA_CTX)));
 				InstallContentFragment(subFragment, AccountDataFragment.TAG);
 			} else {
 				subFragment = SupportFragmentManager.
@@ -42,28 +42,28 @@ namespace PlayChess {
 			    AccountCallCtx _ctx, int _reqCode) {
 			var intent = new Android.Content.Intent(_host.Context, 
 				    typeof (AccountDataActivity));
-			IntentParamStore.SetParam(intent, A.P.M(XT), _ctx);
+			IntentParamStore.SetParam(intent, A.P.M(EXTRA_CTX), _ctx);
 			_host.StartActivityForResult(intent, _reqCode);
 		}
 		public static ChessCBPlayerData GetPlayerData(
 			    Android.Content.Intent _data) {
 			return _data.GetDataBufferSerializable<ChessCBPlayerData>(
-				    A.P.M(ZT));
+				    A.P.M(EXTRA_PLAYER_DATA));
 		}
 		public static byte[] GetPicData (Android.Content.Intent _data) {
-			return _data.GetByteArrayExtra(A.P.M(FT));
+			return _data.GetByteArrayExtra(A.P.M(EXTRA_PIC));
 		}
 		public static bool IsPWDChange (Android.Content.Intent _data) {
-			return _data.GetBooleanExtra(A.P.M(VT), false);
+			return _data.GetBooleanExtra(A.P.M(EXTRA_PWD_CHANGE), false);
 		}
 		public void OnSaveData(object _sender, ChessCBPlayerData _data,
 			    byte[] _arrUPic, bool _pwdChanged) {
 			// The result intent copies the starting intent, so the extras it was launched with are
 			// carried along beside the saved data.
 			var intent = new Android.Content.Intent(Intent);
-			intent.PutDataBufferSerializable(A.P.M(ZT), _data);
-			intent.PutExtra(A.P.M(FT), _arrUPic);
-			intent.PutExtra(A.P.M(VT), _pwdChanged);
+			intent.PutDataBufferSerializable(A.P.M(EXTRA_PLAYER_DATA), _data);
+			intent.PutExtra(A.P.M(EXTRA_PIC), _arrUPic);
+			intent.PutExtra(A.P.M(EXTRA_PWD_CHANGE), _pwdChanged);
 			SetResult (Android.App.Result.Ok, intent);
 			Finish ();
 		}

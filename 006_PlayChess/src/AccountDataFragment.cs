@@ -22,12 +22,12 @@ namespace PlayChess {
 		const int PER_INFO_PIC = 1;
 		const int ELO_INFO = 2;
 		const int PAYMENT_INFO = 3;
-		const string ZT="AccountCallCtx";
+		const string PARAM_CTX="AccountCallCtx";
 
 		public AccountDataFragment() {
 		}
 
-		[RetainAttribute(ZT)]
+		[RetainAttribute(PARAM_CTX)]
 		AccountCallCtx Data {
 			get { return data; }
 			set { data = value; }
@@ -170,7 +170,7 @@ namespace PlayChess {
 		}
 		public static Android.Support.V4.App.Fragment Create(AccountCallCtx _accData) {
 			Bundle args=new Bundle ();
-			args.PutDataBufferSerializable(ZT, _accData);
+			args.PutDataBufferSerializable(PARAM_CTX, _accData);
 			return new AccountDataFragment {
 			   Arguments = args
 			};
