@@ -31,8 +31,8 @@ namespace PlayChess
 
 		private const int RC_PLAY_CHESS = 1;
 		private const int RC_BRDCST = 2;
-		private const int RC_LOGIN_ACCOUNTS = 3;
-		private const int RC_ACCOUNTS = 4;
+		private const int RC_LOGIN_PLAY = 3;
+		private const int RC_LOGIN_BRDCST = 4;
 
 		#endregion
 
@@ -73,9 +73,9 @@ namespace PlayChess
 			if (!UIConnectionChecker.PreCheckConnection(this.Context))
 				return;
 
-			// Watching asks for the lobby with RC_ACCOUNTS, so its result lands in
+			// Watching asks for the lobby with RC_LOGIN_BRDCST, so its result lands in
 			// HandleBrdcstAccounts, not in RC_BRDCST.
-			this.m_pActions.GetLobbyManager(RC_ACCOUNTS, false, false);
+			this.m_pActions.GetLobbyManager(RC_LOGIN_BRDCST, false, false);
 		}
 
 		void Btn_Accounts()
@@ -92,7 +92,7 @@ namespace PlayChess
 			if (!UIConnectionChecker.PreCheckConnection(this.Context))
 				return;
 
-			this.m_pActions.GetLobbyManager(RC_LOGIN_ACCOUNTS, true, false);
+			this.m_pActions.GetLobbyManager(RC_LOGIN_PLAY, true, false);
 		}
 
 		private void OnPlayClicked(View _v)
@@ -124,11 +124,11 @@ namespace PlayChess
 		{
 			switch (requestCode)
 			{
-				case RC_LOGIN_ACCOUNTS:
+				case RC_LOGIN_PLAY:
 					if (resultCode == (int)Result.Ok)
-						HandleAccounts();
+						HandlePlayAccounts();
 					break;
-				case RC_ACCOUNTS:
+				case RC_LOGIN_BRDCST:
 					if (resultCode == (int)Result.Ok)
 						HandleBrdcstAccounts();
 					break;
@@ -152,7 +152,7 @@ namespace PlayChess
 				BroadCastsActivity.StartForResult(this, RC_BRDCST);
 		}
 
-		private void HandleAccounts()
+		private void HandlePlayAccounts()
 		{
 			if ((ChessAppInst.Current as PlayChessApp).LobbyManager != null)
 				ChallengesActivity.StartForResult(this, RC_PLAY_CHESS);
