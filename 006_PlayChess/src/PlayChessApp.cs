@@ -46,43 +46,43 @@ namespace PlayChess
 
 		public void OnInvalidPassword(LobbyManager _sender)
 		{
-			m_nLogonError = new InvalidPasswordException(GetString(Resource.String.err_InvlPwd));
+			m_pLogonError = new InvalidPasswordException(GetString(Resource.String.err_InvlPwd));
 			NotifyWaitingForIdReceive();
 		}
 
 		public void OnAlreadyLoggedOn(LobbyManager _mgr)
 		{
-			m_nLogonError = new LogonCnnException(GetString(Resource.String.err_AlreadyLoggedOn));
+			m_pLogonError = new LogonCnnException(GetString(Resource.String.err_AlreadyLoggedOn));
 			NotifyWaitingForIdReceive();
 		}
 
 		public void OnUnreachable(LobbyManager _mgr)
 		{
-			m_nLogonError = new LogonCnnException(GetString(Resource.String.err_Unreachable));
+			m_pLogonError = new LogonCnnException(GetString(Resource.String.err_Unreachable));
 			NotifyWaitingForIdReceive();
 		}
 
 		public void OnAccessDenied(LobbyManager _mgr)
 		{
-			m_nLogonError = new LogonCnnException(GetString(Resource.String.err_AccessDenied));
+			m_pLogonError = new LogonCnnException(GetString(Resource.String.err_AccessDenied));
 			NotifyWaitingForIdReceive();
 		}
 
 		public void OnAccountLockout(LobbyManager _mgr)
 		{
-			m_nLogonError = new LogonCnnException(GetString(Resource.String.err_AccountLockedOut));
+			m_pLogonError = new LogonCnnException(GetString(Resource.String.err_AccountLockedOut));
 			NotifyWaitingForIdReceive();
 		}
 
 		public void OnGuidDisabled(LobbyManager _mgr)
 		{
-			m_nLogonError = new LogonCnnException(GetString(Resource.String.err_GuidDisabled));
+			m_pLogonError = new LogonCnnException(GetString(Resource.String.err_GuidDisabled));
 			NotifyWaitingForIdReceive();
 		}
 
 		public void OnReceiveIdTimeout(LobbyManager _mgr)
 		{
-			m_nLogonError = new LogonCnnException(GetString(Resource.String.err_ReiceiveIdTimeout));
+			m_pLogonError = new LogonCnnException(GetString(Resource.String.err_ReiceiveIdTimeout));
 			NotifyWaitingForIdReceive();
 		}
 
@@ -109,7 +109,7 @@ namespace PlayChess
 		private bool m_bPlayModeCanUseApps;
 		private bool m_bPlayModeCanUseAppsTested;
 
-		private LogonCnnException m_nLogonError;
+		private LogonCnnException m_pLogonError;
 
 		private CBAccountsManager m_pCBMgr;
 		
@@ -269,7 +269,7 @@ namespace PlayChess
 		{
 			var arRet = new TAsyncResult<AsyncCallback>(_cb, _ctx, _ => false);
 			// Cleared first so an error from an earlier logon cannot fail this one.
-			m_nLogonError = null;
+			m_pLogonError = null;
 
 			arRet.Result = _cb;
 			if (m_pMgr != null && m_pMgr.IsConnected && m_pMgr.AuthenticationData.PlayMode == _logon.PlayMode)
@@ -342,12 +342,12 @@ namespace PlayChess
 		public ChessLobbyManager EndGetLobbyManager(IAsyncResult _ar)
 		{
 			// Check if we had an exception and if the manager has disconnected itself yet.
-			if (this.m_nLogonError != null)
+			if (this.m_pLogonError != null)
 			{
 				m_pMgr.Disconnect();
 				m_pMgr = null;
 				LobbyGuardService.StopService(this);
-				throw (m_nLogonError);
+				throw (m_pLogonError);
 			}
 			return m_pMgr;
 		}
