@@ -95,11 +95,11 @@ namespace PlayChess {
 			var srsFirst=viwGraph.Series.First();
 			if(!srsFirst.Defined)
 				return;
-			var minMaxXFirst=srsFirst.MinX;
-			var maxMaxXFirs=srsFirst.MaxX;
-			var fullSpan=maxMaxXFirs - minMaxXFirst;
-			var minX=viwGraph.MinX == null ? minMaxXFirst : viwGraph.MinX.Value;
-			var maxX=viwGraph.MaxX == null ? maxMaxXFirs : viwGraph.MaxX.Value;
+			var minXFirst=srsFirst.MinX;
+			var maxXFirst=srsFirst.MaxX;
+			var fullSpan=maxXFirst - minXFirst;
+			var minX=viwGraph.MinX == null ? minXFirst : viwGraph.MinX.Value;
+			var maxX=viwGraph.MaxX == null ? maxXFirst : viwGraph.MaxX.Value;
 			var spanVis=maxX - minX;
 			spanVis *= _fZoom;
 			// Rounding keeps the span whole; without it, repeated 1.5 and 0.67 factors would
@@ -111,8 +111,8 @@ namespace PlayChess {
 			}
 			if(spanVis < MIN_AREA)
 				spanVis = MIN_AREA;
-			var newMax=maxMaxXFirs;
-			var newMin=maxMaxXFirs - spanVis;
+			var newMax=maxXFirst;
+			var newMin=maxXFirst - spanVis;
 			viwGraph.MinX = newMin;
 			viwGraph.MaxX = newMax;
 		}

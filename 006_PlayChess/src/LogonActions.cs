@@ -443,11 +443,11 @@ namespace PlayChess
 						this.m_host.OnActivityResult(_extra.RequestCode, (int) CBGuiResult.ERROR, null);
 					}
 				}
-				catch (Exception exception2)
+				catch (Exception exception)
 				{
 					if (this.m_host.Context != null)
 					{
-						Toast.MakeText(this.m_host.Context, exception2.Message, ToastLength.Short).Show();
+						Toast.MakeText(this.m_host.Context, exception.Message, ToastLength.Short).Show();
 					}
 					this.m_host.OnActivityResult(_extra.RequestCode, (int) CBGuiResult.ERROR, null);
 				}

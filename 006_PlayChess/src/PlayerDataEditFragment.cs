@@ -344,8 +344,8 @@ namespace PlayChess
                     bResult = await ValviNixClientSequences.EmailExistsAsync(ValviNixClient.Instance, strNewEmail);
                 else
                 {
-                    string strEmail = this.editUID.Text.Trim();
-                    bResult = await ValviNixClientSequences.EmailExistsAsync(ValviNixClient.Instance, strNewEmail, strEmail);
+                    string strUID = this.editUID.Text.Trim();
+                    bResult = await ValviNixClientSequences.EmailExistsAsync(ValviNixClient.Instance, strNewEmail, strUID);
                 }
             }
             catch (Exception _ex)
@@ -569,11 +569,11 @@ namespace PlayChess
             int iDesiredSize = Context.Resources.GetInteger(Resource.Integer.IMAGE_MAX_SIZE);
             // Scales to at most IMAGE_MAX_SIZE and applies the rotation before re-encoding, so the
             // stored bytes are already upright.
-            Bitmap bmpSix = BitmapUtil.LoadBitmap(_streamImage, _iRotate, null, iDesiredSize, false);
-            using (bmpSix)
+            Bitmap bmp = BitmapUtil.LoadBitmap(_streamImage, _iRotate, null, iDesiredSize, false);
+            using (bmp)
             {
                 // save bitmap
-                byte[] bConv = BitmapUtil.ToByteArray(bmpSix);
+                byte[] bConv = BitmapUtil.ToByteArray(bmp);
                 // set the new image
                 SetNewPlayerImage(bConv);
 

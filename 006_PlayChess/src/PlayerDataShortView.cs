@@ -22,11 +22,11 @@ namespace PlayChess
     /// </summary>
     public class PlayerDataShortView : FrameLayout
     {
-	    [View(Resource.Id.plViewName)] private TextView m_pTxtView;
+	    [View(Resource.Id.plViewName)] private TextView m_pTxtUID;
 
 	    #region Members
 
-		[View(Resource.Id.plN)] private TextView m_pTxtN;
+		[View(Resource.Id.plN)] private TextView m_pTxtName;
 		private TextView m_txtInfo;
 		[View(Resource.Id.imgPlayer_Png)] private ImageView m_pImgPlayer;
 		private ChessCBPlayerData m_pPlData;
@@ -76,7 +76,7 @@ namespace PlayChess
 
 			if (m_pPlData != null)
 			{
-				this.m_pTxtView.Text = this.m_pPlData.UID;
+				this.m_pTxtUID.Text = this.m_pPlData.UID;
 
 				string szInfo = this.m_pPlData.FirstName;
 				if (!String.IsNullOrEmpty(this.m_pPlData.LastName))
@@ -86,7 +86,7 @@ namespace PlayChess
 						szInfo += A.MH.T(654);
 					szInfo += this.m_pPlData.LastName;
 				}
-				m_pTxtN.Text = szInfo;
+				m_pTxtName.Text = szInfo;
 			}
         }
 
