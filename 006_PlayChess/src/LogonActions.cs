@@ -88,7 +88,7 @@ namespace PlayChess
 		private const string LOG_TAG = "LogonActions";
 
 		/// <summary>
-		/// These three codes must match the literal cases in OnActivityResult and the code used in
+		/// These three codes are the cases in OnActivityResult and the code used in
 		/// ShowLogon.
 		/// </summary>
 		private const int REQ_LOGON = 10000;
@@ -114,8 +114,7 @@ namespace PlayChess
 
 		public void GetLobbyManager(int _reqCode, AuthenticationData _ad, bool _playMode, bool _foceEdit)
 		{
-			LogonExtra extra;
-			extra = new LogonExtra(_reqCode, _playMode, _foceEdit);
+			LogonExtra extra = new LogonExtra(_reqCode, _playMode, _foceEdit);
 			this.StartLogon(_ad, extra);
 		}
 
@@ -135,17 +134,17 @@ namespace PlayChess
 		/// </summary>
 		public void OnActivityResult(int _requestCode, int _resultCode, Android.Content.Intent _data)
 		{
-			Logger.Debug("LogonActions", "+OnActivityResult reqCode={0}", _requestCode);
+			Logger.Debug(LOG_TAG, "+OnActivityResult reqCode={0}", _requestCode);
 
 			switch (_requestCode)
 			{
-				case 10001:
+				case REQ_NEW_ACCOUNT:
 					this.OnNewAccountResult((CBGuiResult)_resultCode, _data);
 					break;
-				case 10000:
+				case REQ_LOGON:
 					this.OnLogonResult((CBGuiResult)_resultCode, _data);
 					break;
-				case 10002:
+				case REQ_LOST_PWD:
 					this.OnLostPwdResult((CBGuiResult)_resultCode, _data);
 					break;
 			}
@@ -184,8 +183,7 @@ namespace PlayChess
 				}
 					case CBGuiResult.CANCEL:
 					{
-						int requestCode = extra.RequestCode;
-						this.m_host.OnActivityResult(requestCode, 0, null);
+						this.m_host.OnActivityResult(extra.RequestCode, (int) CBGuiResult.CANCEL, null);
 						break;
 					}
 					// The logon screen reports the new-account button as IGNORE, carrying the
@@ -217,9 +215,9 @@ namespace PlayChess
 			// copy.
 			if (playerItem != null)
 			{
-				((CBPlayerData)playerItem.GetChessCBPlayerData()).Rank.m_nRank = 1;
+				playerItem.GetChessCBPlayerData().Rank.m_nRank = 1;
 				localPlayerItem = new LocalChessPlayerItem(playerItem);
-				((CBPlayerData)localPlayerItem.GetChessCBPlayerData()).Rank.m_nRank = 1;
+				localPlayerItem.GetChessCBPlayerData().Rank.m_nRank = 1;
 			}
 
 			LogonExtra extra = PlayerDataEditActivity.GetExtra<LogonExtra>(_data);
@@ -228,8 +226,7 @@ namespace PlayChess
 			// back to the host and releases the lobby.
 			if (_result == CBGuiResult.CANCEL)
 			{
-				int requestCode = extra.RequestCode;
-				this.m_host.OnActivityResult(requestCode, 0, null);
+				this.m_host.OnActivityResult(extra.RequestCode, (int) CBGuiResult.CANCEL, null);
 				playChessApp.OnDoneWithLobby();
 				return;
 			}
@@ -240,7 +237,7 @@ namespace PlayChess
 
 			AuthenticationData authenticationData = new AuthenticationData()
 			{
-				PWD = ((CBPlayerData)playerItem.GetChessCBPlayerData()).PWD,
+				PWD = playerItem.GetChessCBPlayerData().PWD,
 				UID = playerItem.UID,
 				m_nMode = 2,
 				PlayMode = extra.PlayMode
@@ -264,7 +261,7 @@ namespace PlayChess
 				if (response == FrameWork.NewAccount.WAITFORDATA)
 				{
 					((ChessFrameWork.SSubFrmwrk.ChessLobbyManager)lobbyManager).SetPlayerItem(localPlayerItem);
-					lobbyManager.Send(((CBPlayerData)playerItem.GetChessCBPlayerData()).GetSocketsMessage(SocketsMessageType.NEW_ACCOUNT));
+					lobbyManager.Send(playerItem.GetChessCBPlayerData().GetSocketsMessage(SocketsMessageType.NEW_ACCOUNT));
 					return;
 				}
 				// SUCCESS needs no action here and leaves the handler subscribed.
@@ -313,7 +310,7 @@ namespace PlayChess
 				chessLobbyManager.SendPlayerData();
 				chessLobbyManager.Send(new CBSetPicture(chessLobbyManager.UID, playerItem.m_bPicture), 1);
 				playChessApp.OnNewAccountResponse -= responseHandler;
-				this.m_host.OnActivityResult(extra.RequestCode, -1, null);
+				this.m_host.OnActivityResult(extra.RequestCode, (int) CBGuiResult.OK, null);
 			};
 			playChessApp.OnNewAccountResponse += responseHandler;
 			playChessApp.BeginGetLobbyManager(authenticationData, callback, null);
@@ -359,7 +356,7 @@ namespace PlayChess
 			LocalChessPlayerItem data = new LocalChessPlayerItem();
 			((PlayChessApp) ChessAppInst.Current).PrepareNewAccount(data);
 
-			((CBPlayerData)data.GetChessCBPlayerData()).Rank.m_nRank = 1;
+			data.GetChessCBPlayerData().Rank.m_nRank = 1;
 
 			if (_ad != null)
 			{
@@ -381,8 +378,7 @@ namespace PlayChess
 					string result = EditTextDialogFragment.GetResult(_data);
 					string infoContext = EditTextDialogFragment.GetInfoContext(_data);
 					result = result.Trim();
-					PlayChessApp playChessApp;
-					playChessApp = (PlayChessApp) (ChessAppInst.Current);
+					PlayChessApp playChessApp = (PlayChessApp) (ChessAppInst.Current);
 					Context context = this.m_host.Context;
 					// The progress dialog comes back as AsyncState and is dismissed with state
 					// loss allowed, because the activity may already have saved its state.
@@ -421,8 +417,7 @@ namespace PlayChess
 
 		private void Authenticate(FrameWork.AuthenticationData _ad, LogonActions.LogonExtra _extra)
 		{
-			PlayChessApp playChessApp;
-			playChessApp = (PlayChessApp) (ChessAppInst.Current);
+			PlayChessApp playChessApp = (PlayChessApp) (ChessAppInst.Current);
 			ProgressDialogFragment fragment =
 				ProgressDialogFragment.Show(this.m_host, Resource.String.PROGRESS_AUTHENTICATING, null);
 			// On a wrong password the logon screen reopens in forced-edit mode; otherwise
@@ -433,8 +428,7 @@ namespace PlayChess
 				try
 				{
 					playChessApp.EndGetLobbyManager(asyncResult);
-					var resActivity = _extra.RequestCode;
-					this.m_host.OnActivityResult(resActivity, -1, null);
+					this.m_host.OnActivityResult(_extra.RequestCode, (int) CBGuiResult.OK, null);
 
 				}
 				catch (InvalidPasswordException exception)
@@ -446,24 +440,22 @@ namespace PlayChess
 					}
 					else
 					{
-						var resActivity = _extra.RequestCode;
-						this.m_host.OnActivityResult(resActivity, (int) CBGuiResult.ERROR, null);
+						this.m_host.OnActivityResult(_extra.RequestCode, (int) CBGuiResult.ERROR, null);
 					}
 				}
-				catch (Exception exception2)
+				catch (Exception exception)
 				{
 					if (this.m_host.Context != null)
 					{
-						Toast.MakeText(this.m_host.Context, exception2.Message, ToastLength.Short).Show();
+						Toast.MakeText(this.m_host.Context, exception.Message, ToastLength.Short).Show();
 					}
-					var resActivity = _extra.RequestCode;
-					this.m_host.OnActivityResult(resActivity, (int) CBGuiResult.ERROR, null);
+					this.m_host.OnActivityResult(_extra.RequestCode, (int) CBGuiResult.ERROR, null);
 				}
 			};
 			// Mutates the caller's credentials object so the lobby connection uses the requested
 			// play mode.
 			_ad.PlayMode = _extra.PlayMode;
-			IAsyncResult result = playChessApp.BeginGetLobbyManager(_ad, stateCallback, null);
+			playChessApp.BeginGetLobbyManager(_ad, stateCallback, null);
 		}
 
 		/// <summary>
@@ -481,17 +473,13 @@ namespace PlayChess
 				authenticationData = accountsManager.AuthenticationData;
 			}
 
-			AuthenticationData data = authenticationData;
-
-			if (!_extra.ForceEdit && data != null)
+			if (!_extra.ForceEdit && authenticationData != null)
 			{
-				int requestCode = 10000;
-				int resultCode = -1;
-				Android.Content.Intent intent_results = LogonActivity.FakeResults<LogonActions.LogonExtra>(data, _extra);
-				this.OnActivityResult(requestCode, resultCode, intent_results);
+				Android.Content.Intent intent_results = LogonActivity.FakeResults<LogonActions.LogonExtra>(authenticationData, _extra);
+				this.OnActivityResult(REQ_LOGON, (int) CBGuiResult.OK, intent_results);
 				return;
 			}
-			LogonActivity.StartForResult<LogonActions.LogonExtra>(this.m_host, 10000, _ad, _extra);
+			LogonActivity.StartForResult<LogonActions.LogonExtra>(this.m_host, REQ_LOGON, _ad, _extra);
 		}
 
 		private Android.App.Result GetLobbyResult(IAsyncResult _asyncResult, out AuthenticationData _ad)

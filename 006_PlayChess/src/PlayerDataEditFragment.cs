@@ -344,8 +344,8 @@ namespace PlayChess
                     bResult = await ValviNixClientSequences.EmailExistsAsync(ValviNixClient.Instance, strNewEmail);
                 else
                 {
-                    string strEmail = this.editUID.Text.Trim();
-                    bResult = await ValviNixClientSequences.EmailExistsAsync(ValviNixClient.Instance, strNewEmail, strEmail);
+                    string strUID = this.editUID.Text.Trim();
+                    bResult = await ValviNixClientSequences.EmailExistsAsync(ValviNixClient.Instance, strNewEmail, strUID);
                 }
             }
             catch (Exception _ex)
@@ -376,7 +376,7 @@ namespace PlayChess
         protected override void LoadData()
         {
             ChessPlayerItem cedIn = this.Data;
-            ChessCBPlayerData pdCED = (ChessCBPlayerData)cedIn.GetChessCBPlayerData();
+            ChessCBPlayerData pdCED = cedIn.GetChessCBPlayerData();
             mb_bPwdChanged |= pdCED.PWDChanged;
 
             // Fill in enabled fields.
@@ -432,7 +432,7 @@ namespace PlayChess
             Java.IO.File fileCamera = new Java.IO.File(strPlayerPicFile);
             Android.Net.Uri uriFromFile = ShareManager.GetUriForFile(Context, fileCamera);
 
-            byte[] bPlayerPic = ((PlayerItem)Data).m_bPicture;
+            byte[] bPlayerPic = Data.m_bPicture;
             // Throws when there is no picture; the revert button that leads here is hidden in that
             // case by SetPlayerImage.
             File.WriteAllBytes(strPlayerPicFile, bPlayerPic);
@@ -569,11 +569,11 @@ namespace PlayChess
             int iDesiredSize = Context.Resources.GetInteger(Resource.Integer.IMAGE_MAX_SIZE);
             // Scales to at most IMAGE_MAX_SIZE and applies the rotation before re-encoding, so the
             // stored bytes are already upright.
-            Bitmap bmpSix = BitmapUtil.LoadBitmap(_streamImage, _iRotate, null, iDesiredSize, false);
-            using (bmpSix)
+            Bitmap bmp = BitmapUtil.LoadBitmap(_streamImage, _iRotate, null, iDesiredSize, false);
+            using (bmp)
             {
                 // save bitmap
-                byte[] bConv = BitmapUtil.ToByteArray(bmpSix);
+                byte[] bConv = BitmapUtil.ToByteArray(bmp);
                 // set the new image
                 SetNewPlayerImage(bConv);
 
