@@ -78,12 +78,12 @@ namespace ChessFrameWork {
         public static String GetEvalString(int _eval, ChessCulture _cult) {
             int mtm = GetMovesToMate(_eval);
             if (mtm > 0) {
-                return string.Format((String) "{0} in {1}", _cult.Mate, mtm);
+                return string.Format("{0} in {1}", _cult.Mate, mtm);
             }
             else {
                 // Centipawns become pawns, so 153 prints as 1.53 and -7 prints as -0.07.
                 float e = _eval / 100f;
-                return e.ToString((String) "####0.00");
+                return e.ToString("####0.00");
             }
         }
 
@@ -125,11 +125,11 @@ namespace ChessFrameWork {
             meta = _meta;
         }
 
-        private static readonly Regex REGEX_OPT_NAME = new Regex((String) @"^option\s+name\s+(?<name>.+?)\s+type\s+(?<type>\S+)");
-        private static readonly Regex REGEX_OPT_MIN = new Regex((String) @"(^|\s+)min\s+(?<min>\S+)");
-        private static readonly Regex REGEX_OPT_MAX = new Regex((String) @"(^|\s+)max\s+(?<max>\S+)");
-        private static readonly Regex REGEX_OPT_DEF = new Regex((String) @"(^|\s+)default\s+(?<default>\S+)");
-        private static readonly Regex REGEX_OPT_VAR = new Regex((String) @"(\s+var\s+(?<var>.+?)(?=\s+var\s|$))+");
+        private static readonly Regex REGEX_OPT_NAME = new Regex(@"^option\s+name\s+(?<name>.+?)\s+type\s+(?<type>\S+)");
+        private static readonly Regex REGEX_OPT_MIN = new Regex(@"(^|\s+)min\s+(?<min>\S+)");
+        private static readonly Regex REGEX_OPT_MAX = new Regex(@"(^|\s+)max\s+(?<max>\S+)");
+        private static readonly Regex REGEX_OPT_DEF = new Regex(@"(^|\s+)default\s+(?<default>\S+)");
+        private static readonly Regex REGEX_OPT_VAR = new Regex(@"(\s+var\s+(?<var>.+?)(?=\s+var\s|$))+");
 
         /// <summary>
         /// Once Quit has closed the streams, writes are silently dropped, so later commands never
@@ -140,7 +140,7 @@ namespace ChessFrameWork {
                 return;
             }
 
-            Logger.Debug((String) "UCI-ENGINE", (String) "in --> {0}", _str);
+            Logger.Debug("UCI-ENGINE", "in --> {0}", _str);
 
             writer.WriteLine(_str);
             // The flush sends each command at once; otherwise the engine could sit waiting on
@@ -149,7 +149,7 @@ namespace ChessFrameWork {
         }
 
         public void Stop() {
-            Write((String) "stop");
+            Write("stop");
         }
 
         /// <summary>
@@ -159,7 +159,7 @@ namespace ChessFrameWork {
         /// </summary>
         public void Quit() {
             boolQuitting = true;
-            Write((String) "quit");
+            Write("quit");
 
             threadLoop?.Join();
 
@@ -176,7 +176,7 @@ namespace ChessFrameWork {
             threadLoop = new Thread(LoopMethod);
             threadLoop.Start();
 
-            Write((String) "uci");
+            Write("uci");
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace ChessFrameWork {
         /// This must not run alongside LoopMethod on the same reader.
         /// </summary>
         protected void Init() {
-            Write((String) "uci");
+            Write("uci");
 
             while (true) {
                 // ReadLineStrict returns null at end of stream, and HandlePreLine would then throw
@@ -203,20 +203,20 @@ namespace ChessFrameWork {
         private bool HandlePreLine(String _str) {
             String[] parts = _str.Split(' ');
             switch (parts[0]) {
-                case (String) "uciok":
+                case "uciok":
                     return false;
-                case (String) "id": {
+                case "id": {
                     switch (parts[1]) {
-                        case (String) "author":
-                            strAuthor = _str.Replace((String) "id author", (String) "").Trim();
+                        case "author":
+                            strAuthor = _str.Replace("id author", "").Trim();
                             break;
-                        case (String) "name":
-                            strName = _str.Replace((String) "id name", (String) "").Trim();
+                        case "name":
+                            strName = _str.Replace("id name", "").Trim();
                             break;
                     }
                     break;
                 }
-                case (String) "option":
+                case "option":
                     return HandleOption(_str);
             }
 
@@ -230,16 +230,16 @@ namespace ChessFrameWork {
                 return true;
             }
 
-            String name = matches.Groups[(String) "name"].Value;
-            String type = matches.Groups[(String) "type"].Value;
+            String name = matches.Groups["name"].Value;
+            String type = matches.Groups["type"].Value;
 
             Match minMatches = REGEX_OPT_MIN.Match(_str);
             Match maxMatches = REGEX_OPT_MAX.Match(_str);
             Match defMatches = REGEX_OPT_DEF.Match(_str);
 
-            String minVal = minMatches.Success ? minMatches.Groups[(String) "min"].Value : "";
-            String maxVal = maxMatches.Success ? maxMatches.Groups[(String) "max"].Value : "";
-            String defVal = defMatches.Success ? defMatches.Groups[(String) "default"].Value : "";
+            String minVal = minMatches.Success ? minMatches.Groups["min"].Value : "";
+            String maxVal = maxMatches.Success ? maxMatches.Groups["max"].Value : "";
+            String defVal = defMatches.Success ? defMatches.Groups["default"].Value : "";
 
             //
             // TYPE AND BOUNDARIES
@@ -291,7 +291,7 @@ namespace ChessFrameWork {
             Match varMatch = REGEX_OPT_VAR.Match(_str);
             if (varMatch.Success) {
                 // The var group captures once for each var entry of the line.
-                foreach (Capture cap in varMatch.Groups[(String) "var"].Captures) {
+                foreach (Capture cap in varMatch.Groups["var"].Captures) {
                     String s = cap.Value.Trim();
                     varList.Add(s);
                 }
@@ -358,18 +358,18 @@ namespace ChessFrameWork {
                 return true;
             }
 
-            Logger.Debug((String) "UCI-ENGINE", String.Format((String) "out <-- {0}", _str));
+            Logger.Debug("UCI-ENGINE", String.Format("out <-- {0}", _str));
             String[] col = _str.Split(' ');
             switch (col[0]) {
-                case (String) "quit":
+                case "quit":
                     return false;
-                case (String) "readyok":
+                case "readyok":
                     OnEngineReady();
                     return true;
-                case (String) "bestmove":
+                case "bestmove":
                     OnBestMove(_str);
                     return true;
-                case (String) "info":
+                case "info":
                     OnInfoLine(_str);
                     return true;
                 default:
@@ -463,11 +463,11 @@ namespace ChessFrameWork {
         /// </summary>
         public void SetOption(String _strName, Object _oVal) {
             if (_oVal != null) {
-                Write(String.Format((String) "setoption name {0} value {1}", _strName, _oVal));
+                Write(String.Format("setoption name {0} value {1}", _strName, _oVal));
                 optMap[_strName.ToLowerInvariant()] = _oVal;
             }
             else {
-                Write(String.Format((String) "setoption name {0}", _strName));
+                Write(String.Format("setoption name {0}", _strName));
             }
         }
 
