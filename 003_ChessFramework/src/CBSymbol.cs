@@ -5,7 +5,7 @@ namespace ChessFrameWork
 	/// </summary>
 	public class CBSymbol
 	{
-		public enum SEV
+		public enum PositionEval
 		{
 			EV_EQUAL = 10,
 			EV_WHITE_SLIGHTLY_BETTER = 14,
@@ -18,15 +18,15 @@ namespace ChessFrameWork
 
 		public static string GetStr(int _nSym)
 		{
-			switch ((SEV)_nSym)
+			switch ((PositionEval)_nSym)
 			{
-				case SEV.EV_EQUAL: return "=";
-				case SEV.EV_WHITE_SLIGHTLY_BETTER: return "+=";
-				case SEV.EV_BLACK_SLIGHTLY_BETTER: return "=+";
-				case SEV.EV_WHITE_BETTER: return "+/-";
-				case SEV.EV_BLACK_BETTER: return "-/+";
-				case SEV.EV_WHITE_WINS: return "+-";
-				case SEV.EV_BLACK_WINS: return "-+";
+				case PositionEval.EV_EQUAL: return "=";
+				case PositionEval.EV_WHITE_SLIGHTLY_BETTER: return "+=";
+				case PositionEval.EV_BLACK_SLIGHTLY_BETTER: return "=+";
+				case PositionEval.EV_WHITE_BETTER: return "+/-";
+				case PositionEval.EV_BLACK_BETTER: return "-/+";
+				case PositionEval.EV_WHITE_WINS: return "+-";
+				case PositionEval.EV_BLACK_WINS: return "-+";
 				default: return "";
 			}
 		}

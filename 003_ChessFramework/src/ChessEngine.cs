@@ -44,28 +44,28 @@ namespace ChessFrameWork {
         /// counts as equal, 26 is slightly better for White, and 140 or more counts as winning.
         /// </summary>
         public static String GetEvalGlyphs(int _eval) {
-            CBSymbol.SEV r;
+            CBSymbol.PositionEval r;
 
             if (_eval >= 140) {
-                r = CBSymbol.SEV.EV_WHITE_WINS;
+                r = CBSymbol.PositionEval.EV_WHITE_WINS;
             }
             else if (_eval >= 70) {
-                r = CBSymbol.SEV.EV_WHITE_BETTER;
+                r = CBSymbol.PositionEval.EV_WHITE_BETTER;
             }
             else if (_eval > 25) {
-                r = CBSymbol.SEV.EV_WHITE_SLIGHTLY_BETTER;
+                r = CBSymbol.PositionEval.EV_WHITE_SLIGHTLY_BETTER;
             }
             else if (_eval >= -25) {
-                r = CBSymbol.SEV.EV_EQUAL;
+                r = CBSymbol.PositionEval.EV_EQUAL;
             }
             else if (_eval > -70) {
-                r = CBSymbol.SEV.EV_BLACK_SLIGHTLY_BETTER;
+                r = CBSymbol.PositionEval.EV_BLACK_SLIGHTLY_BETTER;
             }
             else if (_eval > -140) {
-                r = CBSymbol.SEV.EV_BLACK_BETTER;
+                r = CBSymbol.PositionEval.EV_BLACK_BETTER;
             }
             else {
-                r = CBSymbol.SEV.EV_BLACK_WINS;
+                r = CBSymbol.PositionEval.EV_BLACK_WINS;
             }
 
             return CBSymbol.GetStr((int) r);
