@@ -11,7 +11,7 @@ namespace ChessFrameWork
     /// </summary>
     public class EcoClass
     {
-        private readonly List<KB> m_List;
+        private readonly List<EcoEntry> m_List;
         private readonly int m_ushMaxMoves;
         private readonly bool m_recodeKingOnMove;
         private static EcoClass s_pEco;
@@ -23,13 +23,13 @@ namespace ChessFrameWork
         public EcoClass(Stream _stmFile, bool _recodeKingOnMove)
         {
             m_recodeKingOnMove = _recodeKingOnMove;
-            using (var kb = new BinaryReader(_stmFile))
+            using (var reader = new BinaryReader(_stmFile))
             {
-                m_ushMaxMoves = kb.ReadUInt16();
+                m_ushMaxMoves = reader.ReadUInt16();
                 // Integer division drops any trailing partial record; a 2-byte header plus 3
                 // records (80 bytes) gives (80 - 2) / 26 = 3.
                 int size = ((int)_stmFile.Length - 2) / 26;
-                m_List = new List<KB>(size);
+                m_List = new List<EcoEntry>(size);
                 var cp = new byte[24]; // HP_DATA
                 var cb = new byte[64]; // HB_DATA
                 for (int i = 0; i < size; i++)
@@ -38,8 +38,8 @@ namespace ChessFrameWork
                     // the previous record leak into this one.
                     Array.Clear(cp, 0, cp.Length);
                     Array.Clear(cb, 0, cb.Length);
-                    var rec = new KB();
-                    rec.InitFromStream(kb, cb, cp);
+                    var rec = new EcoEntry();
+                    rec.InitFromStream(reader, cb, cp);
                     m_List.Add(rec);
                 }
             }
@@ -48,9 +48,9 @@ namespace ChessFrameWork
             {
                 var xi = m_List[i];
                 var xj = m_List[i + 1];
-                if (KB.Comparer.Compare(xi, xj) > 0)
+                if (EcoEntry.Comparer.Compare(xi, xj) > 0)
                 {
-                    m_List.Sort(KB.Comparer);
+                    m_List.Sort(EcoEntry.Comparer);
                     break;
                 }
             }
@@ -74,8 +74,8 @@ namespace ChessFrameWork
             HashCalculator.GetHashFromPosition(sbuf_pos, cp);
             // A probe record with code 0; the comparer looks only at the hash, so the code does
             // not matter here.
-            var kbx = new KB(0, cp);
-            int res = m_List.BinarySearch(kbx, KB.Comparer);
+            var probe = new EcoEntry(0, cp);
+            int res = m_List.BinarySearch(probe, EcoEntry.Comparer);
             if (res < 0) return false;
             _res = m_List[res].EcoCode;
             return true;
@@ -165,7 +165,7 @@ namespace ChessFrameWork
         }
 
 
-        private class KB
+        private class EcoEntry
         {
             private ushort m_ecoCode;
             /// <summary>
@@ -173,14 +173,14 @@ namespace ChessFrameWork
             /// reference to the caller's array.
             /// </summary>
             private readonly byte[] m_ha = new byte[32]; // HB_HASH_LENGTH
-            public KB(ushort _ecoCode, byte[] _hash)
+            public EcoEntry(ushort _ecoCode, byte[] _hash)
             {
                 m_ecoCode = _ecoCode;
                 m_ha = _hash;
             }
-            public KB() { }
+            public EcoEntry() { }
             private static readonly Comparator s_comparator = new Comparator();
-            public static IComparer<KB> Comparer { get { return s_comparator; } }
+            public static IComparer<EcoEntry> Comparer { get { return s_comparator; } }
             public void InitFromStream(BinaryReader _reader, byte[] _posBuff, byte[] _blob)
             {
                 // The code is stored big-endian: the high byte comes first.
@@ -191,10 +191,10 @@ namespace ChessFrameWork
                 HashCalculator.GetHashFromPosition(_posBuff, m_ha);
             }
             public ushort EcoCode { get { return m_ecoCode; } }
-            private class Comparator : IComparer<KB>
+            private class Comparator : IComparer<EcoEntry>
             {
                 public Comparator() { }
-                public int Compare(KB _r1, KB _r2)
+                public int Compare(EcoEntry _r1, EcoEntry _r2)
                 {
                     return HashCalculator.memcmp(_r1.m_ha, _r2.m_ha);
                 }
