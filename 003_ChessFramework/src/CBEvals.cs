@@ -3,11 +3,11 @@ using FrameWork;
 
 namespace ChessFrameWork
 {
-    internal class FI
+    internal class PropertyIndex
     {
         private uint m_propIndex;
 
-        public FI(ushort index)
+        public PropertyIndex(ushort index)
         {
             m_propIndex = index;
         }
@@ -24,7 +24,7 @@ namespace ChessFrameWork
         private string m_GUID;
 
         private EvaluationArray m_arrResult;
-        private List<FI> m_proplist;
+        private List<PropertyIndex> m_proplist;
 
         private string m_networkName;
         
@@ -32,7 +32,7 @@ namespace ChessFrameWork
         public EvaluationProfile()
         {
             m_arrResult = new EvaluationArray();
-            m_proplist = new List<FI>();
+            m_proplist = new List<PropertyIndex>();
             m_GUID = "";
             m_networkName = "";
         }
@@ -45,12 +45,12 @@ namespace ChessFrameWork
         {
             rDB.BeginSizedRead();
             m_Elo = rDB.ReadShort();
-            int num = rDB.ReadShort();
-            for (int x = 0; x < num; ++x)
+            int propCount = rDB.ReadShort();
+            for (int x = 0; x < propCount; ++x)
             {
                 ushort index = rDB.ReadUShort();
-                FI fi = new FI(index);
-                m_proplist.Add(fi);
+                PropertyIndex prop = new PropertyIndex(index);
+                m_proplist.Add(prop);
             }
             m_numLegalMoves = rDB.ReadInt();
             // The GUID is read with a limit of 128.
