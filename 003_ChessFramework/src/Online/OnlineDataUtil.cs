@@ -68,13 +68,13 @@ namespace ChessFrameWork.Online
             int count = (int)buffer.ReadUnsigned();
             // A length field comes before the indices and is read only to move past it.
             uint length = buffer.ReadUnsigned();
-            List<int> list = new List<int>();
+            List<int> indices = new List<int>();
             for (int i = 0; i < count; i++)
             {
                 int remoteIndex = (int)buffer.ReadUnsigned();
-                list.Add(OnlineDataUtil.FromRemoteIndex(remoteIndex));
+                indices.Add(OnlineDataUtil.FromRemoteIndex(remoteIndex));
             }
-            return list.ToArray();
+            return indices.ToArray();
         }
         internal static OnlineSearchMask CreateSearchMask(ChessDBFilter filter)
         {
@@ -138,27 +138,27 @@ namespace ChessFrameWork.Online
         /// </summary>
         private static void UpdateWeight(BookMoveInfo bookMove, ChessPosition position)
         {
-            double num = (double)bookMove.Games;
-            if (num < 50.0)
+            double weight = bookMove.Games;
+            if (weight < 50.0)
             {
-                num = 0.0;
+                weight = 0.0;
             }
             else
             {
-                double num2 = (double)bookMove.SuccRate;
+                double successRate = bookMove.SuccRate;
                 if (position.IsBTM)
                 {
-                    num2 = 1.0 - num2;
+                    successRate = 1.0 - successRate;
                 }
-                num *= Math.Pow(2.0 * num2, 2.0);
+                weight *= Math.Pow(2.0 * successRate, 2.0);
             }
-            bookMove.Weight = num;
+            bookMove.Weight = weight;
         }
         internal static List<BookMoveInfo> CreateBookMoves(OnlineStatistics statistics, ChessPosition position)
         {
-            List<BookMoveInfo> list = new List<BookMoveInfo>();
-            int num = statistics.Count();
-            for (int i = 0; i < num; i++)
+            List<BookMoveInfo> bookMoves = new List<BookMoveInfo>();
+            int count = statistics.Count();
+            for (int i = 0; i < count; i++)
             {
                 OnlineStatEntry entry = statistics.GetEntry(i);
                 // Only entries with Plaid under 5% of their games, capped at 100, are checked
@@ -186,9 +186,9 @@ namespace ChessFrameWork.Online
                     }
                 }
                 BookMoveInfo bookMoveInfo = OnlineDataUtil.CreateBookMoveInfo(entry);
-                list.Add(bookMoveInfo);
+                bookMoves.Add(bookMoveInfo);
             }
-            return list;
+            return bookMoves;
         }
         private static BookMoveInfo CreateBookMoveInfo(OnlineStatEntry entry)
         {
