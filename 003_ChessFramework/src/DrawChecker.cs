@@ -116,18 +116,18 @@ namespace ChessFrameWork
 				// capture declares the fifty-move draw.
 				int max_look = _gd.MoveNo - 100;
 				int same_count = 1;
-				var únto = _gd.MoveNo;
+				var ply = _gd.MoveNo;
 				
 				ChessPosition pos = new ChessPosition (cpos);
 				// Retracts two plies per round, so only positions with the same side to move are
 				// compared against the current one.
-				while (únto > 0) {
-					CBMove cm = cl [--únto];
+				while (ply > 0) {
+					CBMove cm = cl [--ply];
 					if ((cm.GetMoveType () & 0xF0) > 0)
 						break;
 					if (pos [cm.To].Nominal () == Piece.PAWN)
 						break;
-					if (únto <= max_look)
+					if (ply <= max_look)
 						return DrawType.POS_FIFTY_MOVES;
 					pos.Retract (cm);
 					if (same_count > 0) {
@@ -140,13 +140,13 @@ namespace ChessFrameWork
 								break;
 						}
 					}
-					if (únto > 0) {
-						cm = cl [--únto];
+					if (ply > 0) {
+						cm = cl [--ply];
 						if ((cm.GetMoveType () & 0xF0) > 0)
 							break;
 						if (pos [cm.To].Nominal () == Piece.PAWN)
 							break;
-						if (únto <= max_look)
+						if (ply <= max_look)
 							return DrawType.POS_FIFTY_MOVES;
 						pos.Retract (cm);
 						if (same_count > 0) {
