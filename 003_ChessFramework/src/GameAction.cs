@@ -40,8 +40,8 @@ namespace ChessFrameWork
         */
         public bool Execute(GameDescriptor rGD)
         {
-            // True means success despite the name; only GA_GOTOMOVEINDEX can set it to false here.
-            bool bHasError = true;	// ok => true, ok until false value
+            // Only GA_GOTOMOVEINDEX can set it to false here.
+            bool bOk = true;	// ok => true, ok until false value
             switch  (m_eType)
             {
                 case GameActionType.GA_NEWGAME:
@@ -52,7 +52,7 @@ namespace ChessFrameWork
                     rGD.GotoMoveIndex(m_nVal, true);
                     // Fails when the descriptor could not reach the requested index, for example
                     // when it is past the end of the line.
-                    bHasError = rGD.GetMoveIndex() == m_nVal;
+                    bOk = rGD.GetMoveIndex() == m_nVal;
                     if (rGD.GetBTM()) break;
                     break;
                 case GameActionType.GA_SETMOVE:
@@ -147,7 +147,7 @@ namespace ChessFrameWork
                 default:
                     break;
             }
-            return bHasError;
+            return bOk;
         }
 
         /** Execute 2 steps. Check move number before executing the action
@@ -157,20 +157,20 @@ namespace ChessFrameWork
         */
         public bool Execute(GameDescriptor rGD, MoveRecord rControlMove)
         {
-            bool bHasError = true;
+            bool bOk = true;
             if (NeedPriorCheck())
             {
-                bHasError = CheckControlMove(rGD, rControlMove);
+                bOk = CheckControlMove(rGD, rControlMove);
             }
-            if (bHasError)
+            if (bOk)
             {
-                bHasError = Execute(rGD);
-                if (bHasError && NeedPostCheck())
+                bOk = Execute(rGD);
+                if (bOk && NeedPostCheck())
                 {
-                    bHasError = CheckControlMove(rGD, rControlMove);
+                    bOk = CheckControlMove(rGD, rControlMove);
                 }
             }
-            return bHasError;
+            return bOk;
         }
 
         /** actions from / to DataBuffer */
