@@ -26,10 +26,10 @@ namespace ChessFrameWork
 			this.m_nMoveNo = (short)nMoveNo;
 			this.m_idGame = idGame;
 			this.m_nEval = 0;
-			CBAnnotation cBAnnotation = rMove.Anno;
-			if (cBAnnotation != null && cBAnnotation.HasTime())
+			CBAnnotation anno = rMove.Anno;
+			if (anno != null && anno.HasTime())
 			{
-				long timeTicks = cBAnnotation.GetTime();
+				long timeTicks = anno.GetTime();
 				// An annotation time replaces the nCentiSecs argument.
 				this.m_nCentiSecs = new CBTime((int)timeTicks).GetTimeIn100th();
 			}
@@ -80,10 +80,10 @@ namespace ChessFrameWork
 		}
 		public void FillAnnotation(CBMove rMove)
 		{
-			CBAnnotation cBAnnotation = rMove.GetOrCreatePAnnotation();
-			if (cBAnnotation != null)
+			CBAnnotation anno = rMove.GetOrCreatePAnnotation();
+			if (anno != null)
 			{
-				cBAnnotation.SetTicks(this.GetTimeTicks());
+				anno.SetTicks(this.GetTimeTicks());
 			}
 		}
 	}

@@ -107,20 +107,20 @@ namespace ChessFrameWork
                     ato.UnAnnotate((uint)m_nVal);
                     break;
                 case GameActionType.GA_ADDANNOTEXT:
-                    CBAnnotation cBAnnotation1 = m_nVal > 0 || rGD.MoveNo == 0 ? rGD.GetGame().GetMoves().GetOrCreatePAnnotation() : rGD.GetPreviousMove().GetOrCreatePAnnotation();
+                    CBAnnotation anno = m_nVal > 0 || rGD.MoveNo == 0 ? rGD.GetGame().GetMoves().GetOrCreatePAnnotation() : rGD.GetPreviousMove().GetOrCreatePAnnotation();
                     // Only one text is added: post text takes priority, and pre text is used only
                     // when there is no post text.
                     if (m_pCBAnnotation.HasPostText())
                     {
                         string rtxt = m_pCBAnnotation.GetPostText();
-                        cBAnnotation1.AddPostText(rtxt);
+                        anno.AddPostText(rtxt);
                     }
                     else
                     {
                         if (m_pCBAnnotation.HasPreText())
                         {
-                            string rtxt1 = m_pCBAnnotation.GetPreText();
-                            cBAnnotation1.AddPreText(rtxt1);
+                            string rtxt = m_pCBAnnotation.GetPreText();
+                            anno.AddPreText(rtxt);
                         }
                     }
                     rGD.BeginEditAnno();
@@ -211,8 +211,8 @@ namespace ChessFrameWork
                 case GameActionType.GA_ADDANNOTEXT:
                     {
                         m_pCBAnnotation = new CBAnnotation();
-                        ushort i16 = rBuf.ReadUShort();
-                        bool _dummy1 = m_pCBAnnotation.ReadFromDataBuffer(i16, rBuf);
+                        ushort annoLen = rBuf.ReadUShort();
+                        bool _dummy1 = m_pCBAnnotation.ReadFromDataBuffer(annoLen, rBuf);
                         break;
                     }
                 case GameActionType.GA_SETGAME2:

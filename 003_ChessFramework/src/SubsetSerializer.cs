@@ -51,26 +51,26 @@ namespace ChessFrameWork
             }
             // A parameterless constructor is preferred; the database constructors are tried only
             // when it is absent and a database was supplied.
-            var ctInfdb = typeSubset.GetConstructor(new Type[] {});
-            if (ctInfdb != null)
+            var ctorDefault = typeSubset.GetConstructor(new Type[] {});
+            if (ctorDefault != null)
             {
-                m_subset = (IIndexSubset) ctInfdb.Invoke(null);
+                m_subset = (IIndexSubset) ctorDefault.Invoke(null);
             }
             else if (m_db != null)
             {
-                var ctInfdbv = typeSubset.GetConstructor(new[] {typeof (IChessDatabase)});
-                if (ctInfdbv != null)
+                var ctorDb = typeSubset.GetConstructor(new[] {typeof (IChessDatabase)});
+                if (ctorDb != null)
                 {
-                    m_subset = (IIndexSubset) ctInfdbv.Invoke(new object[] {m_db});
+                    m_subset = (IIndexSubset) ctorDb.Invoke(new object[] {m_db});
                 }
                 else
                 {
                     // Falls back to a constructor taking the concrete database type, for subsets
                     // that do not accept the interface.
-                    var ctInfdbvv = typeSubset.GetConstructor(new[] { m_db.GetType() });
-                    if (ctInfdbvv != null)
+                    var ctorDbType = typeSubset.GetConstructor(new[] { m_db.GetType() });
+                    if (ctorDbType != null)
                     {
-                        m_subset = (IIndexSubset) ctInfdbvv.Invoke(new object[] {m_db});
+                        m_subset = (IIndexSubset) ctorDbType.Invoke(new object[] {m_db});
                     }
                 }
             }
