@@ -62,30 +62,30 @@ namespace ChessFrameWork
     /// </summary>
     public class EloChangeArgs : EventArgs
     {
-        private readonly int _i;
-        private readonly int _e;
-        private readonly RatingType _t;
+        private readonly int m_nNewElo;
+        private readonly int m_nOldElo;
+        private readonly RatingType m_eType;
 
         public EloChangeArgs(RatingType _type, int _oldElo, int _newElo)
         {
-            _i = _newElo;
-            _e = _oldElo;
-            _t = _type;
+            m_nNewElo = _newElo;
+            m_nOldElo = _oldElo;
+            m_eType = _type;
         }
 
         public int NewElo
         {
-            get { return _i; }
+            get { return m_nNewElo; }
         }
 
         public int OldElo
         {
-            get { return _e; }
+            get { return m_nOldElo; }
         }
 
         public RatingType RatingType
         {
-            get { return _t; }
+            get { return m_eType; }
         }
     }
 }

@@ -23,7 +23,7 @@ namespace ChessFrameworkMonoLib.UI.Controllers
 		/// Must stay sorted by EvalDif in descending order, ending at 0. GetColor takes the first
 		/// entry whose threshold is not above the loss, so every non-negative loss finds a band.
 		/// </summary>
-		private static readonly ColorStep[] CPC = new ColorStep[] {
+		private static readonly ColorStep[] ColorSteps = new ColorStep[] {
             new ColorStep{EvalDif = 20000, H= 0, S=95, L=55, A=1.0},
             new ColorStep{EvalDif = 1000, H= 3, S=95, L=50, A=0.9},
             new ColorStep{EvalDif = 700, H= 4, S=95, L=48, A=0.9},
@@ -53,7 +53,7 @@ namespace ChessFrameworkMonoLib.UI.Controllers
 		/// <summary>
 		/// Highest hue in the table (120). Used to mirror hues when inverting.
 		/// </summary>
-		private static readonly double MaxHue = CPC.Max(rs => rs.H);
+		private static readonly double MaxHue = ColorSteps.Max(rs => rs.H);
 
         public static Color GetColor(int _diff, bool _invert)
         {
@@ -66,7 +66,7 @@ namespace ChessFrameworkMonoLib.UI.Controllers
 
 	        // Example: a loss of 45 passes over 50 and stops at the 40 band, giving H=70 and
 	        // A=0.55.
-	        var colorConsts = CPC.First(rs => _diff >= rs.EvalDif);
+	        var colorConsts = ColorSteps.First(rs => _diff >= rs.EvalDif);
 
             double h = colorConsts.H;
 
