@@ -71,7 +71,7 @@ namespace ChessFrameWork
                     m_arrResult.Set(x, rDB.ReadInt());
             }
 
-            int rem = (int)rDB.EndSizedRead();
+            int rem = rDB.EndSizedRead();
             return true;
            }
         

@@ -34,7 +34,7 @@ namespace ChessFrameWork
                 m_status = rRef.m_status;
                 for (int i = 0; i < rRef.m_Lines.Count; i++)
                 {
-                    CBLine aLine = new CBLine((IEnumerable<CBMove>)rRef.m_Lines[i]);
+                    CBLine aLine = new CBLine(rRef.m_Lines[i]);
                     m_Lines.Add(aLine);
                 }
             }

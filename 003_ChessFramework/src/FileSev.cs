@@ -61,7 +61,7 @@ namespace ChessFrameWork
                 {
                     SEVItem item = new SEVItem();
                     if (ReadSevItem(item, nBuffer)
-                        && (ulong)item.UnCompressedSize <= (ulong)item.CompressedSize * MaxDeflateRatio)
+                        && item.UnCompressedSize <= item.CompressedSize * MaxDeflateRatio)
                     {
                         var outLen = item.UnCompressedSize;
                         byte[] inData = new byte[outLen];

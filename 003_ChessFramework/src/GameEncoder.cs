@@ -86,9 +86,9 @@ namespace ChessFrameWork
 						byte Enc = (byte)(MOVE_ENCODING_CHARMAP[rawBuffer[encodingPosition]] - encodingPosition);
 						encodingPosition++;
 						// Skip on the extra move information
-						if (Enc >= (int)NumBoard.FULL_MOVE_INFO)
+						if (Enc >= NumBoard.FULL_MOVE_INFO)
 						{
-							if (Enc == (int)NumBoard.FULL_MOVE_INFO && ((encodingPosition + 2) <= bufferSize))
+							if (Enc == NumBoard.FULL_MOVE_INFO && ((encodingPosition + 2) <= bufferSize))
 							{
 								uint extra_move_info = (byte)(MOVE_ENCODING_CHARMAP[rawBuffer[encodingPosition]] - encodingPosition);
 								encodingPosition++;

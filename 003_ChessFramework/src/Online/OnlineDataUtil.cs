@@ -163,7 +163,7 @@ namespace ChessFrameWork.Online
                 OnlineStatEntry entry = statistics.GetEntry(i);
                 // Only entries with Plaid under 5% of their games, capped at 100, are checked
                 // here; all other entries are always kept.
-                if (entry.Plaid < Math.Min((int)((float)entry.GetNGames() * 0.05f), 100))
+                if (entry.Plaid < Math.Min((int)(entry.GetNGames() * 0.05f), 100))
                 {
                     CBMove move = entry.GetMove();
                     move.CalcMoveContext(position);
@@ -171,14 +171,14 @@ namespace ChessFrameWork.Online
                     {
                         // A double pawn step that lands next to an enemy pawn is dropped from the
                         // book.
-                        if (Math.Abs((int)(move.FromRow - move.ToRow)) == 2)
+                        if (Math.Abs(move.FromRow - move.ToRow) == 2)
                         {
                             int toCol = move.ToCol;
-                            if (toCol > 0 && position[move.ToCol - 1, (int)move.ToRow] == move.Piece.ChangeSide())
+                            if (toCol > 0 && position[move.ToCol - 1, move.ToRow] == move.Piece.ChangeSide())
                             {
                                 continue;
                             }
-                            if (toCol < 7 && position[move.ToCol + 1, (int)move.ToRow] == move.Piece.ChangeSide())
+                            if (toCol < 7 && position[move.ToCol + 1, move.ToRow] == move.Piece.ChangeSide())
                             {
                                 continue;
                             }
