@@ -23,8 +23,7 @@ namespace ChessFrameWork
         {
             // The search runs off the calling thread; its result or exception is only surfaced
             // through EndSearch.
-            var ar = AsyncImpl.BeginAsyncInvoke( () => m_dbSearch.Search(_fltr, _setInx), _cb, _ctx );
-            return ar;
+            return AsyncImpl.BeginAsyncInvoke( () => m_dbSearch.Search(_fltr, _setInx), _cb, _ctx );
         }
 
         public IIndexSubset EndSearch( IAsyncResult _ar )

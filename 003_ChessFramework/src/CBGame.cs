@@ -42,7 +42,7 @@ namespace ChessFrameWork
                 // Consumes the trailing sized block that WriteToDataBuffer emits empty; its byte
                 // count is ignored.
                 _pDataBuf.BeginSizedRead();
-                int jj = _pDataBuf.EndSizedRead();
+                _pDataBuf.EndSizedRead();
             }
 
             return fRetVal;

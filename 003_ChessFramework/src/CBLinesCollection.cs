@@ -102,7 +102,7 @@ namespace ChessFrameWork
             {
                 CBLine aLine = new CBLine();
                 bool retVal = aLine.ReadFromDataBuffer(rBuf);
-                int jj = Append(aLine);
+                Append(aLine);
             }
 
             return (_nLines > 0);
@@ -116,7 +116,7 @@ namespace ChessFrameWork
                 CBLine newLine = new CBLine();
 
                 bool retVal = newLine.ReadFromDataBuffer2(rBuf, GameType.GAME_TYPE_CLASSICAL_CHESS);
-                int j = Append(newLine);
+                Append(newLine);
             }
 
             return (_nLines > 0);

@@ -96,12 +96,9 @@ namespace ChessFrameWork
                 uint seekPos = (uint)nOffset;
                 if (seekPos >= 0)
                 {
-                    var bufLen = seekPos;
-                    Stream stream1 = binReader.BaseStream;
-                    if ((long)bufLen < stream1.Length)
+                    if (seekPos < binReader.BaseStream.Length)
                     {
-                        Stream stream2 = binReader.BaseStream;
-                        long actualPos = stream2.Seek(seekPos, System.IO.SeekOrigin.Begin);
+                        long actualPos = binReader.BaseStream.Seek(seekPos, System.IO.SeekOrigin.Begin);
                         if (actualPos == seekPos)
                         {
                             item.Read(binReader);

@@ -80,11 +80,11 @@ namespace ChessFrameWork
                     // list itself; otherwise the previous move gets it.
                     if (m_nVal != 0 || rGD.MoveNo == 0)
                     {
-                        CBAnnotation u = rGD.GetGame().GetMoves().GetOrCreatePAnnotation(m_pCBAnnotation);
+                        rGD.GetGame().GetMoves().GetOrCreatePAnnotation(m_pCBAnnotation);
                     }
                     else
                     {
-                        CBAnnotation cBAnnotation = rGD.GetPreviousMove().GetOrCreatePAnnotation(m_pCBAnnotation);
+                        rGD.GetPreviousMove().GetOrCreatePAnnotation(m_pCBAnnotation);
                     }
                     // The Begin/End pair makes the descriptor register the changed annotation.
                     CBAnnotation _dummy1 = rGD.BeginEditAnno();
@@ -318,8 +318,7 @@ namespace ChessFrameWork
 
         private void Execute(CBMoveData _moveData, GameDescriptor _gd)
         {
-            CBMove dummy;
-            var cBMove = (dummy = _moveData.GetMove());
+            var cBMove = _moveData.GetMove();
             // see if should use move enter
             var position = _gd.GetPosition();
             // Invalid moves are ignored, except null moves, which are still entered.

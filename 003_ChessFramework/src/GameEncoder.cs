@@ -94,7 +94,7 @@ namespace ChessFrameWork
 								encodingPosition++;
 								extra_move_info |= (uint)((byte)(MOVE_ENCODING_CHARMAP[rawBuffer[encodingPosition]] - encodingPosition)) << 8;
 								encodingPosition++;
-								bool buc = DecodeCastlingExTwoByteEnc(rNextMove, extra_move_info);
+								DecodeCastlingExTwoByteEnc(rNextMove, extra_move_info);
 							}
 							else
 							{

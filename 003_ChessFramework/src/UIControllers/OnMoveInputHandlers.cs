@@ -11,14 +11,14 @@ namespace ChessFrameWork.UIControllers
         public static void Smart(Object _sender, GameDescriptor _gd, CBMove _mv)
         {
             if (_gd.IsLineEnd) {
-                CBMove nw = _gd.MakeMove(_mv);
+                _gd.MakeMove(_mv);
                 return;
             }
             if (_gd.GotoMove(_mv))      {   //Move is already in the list
                 return;
             }
             // We are somewhere in the middle
-            CBMove cr = _gd.MakeMove(_mv, MoveEnterType.MET_NEWLINE, 0);
+            _gd.MakeMove(_mv, MoveEnterType.MET_NEWLINE, 0);
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace ChessFrameWork.UIControllers
         /// </summary>
         public static void OverwriteMain(Object _sender, GameDescriptor _gd, CBMove _mv)
         {
-            CBMove nw = _gd.MakeMove(_mv, MoveEnterType.MET_OVERWRITE_MAIN, 0);
+            _gd.MakeMove(_mv, MoveEnterType.MET_OVERWRITE_MAIN, 0);
         }
     };
 }
