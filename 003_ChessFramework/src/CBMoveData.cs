@@ -35,7 +35,7 @@ namespace ChessFrameWork
 			}
 			// Bit 128 of the entry type marks the move as overwriting; other bits are ignored
 			// here.
-			if ((nMoveEnterType & 128) > 0)
+			if ((nMoveEnterType & (int)MoveEnterType.MET_OVERWRITE_MAIN) > 0)
 			{
 				this.SetOverwriteMove(true);
 			}

@@ -127,7 +127,7 @@ namespace ChessFrameWork
 			int i;
 				for (i = 0; i < 64; i++)
 				{
-					rBoard[i] = (Piece)0;
+					rBoard[i] = Piece.NULL;
 				}
 			int PieceCount;
 			int position = 0;

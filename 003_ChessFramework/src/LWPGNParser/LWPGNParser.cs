@@ -123,7 +123,7 @@ namespace LWPGNParser
 		{
 			HanldeMoveSting(_sMove);
 			if(m_colFrom < 0 || m_rowFrom < 0) {
-				if(m_idMoved == 0) m_idMoved = Piece.PAWN;
+				if(m_idMoved == Piece.NULL) m_idMoved = Piece.PAWN;
 			}
 		}
 
