@@ -121,7 +121,7 @@ namespace LWPGNParser
 		/// </summary>
 		private void ParseMoveString(string _sMove)
 		{
-			HanldeMoveSting(_sMove);
+			HandleMoveString(_sMove);
 			if(m_colFrom < 0 || m_rowFrom < 0) {
 				if(m_idMoved == Piece.NULL) m_idMoved = Piece.PAWN;
 			}
@@ -132,7 +132,7 @@ namespace LWPGNParser
 		/// to-col, separator, from-row, from-col, piece. Example: "exd4" gives rowTo 3, colTo 3,
 		/// capture, colFrom 4, rowFrom -1.
 		/// </summary>
-		private void HanldeMoveSting(string _sMove)
+		private void HandleMoveString(string _sMove)
 		{
 			if(string.IsNullOrEmpty(_sMove)) return;
 			if (_sMove.Length < 2) {
