@@ -5,7 +5,7 @@ namespace ChessFrameWork
 	/// </summary>
 	public static class Chess
 	{
-		public static int I(int _col, int _row)
+		public static int SquareIndex(int _col, int _row)
 		{
 			return (_col << 3) + _row;
 		}

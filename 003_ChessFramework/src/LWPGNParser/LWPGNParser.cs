@@ -216,8 +216,8 @@ namespace LWPGNParser
 		/// <summary>
 		/// Both To and From are -1 unless both of their coordinates were parsed.
 		/// </summary>
-		public int To { get => (m_colTo == -1 || m_rowTo == -1) ? -1 : Chess.I( m_colTo, m_rowTo ); }
-		public int From { get => (m_colFrom == -1 || m_rowFrom == -1) ? -1 : Chess.I( m_colFrom, m_rowFrom ); }
+		public int To { get => (m_colTo == -1 || m_rowTo == -1) ? -1 : Chess.SquareIndex( m_colTo, m_rowTo ); }
+		public int From { get => (m_colFrom == -1 || m_rowFrom == -1) ? -1 : Chess.SquareIndex( m_colFrom, m_rowFrom ); }
 	}
 
 	/// <summary>
