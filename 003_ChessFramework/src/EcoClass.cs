@@ -172,11 +172,11 @@ namespace ChessFrameWork
             /// This initial array is replaced in the constructor that takes a hash, which keeps a
             /// reference to the caller's array.
             /// </summary>
-            private readonly byte[] m_ha = new byte[32]; // HB_HASH_LENGTH
+            private readonly byte[] m_hash = new byte[32]; // HB_HASH_LENGTH
             public EcoEntry(ushort _ecoCode, byte[] _hash)
             {
                 m_ecoCode = _ecoCode;
-                m_ha = _hash;
+                m_hash = _hash;
             }
             public EcoEntry() { }
             private static readonly Comparator s_comparator = new Comparator();
@@ -188,7 +188,7 @@ namespace ChessFrameWork
                 int cbRead = _reader.Read(_blob, 0, _blob.Length);
                 // convert to hash
                 HashCalculator._PosFromBlob(_blob, _posBuff);
-                HashCalculator.GetHashFromPosition(_posBuff, m_ha);
+                HashCalculator.GetHashFromPosition(_posBuff, m_hash);
             }
             public ushort EcoCode { get { return m_ecoCode; } }
             private class Comparator : IComparer<EcoEntry>
@@ -196,7 +196,7 @@ namespace ChessFrameWork
                 public Comparator() { }
                 public int Compare(EcoEntry _r1, EcoEntry _r2)
                 {
-                    return HashCalculator.memcmp(_r1.m_ha, _r2.m_ha);
+                    return HashCalculator.memcmp(_r1.m_hash, _r2.m_hash);
                 }
 
             }
