@@ -244,16 +244,16 @@ namespace ChessFrameWork {
             //
             // TYPE AND BOUNDARIES
             //
-            OptionType tm = OptionType.STRING;
-            // If the type is unknown or empty, TryParse leaves tm at its default value, so the
+            OptionType optType = OptionType.STRING;
+            // If the type is unknown or empty, TryParse leaves optType at its default value, so the
             // switch below may not take the STRING branch.
-            Enum.TryParse(type, true, out tm);
+            Enum.TryParse(type, true, out optType);
 
             Object min = minVal;
             Object max = maxVal;
             Object def = defVal;
 
-            switch (tm) {
+            switch (optType) {
                 case OptionType.SPIN: {
                     // TryParse sets its out value to 0 on failure, so a missing min or max ends up
                     // as 0, not as the preset extreme.
@@ -299,7 +299,7 @@ namespace ChessFrameWork {
 
             OptionMetaData metaData = new OptionMetaData() {
                 Name = name,
-                Type = tm,
+                Type = optType,
                 Max = max,
                 Min = min,
                 Default = def,
@@ -359,8 +359,8 @@ namespace ChessFrameWork {
             }
 
             Logger.Debug("UCI-ENGINE", String.Format("out <-- {0}", _str));
-            String[] col = _str.Split(' ');
-            switch (col[0]) {
+            String[] parts = _str.Split(' ');
+            switch (parts[0]) {
                 case "quit":
                     return false;
                 case "readyok":
