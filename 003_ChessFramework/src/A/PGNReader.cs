@@ -115,11 +115,11 @@ namespace A
                 return false;
             };
             for (char c = ShiftChar(pred); c != '\0'; c = ShiftChar(pred)) {}
-			var b = nIndex == _sConstant.Length;
-			if (!b) {
+			var matched = nIndex == _sConstant.Length;
+			if (!matched) {
 				m_nPos = pos;
 			}
-            return b;
+            return matched;
         }
         
 		/// <summary>
@@ -171,9 +171,9 @@ namespace A
 				IsCol(c1) ||
 				IsRow(c1)
 			);
-			var b = _sMove.Length > 1;
-			if (!b) m_nPos = nPos;
-			return b;
+			var isMove = _sMove.Length > 1;
+			if (!isMove) m_nPos = nPos;
+			return isMove;
 		}
 	}
 
