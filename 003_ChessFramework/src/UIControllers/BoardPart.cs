@@ -5,20 +5,20 @@ namespace ChessFrameWork.UIControllers
 	/// </summary>
 	public struct Arrow
 	{
-		private  int _f;
-		private  int _t;
+		private  int _from;
+		private  int _to;
 		private  System.Drawing.Color _color;
 
 		public int From
 		{
-			get { return _f; }
-			set { _f = value; }
+			get { return _from; }
+			set { _from = value; }
 		}
 
 		public int To
 		{
-			get { return _t; }
-			set { _t = value; }
+			get { return _to; }
+			set { _to = value; }
 		}
 
 		public System.Drawing.Color Color
