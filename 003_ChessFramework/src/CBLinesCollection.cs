@@ -34,7 +34,7 @@ namespace ChessFrameWork
                 m_status = rRef.m_status;
                 for (int i = 0; i < rRef.m_Lines.Count; i++)
                 {
-                    CBLine aLine = new CBLine((IEnumerable<CBMove>)rRef.m_Lines[i]);
+                    CBLine aLine = new CBLine(rRef.m_Lines[i]);
                     m_Lines.Add(aLine);
                 }
             }
@@ -102,7 +102,7 @@ namespace ChessFrameWork
             {
                 CBLine aLine = new CBLine();
                 bool retVal = aLine.ReadFromDataBuffer(rBuf);
-                int jj = Append(aLine);
+                Append(aLine);
             }
 
             return (_nLines > 0);
@@ -116,7 +116,7 @@ namespace ChessFrameWork
                 CBLine newLine = new CBLine();
 
                 bool retVal = newLine.ReadFromDataBuffer2(rBuf, GameType.GAME_TYPE_CLASSICAL_CHESS);
-                int j = Append(newLine);
+                Append(newLine);
             }
 
             return (_nLines > 0);

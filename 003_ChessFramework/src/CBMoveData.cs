@@ -26,16 +26,16 @@ namespace ChessFrameWork
 			this.m_nMoveNo = (short)nMoveNo;
 			this.m_idGame = idGame;
 			this.m_nEval = 0;
-			CBAnnotation cBAnnotation = rMove.Anno;
-			if (cBAnnotation != null && cBAnnotation.HasTime())
+			CBAnnotation anno = rMove.Anno;
+			if (anno != null && anno.HasTime())
 			{
-				long timeTicks = cBAnnotation.GetTime();
+				long timeTicks = anno.GetTime();
 				// An annotation time replaces the nCentiSecs argument.
 				this.m_nCentiSecs = new CBTime((int)timeTicks).GetTimeIn100th();
 			}
 			// Bit 128 of the entry type marks the move as overwriting; other bits are ignored
 			// here.
-			if ((nMoveEnterType & 128) > 0)
+			if ((nMoveEnterType & (int)MoveEnterType.MET_OVERWRITE_MAIN) > 0)
 			{
 				this.SetOverwriteMove(true);
 			}
@@ -80,10 +80,10 @@ namespace ChessFrameWork
 		}
 		public void FillAnnotation(CBMove rMove)
 		{
-			CBAnnotation cBAnnotation = rMove.GetOrCreatePAnnotation();
-			if (cBAnnotation != null)
+			CBAnnotation anno = rMove.GetOrCreatePAnnotation();
+			if (anno != null)
 			{
-				cBAnnotation.SetTicks(this.GetTimeTicks());
+				anno.SetTicks(this.GetTimeTicks());
 			}
 		}
 	}

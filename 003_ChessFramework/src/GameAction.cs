@@ -40,8 +40,8 @@ namespace ChessFrameWork
         */
         public bool Execute(GameDescriptor rGD)
         {
-            // True means success despite the name; only GA_GOTOMOVEINDEX can set it to false here.
-            bool bHasError = true;	// ok => true, ok until false value
+            // Only GA_GOTOMOVEINDEX can set it to false here.
+            bool bOk = true;	// ok => true, ok until false value
             switch  (m_eType)
             {
                 case GameActionType.GA_NEWGAME:
@@ -52,7 +52,7 @@ namespace ChessFrameWork
                     rGD.GotoMoveIndex(m_nVal, true);
                     // Fails when the descriptor could not reach the requested index, for example
                     // when it is past the end of the line.
-                    bHasError = rGD.GetMoveIndex() == m_nVal;
+                    bOk = rGD.GetMoveIndex() == m_nVal;
                     if (rGD.GetBTM()) break;
                     break;
                 case GameActionType.GA_SETMOVE:
@@ -80,11 +80,11 @@ namespace ChessFrameWork
                     // list itself; otherwise the previous move gets it.
                     if (m_nVal != 0 || rGD.MoveNo == 0)
                     {
-                        CBAnnotation u = rGD.GetGame().GetMoves().GetOrCreatePAnnotation(m_pCBAnnotation);
+                        rGD.GetGame().GetMoves().GetOrCreatePAnnotation(m_pCBAnnotation);
                     }
                     else
                     {
-                        CBAnnotation cBAnnotation = rGD.GetPreviousMove().GetOrCreatePAnnotation(m_pCBAnnotation);
+                        rGD.GetPreviousMove().GetOrCreatePAnnotation(m_pCBAnnotation);
                     }
                     // The Begin/End pair makes the descriptor register the changed annotation.
                     CBAnnotation _dummy1 = rGD.BeginEditAnno();
@@ -107,20 +107,20 @@ namespace ChessFrameWork
                     ato.UnAnnotate((uint)m_nVal);
                     break;
                 case GameActionType.GA_ADDANNOTEXT:
-                    CBAnnotation cBAnnotation1 = m_nVal > 0 || rGD.MoveNo == 0 ? rGD.GetGame().GetMoves().GetOrCreatePAnnotation() : rGD.GetPreviousMove().GetOrCreatePAnnotation();
+                    CBAnnotation anno = m_nVal > 0 || rGD.MoveNo == 0 ? rGD.GetGame().GetMoves().GetOrCreatePAnnotation() : rGD.GetPreviousMove().GetOrCreatePAnnotation();
                     // Only one text is added: post text takes priority, and pre text is used only
                     // when there is no post text.
                     if (m_pCBAnnotation.HasPostText())
                     {
                         string rtxt = m_pCBAnnotation.GetPostText();
-                        cBAnnotation1.AddPostText(rtxt);
+                        anno.AddPostText(rtxt);
                     }
                     else
                     {
                         if (m_pCBAnnotation.HasPreText())
                         {
-                            string rtxt1 = m_pCBAnnotation.GetPreText();
-                            cBAnnotation1.AddPreText(rtxt1);
+                            string rtxt = m_pCBAnnotation.GetPreText();
+                            anno.AddPreText(rtxt);
                         }
                     }
                     rGD.BeginEditAnno();
@@ -147,7 +147,7 @@ namespace ChessFrameWork
                 default:
                     break;
             }
-            return bHasError;
+            return bOk;
         }
 
         /** Execute 2 steps. Check move number before executing the action
@@ -157,20 +157,20 @@ namespace ChessFrameWork
         */
         public bool Execute(GameDescriptor rGD, MoveRecord rControlMove)
         {
-            bool bHasError = true;
+            bool bOk = true;
             if (NeedPriorCheck())
             {
-                bHasError = CheckControlMove(rGD, rControlMove);
+                bOk = CheckControlMove(rGD, rControlMove);
             }
-            if (bHasError)
+            if (bOk)
             {
-                bHasError = Execute(rGD);
-                if (bHasError && NeedPostCheck())
+                bOk = Execute(rGD);
+                if (bOk && NeedPostCheck())
                 {
-                    bHasError = CheckControlMove(rGD, rControlMove);
+                    bOk = CheckControlMove(rGD, rControlMove);
                 }
             }
-            return bHasError;
+            return bOk;
         }
 
         /** actions from / to DataBuffer */
@@ -211,8 +211,8 @@ namespace ChessFrameWork
                 case GameActionType.GA_ADDANNOTEXT:
                     {
                         m_pCBAnnotation = new CBAnnotation();
-                        ushort i16 = rBuf.ReadUShort();
-                        bool _dummy1 = m_pCBAnnotation.ReadFromDataBuffer(i16, rBuf);
+                        ushort annoLen = rBuf.ReadUShort();
+                        bool _dummy1 = m_pCBAnnotation.ReadFromDataBuffer(annoLen, rBuf);
                         break;
                     }
                 case GameActionType.GA_SETGAME2:
@@ -318,8 +318,7 @@ namespace ChessFrameWork
 
         private void Execute(CBMoveData _moveData, GameDescriptor _gd)
         {
-            CBMove dummy;
-            var cBMove = (dummy = _moveData.GetMove());
+            var cBMove = _moveData.GetMove();
             // see if should use move enter
             var position = _gd.GetPosition();
             // Invalid moves are ignored, except null moves, which are still entered.

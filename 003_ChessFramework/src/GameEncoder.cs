@@ -86,15 +86,15 @@ namespace ChessFrameWork
 						byte Enc = (byte)(MOVE_ENCODING_CHARMAP[rawBuffer[encodingPosition]] - encodingPosition);
 						encodingPosition++;
 						// Skip on the extra move information
-						if (Enc >= (int)NumBoard.FULL_MOVE_INFO)
+						if (Enc >= NumBoard.FULL_MOVE_INFO)
 						{
-							if (Enc == (int)NumBoard.FULL_MOVE_INFO && ((encodingPosition + 2) <= bufferSize))
+							if (Enc == NumBoard.FULL_MOVE_INFO && ((encodingPosition + 2) <= bufferSize))
 							{
 								uint extra_move_info = (byte)(MOVE_ENCODING_CHARMAP[rawBuffer[encodingPosition]] - encodingPosition);
 								encodingPosition++;
 								extra_move_info |= (uint)((byte)(MOVE_ENCODING_CHARMAP[rawBuffer[encodingPosition]] - encodingPosition)) << 8;
 								encodingPosition++;
-								bool buc = DecodeCastlingExTwoByteEnc(rNextMove, extra_move_info);
+								DecodeCastlingExTwoByteEnc(rNextMove, extra_move_info);
 							}
 							else
 							{
@@ -127,7 +127,7 @@ namespace ChessFrameWork
 			int i;
 				for (i = 0; i < 64; i++)
 				{
-					rBoard[i] = (Piece)0;
+					rBoard[i] = Piece.NULL;
 				}
 			int PieceCount;
 			int position = 0;

@@ -121,9 +121,9 @@ namespace LWPGNParser
 		/// </summary>
 		private void ParseMoveString(string _sMove)
 		{
-			HanldeMoveSting(_sMove);
+			HandleMoveString(_sMove);
 			if(m_colFrom < 0 || m_rowFrom < 0) {
-				if(m_idMoved == 0) m_idMoved = Piece.PAWN;
+				if(m_idMoved == Piece.NULL) m_idMoved = Piece.PAWN;
 			}
 		}
 
@@ -132,7 +132,7 @@ namespace LWPGNParser
 		/// to-col, separator, from-row, from-col, piece. Example: "exd4" gives rowTo 3, colTo 3,
 		/// capture, colFrom 4, rowFrom -1.
 		/// </summary>
-		private void HanldeMoveSting(string _sMove)
+		private void HandleMoveString(string _sMove)
 		{
 			if(string.IsNullOrEmpty(_sMove)) return;
 			if (_sMove.Length < 2) {
@@ -216,8 +216,8 @@ namespace LWPGNParser
 		/// <summary>
 		/// Both To and From are -1 unless both of their coordinates were parsed.
 		/// </summary>
-		public int To { get => (m_colTo == -1 || m_rowTo == -1) ? -1 : Chess.I( m_colTo, m_rowTo ); }
-		public int From { get => (m_colFrom == -1 || m_rowFrom == -1) ? -1 : Chess.I( m_colFrom, m_rowFrom ); }
+		public int To { get => (m_colTo == -1 || m_rowTo == -1) ? -1 : Chess.SquareIndex( m_colTo, m_rowTo ); }
+		public int From { get => (m_colFrom == -1 || m_rowFrom == -1) ? -1 : Chess.SquareIndex( m_colFrom, m_rowFrom ); }
 	}
 
 	/// <summary>
