@@ -117,9 +117,9 @@ namespace ChessFrameWork {
         private readonly IChessEngineMeta meta;
 
         protected UCIEngine(IChessEngineMeta _meta, Stream _stmIn, Stream _stmOut, SynchronizationContext _ctxSync) {
-            // The stream from the engine is decoded with the Dummy1252 encoding, not the
+            // The stream from the engine is decoded with the Windows1252 encoding, not the
             // StreamReader default.
-            reader = new StreamReader(_stmIn, FrameWork.Dummy1252.Instance);
+            reader = new StreamReader(_stmIn, FrameWork.Windows1252.Instance);
             writer = new StreamWriter(_stmOut);
             ctxSync = _ctxSync;
             meta = _meta;

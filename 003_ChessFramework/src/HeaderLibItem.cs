@@ -55,7 +55,7 @@ class HeaderLibItem
   public  static
   string ReadStringNZ(this DataBuffer _bf)
   {
-    return _bf.ReadStringNZ(Dummy1252.Instance);
+    return _bf.ReadStringNZ(Windows1252.Instance);
   }
 }; 
 
