@@ -95,21 +95,21 @@ namespace FrameWork.SSubFrmwrk
 			{
 				return true;
 			}
-			switch (rMsg.GetSType())
+			switch ((SocketsMessageType)rMsg.GetSType())
 			{
-			case 14:
+			case SocketsMessageType.YOURID:
 				this.HandleYourIdMsg(rMsg);
 				return true;
-			case 17:
+			case SocketsMessageType.INVALIDPASSWORD:
 				this.HandleInvalidPassword();
 				return true;
-			case 23:
+			case SocketsMessageType.ALREADYLOGGEDON:
 				this.HandleAlreadyLoggedOn();
 				return true;
-			case 24:
+			case SocketsMessageType.LOCKOUT:
 				this.HandleAccountLockout();
 				return true;
-			case 30:
+			case SocketsMessageType.GUIDDISABLED:
 				this.HandleGuidDisabled();
 				return true;
 			default:
