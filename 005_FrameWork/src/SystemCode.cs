@@ -697,7 +697,7 @@ public class CPlayerStatus : IntFlags
 
    public CPlayerStatus(int n)
     {
-    m_nFlags = (int)n;
+    m_nFlags = n;
     }
 
    public override string ToString() 
@@ -856,7 +856,7 @@ public class CPlayerStatus : IntFlags
 
    public void SetCode(int n)
     {
-    m_nFlags = (int)(n);
+    m_nFlags = n;
     }
 
    /// <summary>

@@ -63,7 +63,7 @@ namespace FrameWork.SSubFrmwrk
 			}
 			// Makes both the first fire and the repeat equal the timeout, so the callback repeats
 			// until the timer is disposed. An id reply handled meanwhile has already stopped the timer.
-			this.m_pIdTimer?.Change(TimeSpan.FromSeconds((double)this.m_nIdTimeout), TimeSpan.FromSeconds((double)this.m_nIdTimeout));
+			this.m_pIdTimer?.Change(TimeSpan.FromSeconds(this.m_nIdTimeout), TimeSpan.FromSeconds(this.m_nIdTimeout));
 		}
 
 		public override void ConnectHdl(object sender, ConnectArgs e)
@@ -72,7 +72,7 @@ namespace FrameWork.SSubFrmwrk
 			VersionCode versionCode = new VersionCode(100, 12, 0, 0, 70);
 			// The key is picked from the table by index, using a fixed version code rather than
 			// GetPVersionCode.
-			this.m_nCryptKey = this.glNCryptKeyArr[(int)versionCode.GetNCryptIndex()];
+			this.m_nCryptKey = this.glNCryptKeyArr[versionCode.GetNCryptIndex()];
 		}
 
 		public virtual void ReceiveIdTimeoutHdl(object sender)
@@ -134,7 +134,7 @@ namespace FrameWork.SSubFrmwrk
 			this.m_nId = pDataBuf.ReadInt();
 			pDataBuf.ReadInt();
 			pDataBuf.ReadInt();
-			this.m_nCryptKey = (long)pDataBuf.ReadInt();
+			this.m_nCryptKey = pDataBuf.ReadInt();
 			pDataBuf.ReadInt();
 			pDataBuf.ReadInt();
 			this.m_bIdReceived = true;
@@ -226,7 +226,7 @@ namespace FrameWork.SSubFrmwrk
 			this.StopIdTimer();
 			// Repeats every nSeconds; for 15 the callback fires at 15 s, 30 s and so on until
 			// disposed.
-			this.m_pIdTimer = new Timer(new TimerCallback(this.ReceiveIdTimeoutHdl), null, TimeSpan.FromSeconds((double)((float)nSeconds)), TimeSpan.FromSeconds((double)((float)nSeconds)));
+			this.m_pIdTimer = new Timer(this.ReceiveIdTimeoutHdl, null, TimeSpan.FromSeconds(nSeconds), TimeSpan.FromSeconds(nSeconds));
 		}
 
 		public void LogOff()
