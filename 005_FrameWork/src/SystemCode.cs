@@ -283,7 +283,7 @@ namespace FrameWork
                 m_cTimeStats.ReadFromDataBuffer(rBuf);
 
             }
-            int val = rBuf.EndSizedRead();
+            rBuf.EndSizedRead();
             return (true);
             }
         }
@@ -328,7 +328,7 @@ namespace FrameWork
             }
             int size = rBuf.ReadInt();
             rBuf.BeginSizedRead();
-            int val = rBuf.EndSizedRead();
+            rBuf.EndSizedRead();
             return (true);
             }
 
@@ -438,7 +438,7 @@ namespace FrameWork
     {
      DataBuffer db = rMsg.GetPDataBuf(); 
 
-     bool loaded = ReadFromDataBuffer(ref db);
+     ReadFromDataBuffer(ref db);
      }
 
 
@@ -592,7 +592,7 @@ namespace FrameWork
         public ClientDataChangeList(CSocketsMessage rMsg)
             {
             DataBuffer db = rMsg.GetPDataBuf();
-            bool loaded = ReadFromDataBuffer(ref db);
+            ReadFromDataBuffer(ref db);
             }
 
         private bool ReadFromDataBuffer(ref DataBuffer rDataBuf)
@@ -620,7 +620,7 @@ namespace FrameWork
                 m_vecClientDataChange.Add(cdc);
                 }
                        
-            int val = rDataBuf.EndSizedRead();
+            rDataBuf.EndSizedRead();
 
             return (true);
             }
@@ -1084,8 +1084,7 @@ namespace FrameWork
             m_aData.PWD = rAD.PWD;
             m_aData.PasswordHint = rAD.Hint;
             m_nLoginMode = rAD.m_nMode;
-            CBGuid Guid = CBGuid.SCreateFromHardware();
-            m_aData.GUID = Guid;
+            m_aData.GUID = CBGuid.SCreateFromHardware();
             }
 
         public int m_nLoginMode

@@ -335,7 +335,7 @@ namespace FrameWork.SSubFrmwrk
             // The key is set before Create so it is already in place when the connection starts.
             m_pConnection.SetCodeKey(109839178);
 
-            bool b = m_pConnection.Create();
+            m_pConnection.Create();
         }
 
         public virtual void CreateLocalPlayer()

@@ -106,8 +106,7 @@ namespace FrameWork.SSubFrmwrk
 		/// </summary>
 		public TOut EndInvoke<TOut>(IAsyncResult _ar) where TOut : class
 		{
-			TAsyncResult<TOut> tasyncResult = (TAsyncResult<TOut>)_ar;
-			return tasyncResult.Result;
+			return ((TAsyncResult<TOut>)_ar).Result;
 		}
 
 		private readonly LobbyManager m_mgr;
