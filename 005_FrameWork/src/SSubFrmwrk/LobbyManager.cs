@@ -293,7 +293,7 @@ namespace FrameWork.SSubFrmwrk
             }
         }
 
-        void LoadChatRooms(object D)
+        void DoPostMessageSyncContext(object D)
         {
             DoPostMessage();
         }
@@ -663,7 +663,7 @@ namespace FrameWork.SSubFrmwrk
                 this.MessageQueue.Enqueue(aMsg);
             }
 
-            m_ctx.Post(LoadChatRooms, null);
+            m_ctx.Post(DoPostMessageSyncContext, null);
         }
 
         public void ResetExpires()
