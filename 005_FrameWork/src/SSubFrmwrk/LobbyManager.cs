@@ -755,14 +755,14 @@ namespace FrameWork.SSubFrmwrk
                 this.OnNewAccountResponse(this, e);
         }
 
-        void OnRedirectMessage(CSocketsMessage mMsg)
+        void OnRedirectMessage(CSocketsMessage rMsg)
         {
         }
 
-        void ReceiveStatisticsData(CSocketsMessage nMsg)
+        void ReceiveStatisticsData(CSocketsMessage rMsg)
         {
             var s = new StatisticsData();
-            var d = nMsg.GetPDataBuf();
+            var d = rMsg.GetPDataBuf();
             // The buffer is rewound so the read starts at the first byte regardless of earlier
             // reads.
             d.Rewind();
@@ -771,7 +771,7 @@ namespace FrameWork.SSubFrmwrk
             m_events.OnReceivedStatistics(this, s);
         }
 
-        void OnPingAnswer(CSocketsMessage bMsg)
+        void OnPingAnswer(CSocketsMessage rMsg)
         {
             // A zero tick count means no ping is outstanding, so a reply without a ping
             // does not change the latency estimate but still counts as answered.
@@ -813,14 +813,14 @@ namespace FrameWork.SSubFrmwrk
                 },
                 SocketsMessageType.INAPPPURCHASE_REPLY,
                 0,
-                (nMsg, rData) =>
+                (aMsg, rData) =>
                 {
                     // Every INAPPPURCHASE_REPLY is parsed, but only one whose ProductID matches
                     // the requested product completes this call.
-                    rData[0] = new InAppPurchaseDataReply(nMsg);
+                    rData[0] = new InAppPurchaseDataReply(aMsg);
                     return rData[0].ProductID.Equals(_strProductID);
                 },
-                (nMsg, rData) => rData[0], _cb, _ctx);
+                (aMsg, rData) => rData[0], _cb, _ctx);
         }
 
         public InAppPurchaseDataReply EndSubscribe(IAsyncResult _ar)
@@ -828,9 +828,9 @@ namespace FrameWork.SSubFrmwrk
             return m_invoker.EndInvoke<InAppPurchaseDataReply>(_ar);
         }
 
-        void ReceiveSubscribeStatus(CSocketsMessage nMsg)
+        void ReceiveSubscribeStatus(CSocketsMessage rMsg)
         {
-            var r = new InAppPurchaseDataReply(nMsg);
+            var r = new InAppPurchaseDataReply(rMsg);
 
             if (this._InAppPurchaseReplyReceived != null)
             {
@@ -850,9 +850,9 @@ namespace FrameWork.SSubFrmwrk
 
             for (var i = 0; i < entrycount; i++)
             {
-                var nItem = new SubscriptionItem();
-                nItem.ReadFromDataBuffer(d);
-                subscriptions.Add(nItem);
+                var aItem = new SubscriptionItem();
+                aItem.ReadFromDataBuffer(d);
+                subscriptions.Add(aItem);
             }
 
             if (this._InAppPurchaseListReplyReceived != null)
