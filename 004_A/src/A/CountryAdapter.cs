@@ -83,7 +83,7 @@ namespace A
 		void FillCountries( Android.Content.Context context, System.Collections.Generic.List<Pair<FrameWork.CBNCode, string>> list)
 		{
 			var xlist = context.Resources.GetStringArray( FlagsRes.Resource.Array.NOT_EXISTING_COUNTRIES);
-			for ( var i = 0; i < 254; i++)
+			for ( var i = 0; i < (int) FrameWork.CBNCode.CBN_NUM; i++)
 			{
 				FrameWork.CBNCode nat = (FrameWork.CBNCode) i;
 				if ( xlist.Contains( nat.ToString()))
