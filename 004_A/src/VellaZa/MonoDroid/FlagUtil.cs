@@ -14,7 +14,7 @@ namespace VellaZa.MonoDroid
 		static Class ClassDESC = Java.Lang.Class.FromType( typeof( ImageSpan));
 		public static Bitmap GetFlag( Context _ctx, CBNCode _nat, bool _big = false)
 		{
-			string str = Flag1( _nat, _big);
+			string str = GetFlagResName( _nat, _big);
 			int n = _ctx.GetResId( str, "drawable");
 			// A resource id of zero means no flag image exists for this code, so callers receive
 			// null.
@@ -24,7 +24,7 @@ namespace VellaZa.MonoDroid
 		}
 
 
-		public static string Flag1( CBNCode  _nat, bool _big = false)
+		public static string GetFlagResName( CBNCode  _nat, bool _big = false)
 		{
 			// Swaps the "CBN_" prefix of the enum name for "flag_" or "bflag_" (big) and
 			// lowercases the result to form the resource name.
