@@ -21,7 +21,7 @@ namespace A
 			{
 				using ( var inflater = Android.Views.LayoutInflater.From(Context) )
 				{
-					var view = inflater.Inflate( inflateResId, this, true);
+					inflater.Inflate( inflateResId, this, true);
 
 					VellaZa.MonoDroid.Utils.Injector.Inject( this);
 
