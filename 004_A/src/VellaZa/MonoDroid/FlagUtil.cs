@@ -11,7 +11,7 @@ namespace VellaZa.MonoDroid
 {
 	public static class FlagUtil
 	{
-		static Class ClassDESC = Java.Lang.Class.FromType( typeof( ImageSpan));
+		static Class ImageSpanClass = Java.Lang.Class.FromType( typeof( ImageSpan));
 		public static Bitmap GetFlag( Context _ctx, CBNCode _nat, bool _big = false)
 		{
 			string str = GetFlagResName( _nat, _big);
@@ -63,7 +63,7 @@ namespace VellaZa.MonoDroid
 		{
 			// Flag bitmaps are recycled before their spans are dropped, so a reused builder does
 			// not hold decoded images across updates.
-			foreach ( var o in _sb.GetSpans( 0, _sb.Length(), ClassDESC))
+			foreach ( var o in _sb.GetSpans( 0, _sb.Length(), ImageSpanClass))
 			{
 				var img = (ImageSpan) o;
 				var dr = img.Drawable;
