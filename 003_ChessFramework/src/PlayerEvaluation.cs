@@ -54,7 +54,7 @@ namespace ChessFrameWork
 
 		protected override int GetUserMsgType()
 		{
-			return 402;
+			return (int)UserDataMsgType.PLAYEREVALUATION;
 		}
 
 		public short NGameApplause

@@ -1248,7 +1248,7 @@ namespace ChessFrameWork.SSubFrmwrk
             // The matching user-type value is checked again because the handler is also public to
             // other dispatch paths. After a game starts, every open challenge and seek is
             // withdrawn or declined.
-            if (_rMsg.GetUserType() == 10)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.STARTGAME_CLIENT)
             {
                 CBStartGameData pMsg = new CBStartGameData(_rMsg);
                 _pLWSessionManager.HandleStartGame(pMsg);
@@ -1275,7 +1275,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleGameStartListening(CSocketsMessage _rMsg)
         {
-            if (_rMsg.GetUserType() == 13)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.USERRECEIVEGAMESTARTLISTENING)
             {
                 ClientGameItem pItem = new ClientGameItem(_rMsg);
                 AddGame(pItem);
@@ -1284,7 +1284,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleGameStopListening(CSocketsMessage _rMsg)
         {
-            if (_rMsg.GetUserType() == 14)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.USERRECEIVEGAMESTOPLISTENING)
             {
                 // Only the id is filled in, because RemoveGame matches games by Id alone.
                 ClientGameItem pItem = new ClientGameItem() { Id = _rMsg.ReadSingleValue() };
@@ -1831,7 +1831,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleMediaPlayerRequest(CSocketsMessage _rMsg)
         {
-            if (_rMsg.GetUserType() == 462)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.REQUEST_MEDIAPLAYERSTATUS)
             {
                 DataBuffer pBuf = _rMsg.GetPDataBuf();
                 pBuf.Rewind();
@@ -1855,7 +1855,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleLivestreamDucatsRequest(CSocketsMessage _rMsg)
         {
-            if (_rMsg.GetUserType() == 464)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.REQUEST_LIVESTREAM_DUCATS)
             {
                 DataBuffer pBuf = _rMsg.GetPDataBuf();
                 pBuf.Rewind();
@@ -1881,7 +1881,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleLivestreamDucatsAnswer(CSocketsMessage _rMsg)
         {
-            if (_rMsg.GetUserType() == 466)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.LIVESTREAM_DUCATS_RESULT)
             {
                 DataBuffer pBuf = _rMsg.GetPDataBuf();
                 pBuf.Rewind();
