@@ -1315,21 +1315,21 @@ namespace ChessFrameWork.SSubFrmwrk
 
                 switch (_aChange.GetVal())
                 {
-                    case 406:
+                    case (int)CBGS.BEGINANALYSIS:
                         pItem.eType = 4;
                         pItem.m_eGameResult = GameResult.GAME_UNFINISHED;
                         GamesChangedDelegates?.Invoke(this);
                         break;
-                    case 3:
+                    case (int)CBGS.ABORT:
                         pItem.eType = 17;
                         GamesChangedDelegates?.Invoke(this);
                         break;
-                    case 550:
+                    case (int)CBGS.STREAMINGON:
                         pItem.SetWithStreaming(true);
                         LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_STADIUM_PLAY"), COLOR.COL_WHITE);
                         GamesChangedDelegates?.Invoke(this);
                         break;
-                    case 551:
+                    case (int)CBGS.STREAMINGOFF:
                         pItem.SetWithStreaming(false);
                         LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_STADIUM_STOP"), COLOR.COL_WHITE);
                         GamesChangedDelegates?.Invoke(this);
@@ -1506,7 +1506,7 @@ namespace ChessFrameWork.SSubFrmwrk
                 // Each new group list resets the human formula with command 65, keeping the
                 // current strength type and our rating. It is then sent and the challenges are
                 // filtered.
-                HumanFormula.SetByCommandId(65, (int)HumanFormula.m_eStrengthType, LocalRating);
+                HumanFormula.SetByCommandId(ChallengeFormula.COMMAND_STRENGTH, (int)HumanFormula.m_eStrengthType, LocalRating);
                 EnactFormula(HumanFormula);
                 PlayersChangedDelegates?.Invoke(this);
             }
