@@ -772,7 +772,7 @@ namespace ChessFrameWork.SSubFrmwrk
             ChallengeItem aChll = FindByReceiverId(_pItem.ToBeChallengedId);
             if (aChll != null)
             {
-                aChll.SetStatus(3);
+                aChll.SetStatus(CHListItemType.ChallengeRefused);
                 ChallengesChangedDelegates?.Invoke(this);
             }
         }
@@ -1028,7 +1028,7 @@ namespace ChessFrameWork.SSubFrmwrk
         {
             // Only direct challenges are answered with a decline. A seek is only dropped locally,
             // since it was not addressed to us.
-            _pItem.SetStatus(3);
+            _pItem.SetStatus(CHListItemType.ChallengeRefused);
             _pItem.SetDeclinedByUser(true);
 
             if (!_pItem.IsSeek)
@@ -1045,7 +1045,7 @@ namespace ChessFrameWork.SSubFrmwrk
             {
                 // A challenge already declined is not withdrawn over the wire again. A seek is
                 // never sent a withdrawal, only removed locally.
-                if (_pItem.Status != 3)
+                if (_pItem.Status != CHListItemType.ChallengeRefused)
                 {
                     if (!_pItem.IsSeek)
                     {
@@ -1093,7 +1093,7 @@ namespace ChessFrameWork.SSubFrmwrk
                     // answered at once with status 3, so the sender is not left waiting.
                     if( IsChallengeAcceptable( _pItem ) )
                     {
-                        _pItem.SetStatus( 0 );
+                        _pItem.SetStatus( CHListItemType.Challenged );
 
                         AddNewChallenge( _pItem );
 
@@ -1106,7 +1106,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
                     if( doSend )
                     {
-                        _pItem.SetStatus( 3 );
+                        _pItem.SetStatus( CHListItemType.ChallengeRefused );
 
                         Send( _pItem, _pItem.ChallengerId );
                     }
@@ -1176,7 +1176,7 @@ namespace ChessFrameWork.SSubFrmwrk
                     {
                         // Status 6 marks a listed seek. The sender is also shown as seeking in the
                         // player list.
-                        _pItem.SetStatus(6);
+                        _pItem.SetStatus(CHListItemType.ChallengeOffer);
 
                         AddNewChallenge(_pItem);
 
@@ -1943,15 +1943,12 @@ namespace ChessFrameWork.SSubFrmwrk
                 if (m_Challenges[i].eType != 1)
                 {
                     int eType = m_Challenges[i].eType;
-                    int num = 7;
-                    if (eType != num)
+                    if (eType != CHListItemType.OutgoingChall)
                     {
-                        eType = m_Challenges[i].eType;
-                        num = 0;
                         // Items of type 1, 7 and 0 are always kept. Any other type is removed when
                         // it no longer passes IsChallengeAcceptable. The i-- balances the i++
                         // below, so the item that slides into the freed slot is checked too.
-                        if (eType != num && !IsChallengeAcceptable(m_Challenges[i]))
+                        if (eType != CHListItemType.Challenged && !IsChallengeAcceptable(m_Challenges[i]))
                         {
                             m_Challenges.RemoveAt(i);
                             i--;
