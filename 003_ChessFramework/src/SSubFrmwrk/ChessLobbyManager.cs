@@ -1126,8 +1126,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private GameType GetGameType()
         {
-            GameType aType = Group.m_eGameType;
-            return aType;
+            return Group.m_eGameType;
         }
 
         private void SetPlayerSeeking(int _nId)
@@ -1568,7 +1567,7 @@ namespace ChessFrameWork.SSubFrmwrk
             foreach (int nI in _ids)
             {
                 MarkPlayerGone(nI);
-                bool f = RemoveByReceiverId(nI);
+                RemoveByReceiverId(nI);
                 RemoveByChallengerId(nI);
             }
         }
@@ -1816,7 +1815,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleStreamInfo(CSocketsMessage _rMsg)
         {
-            short A = _rMsg.GetUserType();
+            _rMsg.GetUserType();
         }
 
         private void HandleStreamStart(CSocketsMessage _rMsg)
@@ -1931,7 +1930,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void RemoveGame(ClientGameItem _pGame)
         {
-            int num = m_Games.RemoveAll((ClientGameItem pItm) => { return pItm.Id == _pGame.Id; });
+            m_Games.RemoveAll((ClientGameItem pItm) => { return pItm.Id == _pGame.Id; });
             GamesChangedDelegates?.Invoke(this);
         }
 
@@ -2001,27 +2000,21 @@ namespace ChessFrameWork.SSubFrmwrk
             // receiver that is already listed is replaced in place instead of being added a second
             // time.
             int nPos = FindChallengeIndex(nChallengerId, nChalleengedId);
-            int nPosCpy = nPos;
 
-            ChallengeItem pItemWrk = _cllngCpy;
-            EloRating kk = LocalRating;
-            pItemWrk.SetEloRating(kk);
+            _cllngCpy.SetEloRating(LocalRating);
 
             // The formula is cloned so that PrepareFor changes only the copy attached to this
             // challenge, not the player's stored formula.
             ChallengeFormula aHF = HumanFormula.Clone();
 
-            ChallengeFormula cppform = aHF;
-
-            if (cppform.Activated)
+            if (aHF.Activated)
             {
-                cppform.PrepareFor(_cllngCpy, LocalRating);
+                aHF.PrepareFor(_cllngCpy, LocalRating);
 
-                _cllngCpy.SetFormula(cppform);
+                _cllngCpy.SetFormula(aHF);
             }
 
-            PlayerItem po = base.LocalPlayer;
-            LocalChessPlayerItem pLocalPlayer = po as LocalChessPlayerItem;
+            LocalChessPlayerItem pLocalPlayer = base.LocalPlayer as LocalChessPlayerItem;
 
             // The rating type follows the playing mode. Centaur players always get CENTAUR.
             // Computer players get the engine type for the group's game type. Everyone else gets
@@ -2035,45 +2028,32 @@ namespace ChessFrameWork.SSubFrmwrk
                 ServerPlayingMode pMode = pLocalPlayer.m_aPlayingMode;
                 if (pMode.m_eMode == ServerPlayingModeType.SPM_COMPUTER_PLAYER)
                 {
-                    ChallengeItem mew = _cllngCpy;
-                    ClockParams mewParam = _cllngCpy.ClockParams;
-                    RatingType faidOfRating = mewParam.GetEngineRatingType(GetGameType());
-                    mew.SetRatingType(faidOfRating);
+                    _cllngCpy.SetRatingType(_cllngCpy.ClockParams.GetEngineRatingType(GetGameType()));
                 }
                 else
                 {
-                    ChallengeItem mew = _cllngCpy;
-                    ClockParams mewParam = _chllng.ClockParams;
-                    GameType bar = Group.m_eGameType;
-                    mew.SetRatingType(mewParam.GetHumanRatingType(bar));
+                    _cllngCpy.SetRatingType(_chllng.ClockParams.GetHumanRatingType(Group.m_eGameType));
                 }
             }
 
-            ChallengeItem plu = _cllngCpy;
-            int nGroupId = Group.m_nId;
-
-            plu.SetGroupId(nGroupId);
+            _cllngCpy.SetGroupId(Group.m_nId);
 
             // The sender id is always overwritten with our own network id before storing and
             // sending.
             _cllngCpy.ChallengerId = GetNId();
-            if (nPosCpy < 0)
+            if (nPos < 0)
             {
                 m_Challenges.Add(_cllngCpy);
             }
             else
             {
-                m_Challenges[nPosCpy] = _cllngCpy;
+                m_Challenges[nPos] = _cllngCpy;
             }
             ChallengesChangedDelegates?.Invoke(this);
 
-            ChallengeItem d = _cllngCpy;
-
-            int nIdReceiver = _cllngCpy.ToBeChallengedId;
-
             // The list is updated and listeners are told before the message goes out, so the UI
             // shows the challenge even if no answer arrives.
-            Send(d, nIdReceiver);
+            Send(_cllngCpy, _cllngCpy.ToBeChallengedId);
         }
 
         private bool AnswerMirrorChallenge(ChallengeItem _pItem)
