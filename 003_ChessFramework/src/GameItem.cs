@@ -49,7 +49,6 @@ namespace ChessFrameWork
             _pDataBuf.WriteInt(m_idChallenger);
             _pDataBuf.WriteInt(m_nFlags);
 
-            string strTourn = m_strTourn;
             _pDataBuf.WriteString(m_strTourn);
             _pDataBuf.WriteShort(m_nEloWhite);
             _pDataBuf.WriteShort(m_nEloBlack);

@@ -572,7 +572,7 @@ namespace ChessFrameWork
             StopWaitingTimer();
 			if (m_timerChecking != null)
 			{
-				bool b = m_timerChecking.Change(-1,-1);
+				m_timerChecking.Change(-1,-1);
 				m_timerChecking.Dispose();
 			}
 

@@ -49,7 +49,6 @@ namespace ChessFrameWork
         // handling inbound actions
         public void HandleUserSessionAction(SessionAction _action)
 		{
-			GameAction ga = _action.GameAction;
 			int nIdGame = _action.IdGame;
             // Actions for games without a session are dropped.
             if (m_mapGames.ContainsKey(nIdGame))
@@ -99,7 +98,7 @@ namespace ChessFrameWork
 
 		internal void Remove(ILWGameSession _sess)
 		{
-		    bool b = m_mapGames.Remove(_sess.IdGame);
+		    m_mapGames.Remove(_sess.IdGame);
         }
 
 		public IEnumerable<ILWGameSession> Sessions { get { return m_mapGames.Values; } }

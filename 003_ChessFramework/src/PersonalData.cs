@@ -66,9 +66,8 @@ namespace ChessFrameWork
                   m_cDate = rBuf.ReadCBDate();
 
                   retBool = m_aEvalResult.ReadFromDataBuffer(rBuf);
-                  int num = rBuf.ReadInt32();
                   // The rank arrives packed into a single int.
-                  m_cRank.CreateFromCompressed(num);
+                  m_cRank.CreateFromCompressed(rBuf.ReadInt32());
               }
               return isOK;
           }

@@ -414,8 +414,7 @@ namespace ChessFrameWork
             }
             m_pData = new byte[length];
             // A short read returns false.
-            bool x = _pDataBuf.ReadData(m_pData, (ulong)length);
-            return x;
+            return _pDataBuf.ReadData(m_pData, (ulong)length);
         }
 
         public override void WriteToDataBuffer(DataBuffer _pDataBuf)
