@@ -195,7 +195,7 @@ namespace ChessFrameWork
             m_eGender = (PlayerGender)nGender;
 
             m_nRating = _pDataBuf.ReadInt();    // rating
-            int nrank = (int)_pDataBuf.ReadInt(); // rank
+            int nrank = _pDataBuf.ReadInt(); // rank
             m_aRank.CreateFromCompressed(nrank);
             // The rank is decoded before it is checked, so a rejected rank is still stored in
             // m_aRank.

@@ -102,7 +102,7 @@ namespace ChessFrameWork
         public void SetRank(CPlayerRank r)
         {
             (m_aData as ChessCBPlayerData).SetRank(r);
-            ((ListItem)this).m_eType = (short)r.m_nRank;
+            m_eType = (short)r.m_nRank;
         }
 
         #region Private Functions

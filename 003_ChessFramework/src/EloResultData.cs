@@ -333,7 +333,7 @@ namespace ChessFrameWork {
 				}
 			}
 			if (ngames > 0)
-				return (0.5f * res) / (float)ngames;
+				return (0.5f * res) / ngames;
 			return 0f;
 		}
 	

@@ -69,7 +69,7 @@ namespace ChessFrameWork {
 		public byte GetResult () { return m_eResult; }
 		public short GetOppElo () { return m_nOppElo; }
 		public int OppElo { get { return m_nOppElo; } }
-		public int ResInt { get { return (int)m_eResult; } }
+		public int ResInt { get { return m_eResult; } }
 		public GameResult Result { get { return (GameResult)m_eResult; } }
 
 		protected RatingType m_eRatingType;

@@ -89,7 +89,7 @@ namespace ChessFrameWork
 			// The local side is White only when the white id equals the local id; any other id
 			// makes the local player Black.
 			bool bIsLocalSideWhite = _startData.GetIdWhite() == m_parent.IdMe;
-			m_eLocalSide = (Side)(bIsLocalSideWhite ? Side.WHITE : Side.BLACK);
+			m_eLocalSide = bIsLocalSideWhite ? Side.WHITE : Side.BLACK;
 			m_idOpponent = bIsLocalSideWhite ? _startData.GetIdBlack() : _startData.GetIdWhite();
 
 			m_gd.OnMove += new MoveHandler(OnMove);
@@ -119,7 +119,7 @@ namespace ChessFrameWork
 				// hundredths, for example 12345 ms gives 1235.
 				int myTicks = (int)diff.TotalMilliseconds;
 				
-				int hundreds = (int)Math.Round((double)(myTicks / 10f));
+				int hundreds = (int)Math.Round(myTicks / 10f);
 
 				MoveRecord smr = new MoveRecord(lastMove);
 				

@@ -25,7 +25,7 @@ namespace ChessFrameWork
 			m_listWins.Clear();
 			m_listDraws.Clear();
 			m_sLogin = "";
-			m_nPlayCount = (uint)0;
+			m_nPlayCount = 0;
 		}
 	}
 }

@@ -1616,7 +1616,7 @@ namespace ChessFrameWork.SSubFrmwrk
             ChessCBPlayerData aMsg = new ChessCBPlayerData(_rMsg);
             // The cast gives null when the local player is not a ChessPlayerItem, and that null is
             // passed on.
-            var aLocalPlayer = (object)base.LocalPlayer as ChessPlayerItem;
+            var aLocalPlayer = base.LocalPlayer as ChessPlayerItem;
 
             if (base.UID.Equals(aMsg.UID, StringComparison.InvariantCultureIgnoreCase))
             {
@@ -1626,7 +1626,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         public override void SendPlayerData()
         {
-            ChessCBPlayerData cbpdata = new ChessCBPlayerData((object)base.LocalPlayer as ChessPlayerItem);
+            ChessCBPlayerData cbpdata = new ChessCBPlayerData(base.LocalPlayer as ChessPlayerItem);
 
             CSocketsMessage aMsg = new CSocketsMessage(SocketsMessageType.PLAYERDATA);
             DataBuffer pBuf = aMsg.GetPDataBuf();
@@ -2078,7 +2078,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         public LocalChessPlayerItem GetPLocalPlayer()
         {
-            return (object)base.LocalPlayer as LocalChessPlayerItem;
+            return base.LocalPlayer as LocalChessPlayerItem;
         }
 
         public void Send(UserDataMessage _rMsg)
@@ -2146,7 +2146,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         public LocalChessPlayerItem GetChessLocalPlayerItem()
         {
-            return (object)base.LocalPlayer as LocalChessPlayerItem;
+            return base.LocalPlayer as LocalChessPlayerItem;
         }
 
         public override void CreateLocalPlayer()
