@@ -9,10 +9,10 @@ namespace ChessFrameWork
     public class ChessPlayerItem : PlayerItem, IDataBufferSerializable
     {
         #region Variable Declarations
-        public string m_sEngName { set { CV = value; } }
-        public string m_sReducedEngName { set { WV = value; } }
-        private string CV;
-        private string WV;
+        public string m_sEngName { set { _sEngName = value; } }
+        public string m_sReducedEngName { set { _sReducedEngName = value; } }
+        private string _sEngName;
+        private string _sReducedEngName;
         #endregion
 
         public ChessPlayerItem()

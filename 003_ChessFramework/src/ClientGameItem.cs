@@ -72,30 +72,30 @@ namespace ChessFrameWork
     public class ClockRange : IDataBufferSerializable
     {
         #region Variable Declarations
-        public int Mins { set { KV = value; } get { return KV; } }
-        private int KV;
-        public int Secs { set { SV = value; } get { return SV; } }
-        private int SV;
+        public int Mins { set { m_nMins = value; } get { return m_nMins; } }
+        private int m_nMins;
+        public int Secs { set { m_nSecs = value; } get { return m_nSecs; } }
+        private int m_nSecs;
         #endregion
 
         public ClockRange() { }
 
         public ClockRange(ClockRange aRange) 
         {
-            KV = aRange.KV; SV = aRange.SV;
+            m_nMins = aRange.m_nMins; m_nSecs = aRange.m_nSecs;
         }
 
         #region IDataBufferSerializeable
         public void WriteToDataBuffer(DataBuffer _pDataBuf)
         {
-            _pDataBuf.WriteInt(KV);
-            _pDataBuf.WriteInt(SV);
+            _pDataBuf.WriteInt(m_nMins);
+            _pDataBuf.WriteInt(m_nSecs);
         }
 
         public bool ReadFromDataBuffer(DataBuffer _pDataBuf)
         {
-            KV = _pDataBuf.ReadInt();
-            SV = _pDataBuf.ReadInt();
+            m_nMins = _pDataBuf.ReadInt();
+            m_nSecs = _pDataBuf.ReadInt();
             return true;
         }
 

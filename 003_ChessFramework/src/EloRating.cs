@@ -17,16 +17,16 @@ public class EloRating : IDataBufferSerializable
 		// ReadFromDataBuffer.
 		for (int k = 0; k < 5; k++) {
 			if (k + 15 < (int)EloConsts.ELOREPORT_TYPE_NB) {
-				_pDataBuf.WriteShort ((short)(CI[k] & 0xfff));
-				_pDataBuf.WriteShort ((short)(CI[k + 15] & 0xfff));
+				_pDataBuf.WriteShort ((short)(m_anElo[k] & 0xfff));
+				_pDataBuf.WriteShort ((short)(m_anElo[k + 15] & 0xfff));
 			} else {
-				_pDataBuf.WriteInt (CI[k] & 0xfff); 
+				_pDataBuf.WriteInt (m_anElo[k] & 0xfff); 
 			}
 			if (k + 10 < (int)EloConsts.ELOREPORT_TYPE_NB) {
-				_pDataBuf.WriteShort ((short)(CI[k + 5] & 0xfff));
-				_pDataBuf.WriteShort ((short)(CI[k + 10] & 0xfff));
+				_pDataBuf.WriteShort ((short)(m_anElo[k + 5] & 0xfff));
+				_pDataBuf.WriteShort ((short)(m_anElo[k + 10] & 0xfff));
 			} else {
-				_pDataBuf.WriteInt (CI[k + 5] & 0xfff);
+				_pDataBuf.WriteInt (m_anElo[k + 5] & 0xfff);
 			}
 		}
 		// Trailing length of extension data; writing 0 means no extension follows.
@@ -37,16 +37,16 @@ public class EloRating : IDataBufferSerializable
 	{
 		for (int k = 0; k < 5; k++) {
 			if (k + 15 < (int)EloConsts.ELOREPORT_TYPE_NB) {
-				CI[k] = _pDataBuf.ReadShort () & 0xfff;
-				CI[k + 15] = _pDataBuf.ReadShort () & 0xfff;
+				m_anElo[k] = _pDataBuf.ReadShort () & 0xfff;
+				m_anElo[k + 15] = _pDataBuf.ReadShort () & 0xfff;
 			} else {
-				CI[k] = _pDataBuf.ReadInt () & 0xfff; 
+				m_anElo[k] = _pDataBuf.ReadInt () & 0xfff; 
 			}
 			if (k + 10 < (int)EloConsts.ELOREPORT_TYPE_NB) {
-				CI[k + 5] = _pDataBuf.ReadShort () & 0xfff;
-				CI[k + 10] = _pDataBuf.ReadShort () & 0xfff;
+				m_anElo[k + 5] = _pDataBuf.ReadShort () & 0xfff;
+				m_anElo[k + 10] = _pDataBuf.ReadShort () & 0xfff;
 			} else {
-				CI[k + 5] = _pDataBuf.ReadInt () & 0xfff;
+				m_anElo[k + 5] = _pDataBuf.ReadInt () & 0xfff;
 			}
 		}
 		// Skips any extension block the sender appended, so newer senders stay readable.
@@ -58,16 +58,16 @@ public class EloRating : IDataBufferSerializable
 	public bool HasRating ()
 	{
 		for (int i = 0; i < (int)EloConsts.ELOREPORT_TYPE_NB; i++) {
-			if (CI [i] != 0)
+			if (m_anElo [i] != 0)
 				return true;
 		}
 		return false;
 	}
 
-	public int GetElo (RatingType eType) { return CI[EloResultData.GetArrayIndex (eType)]; }
-	public void SetElo (int nElo, RatingType eType) { CI[EloResultData.GetArrayIndex (eType)] = nElo; }
+	public int GetElo (RatingType eType) { return m_anElo[EloResultData.GetArrayIndex (eType)]; }
+	public void SetElo (int nElo, RatingType eType) { m_anElo[EloResultData.GetArrayIndex (eType)] = nElo; }
 
-	private int[] CI = new int[(int)EloConsts.ELOREPORT_TYPE_NB];
+	private int[] m_anElo = new int[(int)EloConsts.ELOREPORT_TYPE_NB];
 	private int[] PI = new int[5];
 }
 
