@@ -154,22 +154,22 @@ namespace ChessFrameWork
         /// <summary>
         /// Replaces any earlier m_pGAD with a new one owned by this instance.
         /// </summary>
-        private void FillDataFromBuffer(DataBuffer D)
+        private void FillDataFromBuffer(DataBuffer rBuf)
         {
             m_bOwnsGAD = true;
             m_pGAD = new GameAndDescriptor();
 
-            m_idGame = D.ReadInt();
-            m_eType = D.ReadInt();
-            m_nReserved = D.ReadInt();
+            m_idGame = rBuf.ReadInt();
+            m_eType = rBuf.ReadInt();
+            m_nReserved = rBuf.ReadInt();
 
-            bool x = m_pGAD.ReadFromDataBuffer(D);
+            bool x = m_pGAD.ReadFromDataBuffer(rBuf);
 
-            D.BeginSizedRead();
-            Banner = D.ReadString();
-            WebSite = D.ReadString();
-            WrapUrl = D.ReadString();
-            int rem = D.EndSizedRead();
+            rBuf.BeginSizedRead();
+            Banner = rBuf.ReadString();
+            WebSite = rBuf.ReadString();
+            WrapUrl = rBuf.ReadString();
+            int rem = rBuf.EndSizedRead();
         }
 
         public string Banner { get; set; }

@@ -1371,18 +1371,18 @@ namespace ChessFrameWork.SSubFrmwrk
             // A batch of size 0 is ignored entirely, including the more-data flag after it.
             if (nSize != 0)
             {
-                List<ClientData> jj = new List<ClientData>();
+                List<ClientData> aClients = new List<ClientData>();
                 for (int i = 0; i < nSize; i++)
                 {
                     ClientData aCD = new ChessClientData();
 
                     var _parsingOk = aCD.ReadFromDataBuffer(pBuf);
-                    jj.Add(aCD);
+                    aClients.Add(aCD);
                 }
 
                 var _bMore = pBuf.ReadBool();
 
-                ReceiveClientConfigs(jj, _rMsg.GetIntVal(), _bMore);
+                ReceiveClientConfigs(aClients, _rMsg.GetIntVal(), _bMore);
             }
         }
 
@@ -1434,7 +1434,7 @@ namespace ChessFrameWork.SSubFrmwrk
             Group.m_nPeople = m_Players.Count;
         }
 
-        private void ReceiveClientConfigs(List<ClientData> config, int param, bool flag)
+        private void ReceiveClientConfigs(List<ClientData> config, int param, bool bMore)
         {
             // && binds tighter than ||. The list is applied when it is for the current group and
             // that group already has a player list, or whenever param is 0, whatever the group.
@@ -1451,7 +1451,7 @@ namespace ChessFrameWork.SSubFrmwrk
             }
             // The server marks that more entries follow, so the next batch is requested even when
             // this batch was ignored.
-            if (flag)
+            if (bMore)
             {
                 RequestClientConfigs(null);
             }
@@ -1842,11 +1842,11 @@ namespace ChessFrameWork.SSubFrmwrk
                 bool bAllowToWatch = false;
                 UserDataMessage aMsg = new UserDataMessage(UserDataMsgType.MEDIAPLAYERSTATUS);
 
-                DataBuffer Q = aMsg.GetPDataBuf();
-                Q.WriteString(strURL);
-                Q.WriteString(GetPLocalPlayer().m_aData.UID);
-                Q.WriteBool(bAllowToWatch);
-                Q.WriteInt(0);
+                DataBuffer pReplyBuf = aMsg.GetPDataBuf();
+                pReplyBuf.WriteString(strURL);
+                pReplyBuf.WriteString(GetPLocalPlayer().m_aData.UID);
+                pReplyBuf.WriteBool(bAllowToWatch);
+                pReplyBuf.WriteInt(0);
                 aMsg.Address(GetNId(), 1);
                 Send(aMsg);
             }
@@ -1868,11 +1868,11 @@ namespace ChessFrameWork.SSubFrmwrk
                 bool bAllowToWatch = false;
 
                 UserDataMessage aMsg = new UserDataMessage(UserDataMsgType.ANSWER_LIVESTREAM_DUCATS);
-                DataBuffer Q = aMsg.GetPDataBuf();
+                DataBuffer pReplyBuf = aMsg.GetPDataBuf();
 
-                Q.WriteBool(bAllowToWatch);
-                Q.WriteString(strURL);
-                Q.WriteInt(nDucats);
+                pReplyBuf.WriteBool(bAllowToWatch);
+                pReplyBuf.WriteString(strURL);
+                pReplyBuf.WriteInt(nDucats);
                 aMsg.Address(GetNId(), 1);
                 Send(aMsg);
             }
@@ -1995,11 +1995,11 @@ namespace ChessFrameWork.SSubFrmwrk
             Logger.Debug("ChessLobbyManager", $"Sending New Challenge");
 
             int nChallengerId = _chllng.ChallengerId;
-            int nChalleengedId = _chllng.ToBeChallengedId;
+            int nChallengedId = _chllng.ToBeChallengedId;
             // The lookup uses the challenger id as the caller supplied it. A challenge to the same
             // receiver that is already listed is replaced in place instead of being added a second
             // time.
-            int nPos = FindChallengeIndex(nChallengerId, nChalleengedId);
+            int nPos = FindChallengeIndex(nChallengerId, nChallengedId);
 
             _cllngCpy.SetEloRating(LocalRating);
 
