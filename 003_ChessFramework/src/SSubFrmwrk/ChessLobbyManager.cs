@@ -2222,29 +2222,29 @@ namespace ChessFrameWork.SSubFrmwrk
                 // publish it only if the field still holds the value that was read. If another
                 // thread changed it in between, retry with the new value, so no subscription is
                 // lost.
-                ChessLobbyEventHandler chessLobbyEventHandler = ChallengesChangedDelegates;
-                ChessLobbyEventHandler chessLobbyEventHandler2;
+                ChessLobbyEventHandler current = ChallengesChangedDelegates;
+                ChessLobbyEventHandler expected;
                 do
                 {
-                    chessLobbyEventHandler2 = chessLobbyEventHandler;
-                    ChessLobbyEventHandler value2 = (ChessLobbyEventHandler)Delegate.Combine(chessLobbyEventHandler2, value);
-                    chessLobbyEventHandler = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref ChallengesChangedDelegates, value2, chessLobbyEventHandler2);
+                    expected = current;
+                    ChessLobbyEventHandler updated = (ChessLobbyEventHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref ChallengesChangedDelegates, updated, expected);
                 }
-                while (chessLobbyEventHandler != chessLobbyEventHandler2);
+                while (current != expected);
             }
             remove
             {
                 // Remove uses the same compare-and-swap retry loop as add. Delegate.Remove returns
                 // null when the last handler goes, and the ?.Invoke calls allow for that.
-                ChessLobbyEventHandler chessLobbyEventHandler = ChallengesChangedDelegates;
-                ChessLobbyEventHandler chessLobbyEventHandler2;
+                ChessLobbyEventHandler current = ChallengesChangedDelegates;
+                ChessLobbyEventHandler expected;
                 do
                 {
-                    chessLobbyEventHandler2 = chessLobbyEventHandler;
-                    ChessLobbyEventHandler value2 = (ChessLobbyEventHandler)Delegate.Remove(chessLobbyEventHandler2, value);
-                    chessLobbyEventHandler = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref ChallengesChangedDelegates, value2, chessLobbyEventHandler2);
+                    expected = current;
+                    ChessLobbyEventHandler updated = (ChessLobbyEventHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref ChallengesChangedDelegates, updated, expected);
                 }
-                while (chessLobbyEventHandler != chessLobbyEventHandler2);
+                while (current != expected);
             }
         }
 
@@ -2264,81 +2264,81 @@ namespace ChessFrameWork.SSubFrmwrk
         {
             add
             {
-                ChessLobbyEventHandler chessLobbyEventHandler = GamesChangedDelegates;
-                ChessLobbyEventHandler chessLobbyEventHandler2;
+                ChessLobbyEventHandler current = GamesChangedDelegates;
+                ChessLobbyEventHandler expected;
                 do
                 {
-                    chessLobbyEventHandler2 = chessLobbyEventHandler;
-                    ChessLobbyEventHandler value2 = (ChessLobbyEventHandler)Delegate.Combine(chessLobbyEventHandler2, value);
-                    chessLobbyEventHandler = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref GamesChangedDelegates, value2, chessLobbyEventHandler2);
+                    expected = current;
+                    ChessLobbyEventHandler updated = (ChessLobbyEventHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref GamesChangedDelegates, updated, expected);
                 }
-                while (chessLobbyEventHandler != chessLobbyEventHandler2);
+                while (current != expected);
             }
             remove
             {
-                ChessLobbyEventHandler chessLobbyEventHandler = GamesChangedDelegates;
-                ChessLobbyEventHandler chessLobbyEventHandler2;
+                ChessLobbyEventHandler current = GamesChangedDelegates;
+                ChessLobbyEventHandler expected;
                 do
                 {
-                    chessLobbyEventHandler2 = chessLobbyEventHandler;
-                    ChessLobbyEventHandler value2 = (ChessLobbyEventHandler)Delegate.Remove(chessLobbyEventHandler2, value);
-                    chessLobbyEventHandler = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref GamesChangedDelegates, value2, chessLobbyEventHandler2);
+                    expected = current;
+                    ChessLobbyEventHandler updated = (ChessLobbyEventHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref GamesChangedDelegates, updated, expected);
                 }
-                while (chessLobbyEventHandler != chessLobbyEventHandler2);
+                while (current != expected);
             }
         }
         public event ChatHandler OnChat
         {
             add
             {
-                ChatHandler chatHandler = ChatDelegates;
-                ChatHandler chatHandler2;
+                ChatHandler current = ChatDelegates;
+                ChatHandler expected;
                 do
                 {
-                    chatHandler2 = chatHandler;
-                    ChatHandler value2 = (ChatHandler)Delegate.Combine(chatHandler2, value);
-                    chatHandler = Interlocked.CompareExchange<ChatHandler>(ref ChatDelegates, value2, chatHandler2);
+                    expected = current;
+                    ChatHandler updated = (ChatHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<ChatHandler>(ref ChatDelegates, updated, expected);
                 }
-                while (chatHandler != chatHandler2);
+                while (current != expected);
             }
             remove
             {
-                ChatHandler chatHandler = ChatDelegates;
-                ChatHandler chatHandler2;
+                ChatHandler current = ChatDelegates;
+                ChatHandler expected;
                 do
                 {
-                    chatHandler2 = chatHandler;
-                    ChatHandler value2 = (ChatHandler)Delegate.Remove(chatHandler2, value);
-                    chatHandler = Interlocked.CompareExchange<ChatHandler>(ref ChatDelegates, value2, chatHandler2);
+                    expected = current;
+                    ChatHandler updated = (ChatHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<ChatHandler>(ref ChatDelegates, updated, expected);
                 }
-                while (chatHandler != chatHandler2);
+                while (current != expected);
             }
         }
         public event FollowedGameHandler OnFollowedGame
         {
             add
             {
-                FollowedGameHandler followedGameHandler = GameFollowedDelegates;
-                FollowedGameHandler followedGameHandler2;
+                FollowedGameHandler current = GameFollowedDelegates;
+                FollowedGameHandler expected;
                 do
                 {
-                    followedGameHandler2 = followedGameHandler;
-                    FollowedGameHandler value2 = (FollowedGameHandler)Delegate.Combine(followedGameHandler2, value);
-                    followedGameHandler = Interlocked.CompareExchange<FollowedGameHandler>(ref GameFollowedDelegates, value2, followedGameHandler2);
+                    expected = current;
+                    FollowedGameHandler updated = (FollowedGameHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<FollowedGameHandler>(ref GameFollowedDelegates, updated, expected);
                 }
-                while (followedGameHandler != followedGameHandler2);
+                while (current != expected);
             }
             remove
             {
-                FollowedGameHandler followedGameHandler = GameFollowedDelegates;
-                FollowedGameHandler followedGameHandler2;
+                FollowedGameHandler current = GameFollowedDelegates;
+                FollowedGameHandler expected;
                 do
                 {
-                    followedGameHandler2 = followedGameHandler;
-                    FollowedGameHandler value2 = (FollowedGameHandler)Delegate.Remove(followedGameHandler2, value);
-                    followedGameHandler = Interlocked.CompareExchange<FollowedGameHandler>(ref GameFollowedDelegates, value2, followedGameHandler2);
+                    expected = current;
+                    FollowedGameHandler updated = (FollowedGameHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<FollowedGameHandler>(ref GameFollowedDelegates, updated, expected);
                 }
-                while (followedGameHandler != followedGameHandler2);
+                while (current != expected);
             }
         }
 
@@ -2368,27 +2368,27 @@ namespace ChessFrameWork.SSubFrmwrk
         {
             add
             {
-                EventHandler<EloChangeArgs> eventHandler = EloChangedDelegates;
-                EventHandler<EloChangeArgs> eventHandler2;
+                EventHandler<EloChangeArgs> current = EloChangedDelegates;
+                EventHandler<EloChangeArgs> expected;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler<EloChangeArgs> value2 = (EventHandler<EloChangeArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<EloChangeArgs>>(ref EloChangedDelegates, value2, eventHandler2);
+                    expected = current;
+                    EventHandler<EloChangeArgs> updated = (EventHandler<EloChangeArgs>)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler<EloChangeArgs>>(ref EloChangedDelegates, updated, expected);
                 }
-                while (eventHandler != eventHandler2);
+                while (current != expected);
             }
             remove
             {
-                EventHandler<EloChangeArgs> eventHandler = EloChangedDelegates;
-                EventHandler<EloChangeArgs> eventHandler2;
+                EventHandler<EloChangeArgs> current = EloChangedDelegates;
+                EventHandler<EloChangeArgs> expected;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler<EloChangeArgs> value2 = (EventHandler<EloChangeArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<EloChangeArgs>>(ref EloChangedDelegates, value2, eventHandler2);
+                    expected = current;
+                    EventHandler<EloChangeArgs> updated = (EventHandler<EloChangeArgs>)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler<EloChangeArgs>>(ref EloChangedDelegates, updated, expected);
                 }
-                while (eventHandler != eventHandler2);
+                while (current != expected);
             }
         }
 
