@@ -196,7 +196,7 @@ namespace ChessFrameWork
         public bool Watches { get { return this.HasGameType<LWWatchSession>(null); } }
 
         public bool InGame { get { return HasGameType<LWPlaySession>(null); } }
-        public LWPlaySession GuessLastPlaid 
+        public LWPlaySession GuessLastPlayed 
         { 
                 get
                 {

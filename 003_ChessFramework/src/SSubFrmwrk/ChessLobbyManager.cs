@@ -687,7 +687,7 @@ namespace ChessFrameWork.SSubFrmwrk
             int nNewElo = an.NewElo;
             RatingType aRType = RatingType.NONE;
             int nOldElo = 0;
-            LWPlaySession pLast = _pLWSessionManager.GuessLastPlaid;
+            LWPlaySession pLast = _pLWSessionManager.GuessLastPlayed;
             if (pLast != null)
             {
                 // The old rating comes from our side of the last played game. Without such a game
