@@ -25,7 +25,7 @@ namespace ChessFrameWork
       m_cbnRatingCode = (CBNCode)rBuf.ReadByte();
       // Reads the rating origin with a limit of 8; the success flag is ignored and this method
       // always returns true.
-      bool _b = rBuf.ReadString(ref m_xsRatingOrigin, 8);
+      rBuf.ReadString(ref m_xsRatingOrigin, 8);
             
       return true;
     }

@@ -48,7 +48,7 @@ namespace ChessFrameWork
           
              m_ftype = pDataBuf.ReadShort();
 
-            bool b = pDataBuf.ReadString(ref m_pStrGame, 200);
+            pDataBuf.ReadString(ref m_pStrGame, 200);
             // Opens a sized read and disposes it at once, which ends the trailing block without
             // reading its content.
             using (CBSpecDataSizeSession session = pDataBuf.BeginRead())
@@ -163,7 +163,7 @@ namespace ChessFrameWork
             m_eType = rBuf.ReadInt();
             m_nReserved = rBuf.ReadInt();
 
-            bool x = m_pGAD.ReadFromDataBuffer(rBuf);
+            m_pGAD.ReadFromDataBuffer(rBuf);
 
             rBuf.BeginSizedRead();
             Banner = rBuf.ReadString();
