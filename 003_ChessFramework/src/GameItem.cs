@@ -127,9 +127,9 @@ namespace ChessFrameWork
         #endregion
 
         #region private  Helpers
-        void constSetFlag(int rf, bool i)
+        void constSetFlag(int rf, bool bSet)
         {
-            if (i)
+            if (bSet)
                 m_nFlags |= rf;
             else
                 m_nFlags &= (~rf);
