@@ -49,7 +49,6 @@ namespace ChessFrameWork
             _pDataBuf.WriteInt(m_idChallenger);
             _pDataBuf.WriteInt(m_nFlags);
 
-            string strTourn = m_strTourn;
             _pDataBuf.WriteString(m_strTourn);
             _pDataBuf.WriteShort(m_nEloWhite);
             _pDataBuf.WriteShort(m_nEloBlack);
@@ -128,9 +127,9 @@ namespace ChessFrameWork
         #endregion
 
         #region private  Helpers
-        void constSetFlag(int rf, bool i)
+        void constSetFlag(int rf, bool bSet)
         {
-            if (i)
+            if (bSet)
                 m_nFlags |= rf;
             else
                 m_nFlags &= (~rf);

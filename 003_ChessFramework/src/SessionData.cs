@@ -48,7 +48,7 @@ namespace ChessFrameWork
           
              m_ftype = pDataBuf.ReadShort();
 
-            bool b = pDataBuf.ReadString(ref m_pStrGame, 200);
+            pDataBuf.ReadString(ref m_pStrGame, 200);
             // Opens a sized read and disposes it at once, which ends the trailing block without
             // reading its content.
             using (CBSpecDataSizeSession session = pDataBuf.BeginRead())
@@ -154,22 +154,22 @@ namespace ChessFrameWork
         /// <summary>
         /// Replaces any earlier m_pGAD with a new one owned by this instance.
         /// </summary>
-        private void FillDataFromBuffer(DataBuffer D)
+        private void FillDataFromBuffer(DataBuffer rBuf)
         {
             m_bOwnsGAD = true;
             m_pGAD = new GameAndDescriptor();
 
-            m_idGame = D.ReadInt();
-            m_eType = D.ReadInt();
-            m_nReserved = D.ReadInt();
+            m_idGame = rBuf.ReadInt();
+            m_eType = rBuf.ReadInt();
+            m_nReserved = rBuf.ReadInt();
 
-            bool x = m_pGAD.ReadFromDataBuffer(D);
+            m_pGAD.ReadFromDataBuffer(rBuf);
 
-            D.BeginSizedRead();
-            Banner = D.ReadString();
-            WebSite = D.ReadString();
-            WrapUrl = D.ReadString();
-            int rem = D.EndSizedRead();
+            rBuf.BeginSizedRead();
+            Banner = rBuf.ReadString();
+            WebSite = rBuf.ReadString();
+            WrapUrl = rBuf.ReadString();
+            int rem = rBuf.EndSizedRead();
         }
 
         public string Banner { get; set; }
@@ -414,8 +414,7 @@ namespace ChessFrameWork
             }
             m_pData = new byte[length];
             // A short read returns false.
-            bool x = _pDataBuf.ReadData(m_pData, (ulong)length);
-            return x;
+            return _pDataBuf.ReadData(m_pData, (ulong)length);
         }
 
         public override void WriteToDataBuffer(DataBuffer _pDataBuf)

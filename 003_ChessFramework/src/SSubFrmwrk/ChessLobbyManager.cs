@@ -687,7 +687,7 @@ namespace ChessFrameWork.SSubFrmwrk
             int nNewElo = an.NewElo;
             RatingType aRType = RatingType.NONE;
             int nOldElo = 0;
-            LWPlaySession pLast = _pLWSessionManager.GuessLastPlaid;
+            LWPlaySession pLast = _pLWSessionManager.GuessLastPlayed;
             if (pLast != null)
             {
                 // The old rating comes from our side of the last played game. Without such a game
@@ -772,7 +772,7 @@ namespace ChessFrameWork.SSubFrmwrk
             ChallengeItem aChll = FindByReceiverId(_pItem.ToBeChallengedId);
             if (aChll != null)
             {
-                aChll.SetStatus(3);
+                aChll.SetStatus(CHListItemType.ChallengeRefused);
                 ChallengesChangedDelegates?.Invoke(this);
             }
         }
@@ -1028,7 +1028,7 @@ namespace ChessFrameWork.SSubFrmwrk
         {
             // Only direct challenges are answered with a decline. A seek is only dropped locally,
             // since it was not addressed to us.
-            _pItem.SetStatus(3);
+            _pItem.SetStatus(CHListItemType.ChallengeRefused);
             _pItem.SetDeclinedByUser(true);
 
             if (!_pItem.IsSeek)
@@ -1045,7 +1045,7 @@ namespace ChessFrameWork.SSubFrmwrk
             {
                 // A challenge already declined is not withdrawn over the wire again. A seek is
                 // never sent a withdrawal, only removed locally.
-                if (_pItem.Status != 3)
+                if (_pItem.Status != CHListItemType.ChallengeRefused)
                 {
                     if (!_pItem.IsSeek)
                     {
@@ -1093,7 +1093,7 @@ namespace ChessFrameWork.SSubFrmwrk
                     // answered at once with status 3, so the sender is not left waiting.
                     if( IsChallengeAcceptable( _pItem ) )
                     {
-                        _pItem.SetStatus( 0 );
+                        _pItem.SetStatus( CHListItemType.Challenged );
 
                         AddNewChallenge( _pItem );
 
@@ -1106,7 +1106,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
                     if( doSend )
                     {
-                        _pItem.SetStatus( 3 );
+                        _pItem.SetStatus( CHListItemType.ChallengeRefused );
 
                         Send( _pItem, _pItem.ChallengerId );
                     }
@@ -1126,8 +1126,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private GameType GetGameType()
         {
-            GameType aType = Group.m_eGameType;
-            return aType;
+            return Group.m_eGameType;
         }
 
         private void SetPlayerSeeking(int _nId)
@@ -1176,7 +1175,7 @@ namespace ChessFrameWork.SSubFrmwrk
                     {
                         // Status 6 marks a listed seek. The sender is also shown as seeking in the
                         // player list.
-                        _pItem.SetStatus(6);
+                        _pItem.SetStatus(CHListItemType.ChallengeOffer);
 
                         AddNewChallenge(_pItem);
 
@@ -1248,7 +1247,7 @@ namespace ChessFrameWork.SSubFrmwrk
             // The matching user-type value is checked again because the handler is also public to
             // other dispatch paths. After a game starts, every open challenge and seek is
             // withdrawn or declined.
-            if (_rMsg.GetUserType() == 10)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.STARTGAME_CLIENT)
             {
                 CBStartGameData pMsg = new CBStartGameData(_rMsg);
                 _pLWSessionManager.HandleStartGame(pMsg);
@@ -1275,7 +1274,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleGameStartListening(CSocketsMessage _rMsg)
         {
-            if (_rMsg.GetUserType() == 13)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.USERRECEIVEGAMESTARTLISTENING)
             {
                 ClientGameItem pItem = new ClientGameItem(_rMsg);
                 AddGame(pItem);
@@ -1284,7 +1283,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleGameStopListening(CSocketsMessage _rMsg)
         {
-            if (_rMsg.GetUserType() == 14)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.USERRECEIVEGAMESTOPLISTENING)
             {
                 // Only the id is filled in, because RemoveGame matches games by Id alone.
                 ClientGameItem pItem = new ClientGameItem() { Id = _rMsg.ReadSingleValue() };
@@ -1315,21 +1314,21 @@ namespace ChessFrameWork.SSubFrmwrk
 
                 switch (_aChange.GetVal())
                 {
-                    case 406:
+                    case (int)CBGS.BEGINANALYSIS:
                         pItem.eType = 4;
                         pItem.m_eGameResult = GameResult.GAME_UNFINISHED;
                         GamesChangedDelegates?.Invoke(this);
                         break;
-                    case 3:
+                    case (int)CBGS.ABORT:
                         pItem.eType = 17;
                         GamesChangedDelegates?.Invoke(this);
                         break;
-                    case 550:
+                    case (int)CBGS.STREAMINGON:
                         pItem.SetWithStreaming(true);
                         LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_STADIUM_PLAY"), COLOR.COL_WHITE);
                         GamesChangedDelegates?.Invoke(this);
                         break;
-                    case 551:
+                    case (int)CBGS.STREAMINGOFF:
                         pItem.SetWithStreaming(false);
                         LogIntoChat(Messages.Mess("E30_MSG_FOLLOW_STADIUM_STOP"), COLOR.COL_WHITE);
                         GamesChangedDelegates?.Invoke(this);
@@ -1372,18 +1371,18 @@ namespace ChessFrameWork.SSubFrmwrk
             // A batch of size 0 is ignored entirely, including the more-data flag after it.
             if (nSize != 0)
             {
-                List<ClientData> jj = new List<ClientData>();
+                List<ClientData> aClients = new List<ClientData>();
                 for (int i = 0; i < nSize; i++)
                 {
                     ClientData aCD = new ChessClientData();
 
                     var _parsingOk = aCD.ReadFromDataBuffer(pBuf);
-                    jj.Add(aCD);
+                    aClients.Add(aCD);
                 }
 
                 var _bMore = pBuf.ReadBool();
 
-                ReceiveClientConfigs(jj, _rMsg.GetIntVal(), _bMore);
+                ReceiveClientConfigs(aClients, _rMsg.GetIntVal(), _bMore);
             }
         }
 
@@ -1435,7 +1434,7 @@ namespace ChessFrameWork.SSubFrmwrk
             Group.m_nPeople = m_Players.Count;
         }
 
-        private void ReceiveClientConfigs(List<ClientData> config, int param, bool flag)
+        private void ReceiveClientConfigs(List<ClientData> config, int param, bool bMore)
         {
             // && binds tighter than ||. The list is applied when it is for the current group and
             // that group already has a player list, or whenever param is 0, whatever the group.
@@ -1452,7 +1451,7 @@ namespace ChessFrameWork.SSubFrmwrk
             }
             // The server marks that more entries follow, so the next batch is requested even when
             // this batch was ignored.
-            if (flag)
+            if (bMore)
             {
                 RequestClientConfigs(null);
             }
@@ -1506,7 +1505,7 @@ namespace ChessFrameWork.SSubFrmwrk
                 // Each new group list resets the human formula with command 65, keeping the
                 // current strength type and our rating. It is then sent and the challenges are
                 // filtered.
-                HumanFormula.SetByCommandId(65, (int)HumanFormula.m_eStrengthType, LocalRating);
+                HumanFormula.SetByCommandId(ChallengeFormula.COMMAND_STRENGTH, (int)HumanFormula.m_eStrengthType, LocalRating);
                 EnactFormula(HumanFormula);
                 PlayersChangedDelegates?.Invoke(this);
             }
@@ -1568,7 +1567,7 @@ namespace ChessFrameWork.SSubFrmwrk
             foreach (int nI in _ids)
             {
                 MarkPlayerGone(nI);
-                bool f = RemoveByReceiverId(nI);
+                RemoveByReceiverId(nI);
                 RemoveByChallengerId(nI);
             }
         }
@@ -1617,7 +1616,7 @@ namespace ChessFrameWork.SSubFrmwrk
             ChessCBPlayerData aMsg = new ChessCBPlayerData(_rMsg);
             // The cast gives null when the local player is not a ChessPlayerItem, and that null is
             // passed on.
-            var aLocalPlayer = (object)base.LocalPlayer as ChessPlayerItem;
+            var aLocalPlayer = base.LocalPlayer as ChessPlayerItem;
 
             if (base.UID.Equals(aMsg.UID, StringComparison.InvariantCultureIgnoreCase))
             {
@@ -1627,7 +1626,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         public override void SendPlayerData()
         {
-            ChessCBPlayerData cbpdata = new ChessCBPlayerData((object)base.LocalPlayer as ChessPlayerItem);
+            ChessCBPlayerData cbpdata = new ChessCBPlayerData(base.LocalPlayer as ChessPlayerItem);
 
             CSocketsMessage aMsg = new CSocketsMessage(SocketsMessageType.PLAYERDATA);
             DataBuffer pBuf = aMsg.GetPDataBuf();
@@ -1816,7 +1815,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleStreamInfo(CSocketsMessage _rMsg)
         {
-            short A = _rMsg.GetUserType();
+            _rMsg.GetUserType();
         }
 
         private void HandleStreamStart(CSocketsMessage _rMsg)
@@ -1831,7 +1830,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleMediaPlayerRequest(CSocketsMessage _rMsg)
         {
-            if (_rMsg.GetUserType() == 462)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.REQUEST_MEDIAPLAYERSTATUS)
             {
                 DataBuffer pBuf = _rMsg.GetPDataBuf();
                 pBuf.Rewind();
@@ -1843,11 +1842,11 @@ namespace ChessFrameWork.SSubFrmwrk
                 bool bAllowToWatch = false;
                 UserDataMessage aMsg = new UserDataMessage(UserDataMsgType.MEDIAPLAYERSTATUS);
 
-                DataBuffer Q = aMsg.GetPDataBuf();
-                Q.WriteString(strURL);
-                Q.WriteString(GetPLocalPlayer().m_aData.UID);
-                Q.WriteBool(bAllowToWatch);
-                Q.WriteInt(0);
+                DataBuffer pReplyBuf = aMsg.GetPDataBuf();
+                pReplyBuf.WriteString(strURL);
+                pReplyBuf.WriteString(GetPLocalPlayer().m_aData.UID);
+                pReplyBuf.WriteBool(bAllowToWatch);
+                pReplyBuf.WriteInt(0);
                 aMsg.Address(GetNId(), 1);
                 Send(aMsg);
             }
@@ -1855,7 +1854,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleLivestreamDucatsRequest(CSocketsMessage _rMsg)
         {
-            if (_rMsg.GetUserType() == 464)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.REQUEST_LIVESTREAM_DUCATS)
             {
                 DataBuffer pBuf = _rMsg.GetPDataBuf();
                 pBuf.Rewind();
@@ -1869,11 +1868,11 @@ namespace ChessFrameWork.SSubFrmwrk
                 bool bAllowToWatch = false;
 
                 UserDataMessage aMsg = new UserDataMessage(UserDataMsgType.ANSWER_LIVESTREAM_DUCATS);
-                DataBuffer Q = aMsg.GetPDataBuf();
+                DataBuffer pReplyBuf = aMsg.GetPDataBuf();
 
-                Q.WriteBool(bAllowToWatch);
-                Q.WriteString(strURL);
-                Q.WriteInt(nDucats);
+                pReplyBuf.WriteBool(bAllowToWatch);
+                pReplyBuf.WriteString(strURL);
+                pReplyBuf.WriteInt(nDucats);
                 aMsg.Address(GetNId(), 1);
                 Send(aMsg);
             }
@@ -1881,7 +1880,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleLivestreamDucatsAnswer(CSocketsMessage _rMsg)
         {
-            if (_rMsg.GetUserType() == 466)
+            if (_rMsg.GetUserType() == (short)UserDataMsgType.LIVESTREAM_DUCATS_RESULT)
             {
                 DataBuffer pBuf = _rMsg.GetPDataBuf();
                 pBuf.Rewind();
@@ -1931,7 +1930,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void RemoveGame(ClientGameItem _pGame)
         {
-            int num = m_Games.RemoveAll((ClientGameItem pItm) => { return pItm.Id == _pGame.Id; });
+            m_Games.RemoveAll((ClientGameItem pItm) => { return pItm.Id == _pGame.Id; });
             GamesChangedDelegates?.Invoke(this);
         }
 
@@ -1943,15 +1942,12 @@ namespace ChessFrameWork.SSubFrmwrk
                 if (m_Challenges[i].eType != 1)
                 {
                     int eType = m_Challenges[i].eType;
-                    int num = 7;
-                    if (eType != num)
+                    if (eType != CHListItemType.OutgoingChall)
                     {
-                        eType = m_Challenges[i].eType;
-                        num = 0;
                         // Items of type 1, 7 and 0 are always kept. Any other type is removed when
                         // it no longer passes IsChallengeAcceptable. The i-- balances the i++
                         // below, so the item that slides into the freed slot is checked too.
-                        if (eType != num && !IsChallengeAcceptable(m_Challenges[i]))
+                        if (eType != CHListItemType.Challenged && !IsChallengeAcceptable(m_Challenges[i]))
                         {
                             m_Challenges.RemoveAt(i);
                             i--;
@@ -1999,32 +1995,26 @@ namespace ChessFrameWork.SSubFrmwrk
             Logger.Debug("ChessLobbyManager", $"Sending New Challenge");
 
             int nChallengerId = _chllng.ChallengerId;
-            int nChalleengedId = _chllng.ToBeChallengedId;
+            int nChallengedId = _chllng.ToBeChallengedId;
             // The lookup uses the challenger id as the caller supplied it. A challenge to the same
             // receiver that is already listed is replaced in place instead of being added a second
             // time.
-            int nPos = FindChallengeIndex(nChallengerId, nChalleengedId);
-            int nPosCpy = nPos;
+            int nPos = FindChallengeIndex(nChallengerId, nChallengedId);
 
-            ChallengeItem pItemWrk = _cllngCpy;
-            EloRating kk = LocalRating;
-            pItemWrk.SetEloRating(kk);
+            _cllngCpy.SetEloRating(LocalRating);
 
             // The formula is cloned so that PrepareFor changes only the copy attached to this
             // challenge, not the player's stored formula.
             ChallengeFormula aHF = HumanFormula.Clone();
 
-            ChallengeFormula cppform = aHF;
-
-            if (cppform.Activated)
+            if (aHF.Activated)
             {
-                cppform.PrepareFor(_cllngCpy, LocalRating);
+                aHF.PrepareFor(_cllngCpy, LocalRating);
 
-                _cllngCpy.SetFormula(cppform);
+                _cllngCpy.SetFormula(aHF);
             }
 
-            PlayerItem po = base.LocalPlayer;
-            LocalChessPlayerItem pLocalPlayer = po as LocalChessPlayerItem;
+            LocalChessPlayerItem pLocalPlayer = base.LocalPlayer as LocalChessPlayerItem;
 
             // The rating type follows the playing mode. Centaur players always get CENTAUR.
             // Computer players get the engine type for the group's game type. Everyone else gets
@@ -2038,45 +2028,32 @@ namespace ChessFrameWork.SSubFrmwrk
                 ServerPlayingMode pMode = pLocalPlayer.m_aPlayingMode;
                 if (pMode.m_eMode == ServerPlayingModeType.SPM_COMPUTER_PLAYER)
                 {
-                    ChallengeItem mew = _cllngCpy;
-                    ClockParams mewParam = _cllngCpy.ClockParams;
-                    RatingType faidOfRating = mewParam.GetEngineRatingType(GetGameType());
-                    mew.SetRatingType(faidOfRating);
+                    _cllngCpy.SetRatingType(_cllngCpy.ClockParams.GetEngineRatingType(GetGameType()));
                 }
                 else
                 {
-                    ChallengeItem mew = _cllngCpy;
-                    ClockParams mewParam = _chllng.ClockParams;
-                    GameType bar = Group.m_eGameType;
-                    mew.SetRatingType(mewParam.GetHumanRatingType(bar));
+                    _cllngCpy.SetRatingType(_chllng.ClockParams.GetHumanRatingType(Group.m_eGameType));
                 }
             }
 
-            ChallengeItem plu = _cllngCpy;
-            int nGroupId = Group.m_nId;
-
-            plu.SetGroupId(nGroupId);
+            _cllngCpy.SetGroupId(Group.m_nId);
 
             // The sender id is always overwritten with our own network id before storing and
             // sending.
             _cllngCpy.ChallengerId = GetNId();
-            if (nPosCpy < 0)
+            if (nPos < 0)
             {
                 m_Challenges.Add(_cllngCpy);
             }
             else
             {
-                m_Challenges[nPosCpy] = _cllngCpy;
+                m_Challenges[nPos] = _cllngCpy;
             }
             ChallengesChangedDelegates?.Invoke(this);
 
-            ChallengeItem d = _cllngCpy;
-
-            int nIdReceiver = _cllngCpy.ToBeChallengedId;
-
             // The list is updated and listeners are told before the message goes out, so the UI
             // shows the challenge even if no answer arrives.
-            Send(d, nIdReceiver);
+            Send(_cllngCpy, _cllngCpy.ToBeChallengedId);
         }
 
         private bool AnswerMirrorChallenge(ChallengeItem _pItem)
@@ -2101,7 +2078,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         public LocalChessPlayerItem GetPLocalPlayer()
         {
-            return (object)base.LocalPlayer as LocalChessPlayerItem;
+            return base.LocalPlayer as LocalChessPlayerItem;
         }
 
         public void Send(UserDataMessage _rMsg)
@@ -2169,7 +2146,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
         public LocalChessPlayerItem GetChessLocalPlayerItem()
         {
-            return (object)base.LocalPlayer as LocalChessPlayerItem;
+            return base.LocalPlayer as LocalChessPlayerItem;
         }
 
         public override void CreateLocalPlayer()
@@ -2245,29 +2222,29 @@ namespace ChessFrameWork.SSubFrmwrk
                 // publish it only if the field still holds the value that was read. If another
                 // thread changed it in between, retry with the new value, so no subscription is
                 // lost.
-                ChessLobbyEventHandler chessLobbyEventHandler = ChallengesChangedDelegates;
-                ChessLobbyEventHandler chessLobbyEventHandler2;
+                ChessLobbyEventHandler current = ChallengesChangedDelegates;
+                ChessLobbyEventHandler expected;
                 do
                 {
-                    chessLobbyEventHandler2 = chessLobbyEventHandler;
-                    ChessLobbyEventHandler value2 = (ChessLobbyEventHandler)Delegate.Combine(chessLobbyEventHandler2, value);
-                    chessLobbyEventHandler = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref ChallengesChangedDelegates, value2, chessLobbyEventHandler2);
+                    expected = current;
+                    ChessLobbyEventHandler updated = (ChessLobbyEventHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref ChallengesChangedDelegates, updated, expected);
                 }
-                while (chessLobbyEventHandler != chessLobbyEventHandler2);
+                while (current != expected);
             }
             remove
             {
                 // Remove uses the same compare-and-swap retry loop as add. Delegate.Remove returns
                 // null when the last handler goes, and the ?.Invoke calls allow for that.
-                ChessLobbyEventHandler chessLobbyEventHandler = ChallengesChangedDelegates;
-                ChessLobbyEventHandler chessLobbyEventHandler2;
+                ChessLobbyEventHandler current = ChallengesChangedDelegates;
+                ChessLobbyEventHandler expected;
                 do
                 {
-                    chessLobbyEventHandler2 = chessLobbyEventHandler;
-                    ChessLobbyEventHandler value2 = (ChessLobbyEventHandler)Delegate.Remove(chessLobbyEventHandler2, value);
-                    chessLobbyEventHandler = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref ChallengesChangedDelegates, value2, chessLobbyEventHandler2);
+                    expected = current;
+                    ChessLobbyEventHandler updated = (ChessLobbyEventHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref ChallengesChangedDelegates, updated, expected);
                 }
-                while (chessLobbyEventHandler != chessLobbyEventHandler2);
+                while (current != expected);
             }
         }
 
@@ -2287,81 +2264,81 @@ namespace ChessFrameWork.SSubFrmwrk
         {
             add
             {
-                ChessLobbyEventHandler chessLobbyEventHandler = GamesChangedDelegates;
-                ChessLobbyEventHandler chessLobbyEventHandler2;
+                ChessLobbyEventHandler current = GamesChangedDelegates;
+                ChessLobbyEventHandler expected;
                 do
                 {
-                    chessLobbyEventHandler2 = chessLobbyEventHandler;
-                    ChessLobbyEventHandler value2 = (ChessLobbyEventHandler)Delegate.Combine(chessLobbyEventHandler2, value);
-                    chessLobbyEventHandler = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref GamesChangedDelegates, value2, chessLobbyEventHandler2);
+                    expected = current;
+                    ChessLobbyEventHandler updated = (ChessLobbyEventHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref GamesChangedDelegates, updated, expected);
                 }
-                while (chessLobbyEventHandler != chessLobbyEventHandler2);
+                while (current != expected);
             }
             remove
             {
-                ChessLobbyEventHandler chessLobbyEventHandler = GamesChangedDelegates;
-                ChessLobbyEventHandler chessLobbyEventHandler2;
+                ChessLobbyEventHandler current = GamesChangedDelegates;
+                ChessLobbyEventHandler expected;
                 do
                 {
-                    chessLobbyEventHandler2 = chessLobbyEventHandler;
-                    ChessLobbyEventHandler value2 = (ChessLobbyEventHandler)Delegate.Remove(chessLobbyEventHandler2, value);
-                    chessLobbyEventHandler = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref GamesChangedDelegates, value2, chessLobbyEventHandler2);
+                    expected = current;
+                    ChessLobbyEventHandler updated = (ChessLobbyEventHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<ChessLobbyEventHandler>(ref GamesChangedDelegates, updated, expected);
                 }
-                while (chessLobbyEventHandler != chessLobbyEventHandler2);
+                while (current != expected);
             }
         }
         public event ChatHandler OnChat
         {
             add
             {
-                ChatHandler chatHandler = ChatDelegates;
-                ChatHandler chatHandler2;
+                ChatHandler current = ChatDelegates;
+                ChatHandler expected;
                 do
                 {
-                    chatHandler2 = chatHandler;
-                    ChatHandler value2 = (ChatHandler)Delegate.Combine(chatHandler2, value);
-                    chatHandler = Interlocked.CompareExchange<ChatHandler>(ref ChatDelegates, value2, chatHandler2);
+                    expected = current;
+                    ChatHandler updated = (ChatHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<ChatHandler>(ref ChatDelegates, updated, expected);
                 }
-                while (chatHandler != chatHandler2);
+                while (current != expected);
             }
             remove
             {
-                ChatHandler chatHandler = ChatDelegates;
-                ChatHandler chatHandler2;
+                ChatHandler current = ChatDelegates;
+                ChatHandler expected;
                 do
                 {
-                    chatHandler2 = chatHandler;
-                    ChatHandler value2 = (ChatHandler)Delegate.Remove(chatHandler2, value);
-                    chatHandler = Interlocked.CompareExchange<ChatHandler>(ref ChatDelegates, value2, chatHandler2);
+                    expected = current;
+                    ChatHandler updated = (ChatHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<ChatHandler>(ref ChatDelegates, updated, expected);
                 }
-                while (chatHandler != chatHandler2);
+                while (current != expected);
             }
         }
         public event FollowedGameHandler OnFollowedGame
         {
             add
             {
-                FollowedGameHandler followedGameHandler = GameFollowedDelegates;
-                FollowedGameHandler followedGameHandler2;
+                FollowedGameHandler current = GameFollowedDelegates;
+                FollowedGameHandler expected;
                 do
                 {
-                    followedGameHandler2 = followedGameHandler;
-                    FollowedGameHandler value2 = (FollowedGameHandler)Delegate.Combine(followedGameHandler2, value);
-                    followedGameHandler = Interlocked.CompareExchange<FollowedGameHandler>(ref GameFollowedDelegates, value2, followedGameHandler2);
+                    expected = current;
+                    FollowedGameHandler updated = (FollowedGameHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<FollowedGameHandler>(ref GameFollowedDelegates, updated, expected);
                 }
-                while (followedGameHandler != followedGameHandler2);
+                while (current != expected);
             }
             remove
             {
-                FollowedGameHandler followedGameHandler = GameFollowedDelegates;
-                FollowedGameHandler followedGameHandler2;
+                FollowedGameHandler current = GameFollowedDelegates;
+                FollowedGameHandler expected;
                 do
                 {
-                    followedGameHandler2 = followedGameHandler;
-                    FollowedGameHandler value2 = (FollowedGameHandler)Delegate.Remove(followedGameHandler2, value);
-                    followedGameHandler = Interlocked.CompareExchange<FollowedGameHandler>(ref GameFollowedDelegates, value2, followedGameHandler2);
+                    expected = current;
+                    FollowedGameHandler updated = (FollowedGameHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<FollowedGameHandler>(ref GameFollowedDelegates, updated, expected);
                 }
-                while (followedGameHandler != followedGameHandler2);
+                while (current != expected);
             }
         }
 
@@ -2391,27 +2368,27 @@ namespace ChessFrameWork.SSubFrmwrk
         {
             add
             {
-                EventHandler<EloChangeArgs> eventHandler = EloChangedDelegates;
-                EventHandler<EloChangeArgs> eventHandler2;
+                EventHandler<EloChangeArgs> current = EloChangedDelegates;
+                EventHandler<EloChangeArgs> expected;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler<EloChangeArgs> value2 = (EventHandler<EloChangeArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<EloChangeArgs>>(ref EloChangedDelegates, value2, eventHandler2);
+                    expected = current;
+                    EventHandler<EloChangeArgs> updated = (EventHandler<EloChangeArgs>)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler<EloChangeArgs>>(ref EloChangedDelegates, updated, expected);
                 }
-                while (eventHandler != eventHandler2);
+                while (current != expected);
             }
             remove
             {
-                EventHandler<EloChangeArgs> eventHandler = EloChangedDelegates;
-                EventHandler<EloChangeArgs> eventHandler2;
+                EventHandler<EloChangeArgs> current = EloChangedDelegates;
+                EventHandler<EloChangeArgs> expected;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler<EloChangeArgs> value2 = (EventHandler<EloChangeArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<EloChangeArgs>>(ref EloChangedDelegates, value2, eventHandler2);
+                    expected = current;
+                    EventHandler<EloChangeArgs> updated = (EventHandler<EloChangeArgs>)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler<EloChangeArgs>>(ref EloChangedDelegates, updated, expected);
                 }
-                while (eventHandler != eventHandler2);
+                while (current != expected);
             }
         }
 
