@@ -63,7 +63,7 @@ namespace FrameWork.SSubFrmwrk
 			}
 			// Makes both the first fire and the repeat equal the timeout, so the callback repeats
 			// until the timer is disposed. An id reply handled meanwhile has already stopped the timer.
-			this.m_pIdTimer?.Change(TimeSpan.FromSeconds(this.m_nIdTimeout), TimeSpan.FromSeconds(this.m_nIdTimeout));
+			this.m_pIdTimer?.Change(TimeSpan.FromSeconds((double)this.m_nIdTimeout), TimeSpan.FromSeconds((double)this.m_nIdTimeout));
 		}
 
 		public override void ConnectHdl(object sender, ConnectArgs e)
@@ -226,7 +226,7 @@ namespace FrameWork.SSubFrmwrk
 			this.StopIdTimer();
 			// Repeats every nSeconds; for 15 the callback fires at 15 s, 30 s and so on until
 			// disposed.
-			this.m_pIdTimer = new Timer(this.ReceiveIdTimeoutHdl, null, TimeSpan.FromSeconds(nSeconds), TimeSpan.FromSeconds(nSeconds));
+			this.m_pIdTimer = new Timer(this.ReceiveIdTimeoutHdl, null, TimeSpan.FromSeconds((double)((float)nSeconds)), TimeSpan.FromSeconds((double)((float)nSeconds)));
 		}
 
 		public void LogOff()
