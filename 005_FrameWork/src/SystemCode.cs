@@ -85,7 +85,7 @@ namespace FrameWork
                 {
                 MediaServerUrl aElem = new MediaServerUrl();
 
-                bool bLoaded = aElem.ReadFromDataBuffer(rBuf);
+                aElem.ReadFromDataBuffer(rBuf);
                 m_vecMediaServerUrl.Add(aElem);
                 }
 
@@ -489,7 +489,7 @@ namespace FrameWork
      if (ISFLAG((int)CLIENTTYPE.OTHER))
       {
       // The read passes a maximum length of 64 + 1.
-      bool loaded = rDataBuf.ReadString(ref m_strOther, 64 + 1);
+      rDataBuf.ReadString(ref m_strOther, 64 + 1);
       }
 
      return (true);
