@@ -364,9 +364,9 @@ namespace FrameWork
         /// SETFLAG sets or clears every bit in the mask n at once, so passing a combined mask
         /// clears a whole group.
         /// </summary>
-        protected void SETFLAG(int n, bool boo)
+        protected void SETFLAG(int n, bool bSet)
             {
-            if (boo)
+            if (bSet)
                 m_nFlags = (m_nFlags | n);
             else
                 m_nFlags = (m_nFlags & ~n);
@@ -385,9 +385,9 @@ namespace FrameWork
    protected short m_sFlags;
    public shortFlags()
    {}
-   protected void SETFLAG(short n, bool boo)
+   protected void SETFLAG(short n, bool bSet)
    {
-    if (boo) m_sFlags |= n;
+    if (bSet) m_sFlags |= n;
     else m_sFlags &= ((short)~n);
    }
   }
