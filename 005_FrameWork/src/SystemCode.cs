@@ -914,9 +914,9 @@ namespace FrameWork
         /// spaces. Value is the text between the first quote and the next quote. A line with no
         /// closing quote adds nothing. Later files and lines overwrite earlier keys.
         /// </summary>
-        private static void Parse(string am)
+        private static void Parse(string strLine)
         {
-            int n = am.IndexOf('"');
+            int n = strLine.IndexOf('"');
 
             if (n > -1)
             {
@@ -925,24 +925,24 @@ namespace FrameWork
                 List<byte> vBytes = new List<byte>();
 
 
-                for (int i = 0; i < am.Length; ++i)
+                for (int i = 0; i < strLine.Length; ++i)
                 {
-                    if (am[i] == ',')
+                    if (strLine[i] == ',')
                         break;
-                    if (am[i] == '\t')
+                    if (strLine[i] == '\t')
                         break;
-                    strbKey.Append((""+am[i]).ToUpper());
+                    strbKey.Append((""+strLine[i]).ToUpper());
                 }
 
-                for (int i = n + 1; i < am.Length; ++i)
+                for (int i = n + 1; i < strLine.Length; ++i)
                 {
-                    if (am[i] == '"')
+                    if (strLine[i] == '"')
                     {
                         aDictE[strbKey.ToString()] = strbValue.ToString();
                         break;
                     }
-                    strbValue.Append((am[i]));
-                    vBytes.Add((byte)am[i]);
+                    strbValue.Append((strLine[i]));
+                    vBytes.Add((byte)strLine[i]);
                 }
             }
         }
@@ -966,16 +966,16 @@ namespace FrameWork
     public static void ReadFile(string strFile)
         {
 
-        string pathd = Environment.CurrentDirectory;
+        string strCurDir = Environment.CurrentDirectory;
         // The path is built with backslashes under the current directory; the file is read only
         // when that path exists.
-        string pathe = "\\" + strDir + "\\"+strFile;
-        string stre = pathd+pathe;
-        if (File.Exists(stre))
+        string strRelPath = "\\" + strDir + "\\"+strFile;
+        string strPath = strCurDir+strRelPath;
+        if (File.Exists(strPath))
             {
                 
-            var sda = File.ReadAllLines(stre);
-            foreach(string strl in sda)
+            var aLines = File.ReadAllLines(strPath);
+            foreach(string strl in aLines)
                 {
                 Parse(strl);
                 }
@@ -985,12 +985,12 @@ namespace FrameWork
     /// Lookup is exact-case. Keys are stored upper-cased, so Messages passes upper-case text. An
     /// unknown key returns the input unchanged.
     /// </summary>
-    public static string TildLessMess(string am)
+    public static string TildLessMess(string strMsg)
         {
         Init();
-        if (aDictE.ContainsKey(am))
-            return (aDictE[am]);
-        return (am);
+        if (aDictE.ContainsKey(strMsg))
+            return (aDictE[strMsg]);
+        return (strMsg);
         }
     }
 }
@@ -998,19 +998,19 @@ namespace FrameWork
 {
     public static class Messages
     {
-        public static String TildLessMess(string am)
+        public static String TildLessMess(string strMsg)
         {
             // The input is upper-cased before lookup, and every '@' and '%' is removed from the
             // result, including from text that was not found.
-            return (Language.TildLessMess(am.ToUpper())
+            return (Language.TildLessMess(strMsg.ToUpper())
                 .Replace("@", "")
                 .Replace("%", ""));
         }
-        public static string Mess(string am)
+        public static string Mess(string strMsg)
         {
-            if (am == null)
-                return (am);
-            return (TildLessMess(am));
+            if (strMsg == null)
+                return (strMsg);
+            return (TildLessMess(strMsg));
         }
 
     }
