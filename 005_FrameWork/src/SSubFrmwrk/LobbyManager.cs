@@ -412,9 +412,9 @@ namespace FrameWork.SSubFrmwrk
             return m_bIsGuest;
         }
 
-        public virtual void LogIntoChat(string _strSender)
+        public virtual void LogIntoChat(string _strText)
         {
-            Logger.Debug("LobbyManager", $"LogIntoChat {_strSender}", null);
+            Logger.Debug("LobbyManager", $"LogIntoChat {_strText}", null);
         }
 
         public virtual bool Logon()
