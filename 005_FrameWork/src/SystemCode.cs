@@ -326,7 +326,7 @@ namespace FrameWork
                     m_vecPoints.Add(nPoint);
                 }
             }
-            int size = rBuf.ReadInt();
+            rBuf.ReadInt();
             rBuf.BeginSizedRead();
             rBuf.EndSizedRead();
             return (true);
