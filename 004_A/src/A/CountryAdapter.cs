@@ -8,7 +8,7 @@ namespace A
 		internal class FlagItemView : Android.Widget.FrameLayout
 		{
 			[ VellaZa.MonoDroid.Utils.View( Android.Resource.Id.Text1) ]
-			private Android.Widget.TextView btnText;
+			private Android.Widget.TextView txtCountry;
 			private Android.Text.SpannableStringBuilder msgText = new Android.Text.SpannableStringBuilder();
 
 			public FlagItemView ( Android.Content.Context context, int inflateResId) : base (context)
@@ -34,19 +34,19 @@ namespace A
 				msgText.Clear();
 				VellaZa.MonoDroid.FlagUtil.AddFlagToSpannable( Context, msgText, _code, _big);
 				msgText.Append( ' ').Append( _str);
-				btnText.SetText( msgText, Android.Widget.TextView.BufferType.Spannable);
+				txtCountry.SetText( msgText, Android.Widget.TextView.BufferType.Spannable);
 			}
 
 			public bool IsChecked
 			{
 				get
 				{
-					var chk = btnText as Android.Widget.CheckedTextView;
+					var chk = txtCountry as Android.Widget.CheckedTextView;
 					return chk != null ? chk.Checked : false;
 				}
 				set
 				{
-					var chk = btnText as Android.Widget.CheckedTextView;
+					var chk = txtCountry as Android.Widget.CheckedTextView;
 					if ( chk != null)
 							chk.Checked = value;
 				}
