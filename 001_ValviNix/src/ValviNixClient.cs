@@ -305,7 +305,6 @@ namespace ValviNix
 
         static T HttpReceiveResponse<T>(HttpWebResponse http_rsp) where T : IGenericResult
         {
-            var httpCode = http_rsp.StatusCode;
             using (var httpStream = http_rsp.GetResponseStream())
             {
                 using (var mem = new MemoryStream())
