@@ -451,8 +451,8 @@ namespace ValviNix
 
         internal static string BuildRequestUrl(object obj)
         {
-            var format = FormatParamIteratively(obj);
-            return string.Format(StringTable.Get(386), CBAccountServer, HttpBuildQuery(format));
+            var parameters = FormatParamIteratively(obj);
+            return string.Format(StringTable.Get(386), CBAccountServer, HttpBuildQuery(parameters));
         }
     }
 
