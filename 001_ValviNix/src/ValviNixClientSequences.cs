@@ -741,7 +741,7 @@ namespace ValviNix
             // The current user record is read first so SetUserRequest sends it back whole with
             // only Lang changed.
             GetUserResult guRes = await authClient.ExecuteAsync<GetUserResult> (new GetUserRequest(_user, _token));
-            SetUserResult suRes =  await authClient.ExecuteAsync<SetUserResult>
+            await authClient.ExecuteAsync<SetUserResult>
                 (
                     new SetUserRequest(_token, guRes)
                     {
