@@ -406,18 +406,18 @@ LIMIT {0}";
 		private void InsertPositions(int _idRes, CBGame _gm)		    
 		{
 			int move = 0;
-			var ba = new ChessPosition(_gm.Moves.GetStartPosition().Position);
+			var pos = new ChessPosition(_gm.Moves.GetStartPosition().Position);
 			var branch = _gm.Moves.MainLine;
 			int maxMoves = this.m_cfg.PositionIndex.MaxMoves;
 			ushort ecoSub6 = 0;
 			int discr = 0;
 			if (EcoClass.Instance.Classify(_gm, out ecoSub6, out discr))
 			    maxMoves = discr+ this.m_cfg.PositionIndex.EcoPlus;
-			foreach (var _mc in branch)
+			foreach (var mv in branch)
 			{
-				ba.Execute(_mc);
+				pos.Execute(mv);
 				move++;
-				int idPos = GetOrCreatePosition(ba);
+				int idPos = GetOrCreatePosition(pos);
 				m_cnnSync.Insert(new DBGamesPosition
 				{
 					GameId = _idRes,
