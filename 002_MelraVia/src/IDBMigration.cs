@@ -141,9 +141,7 @@ namespace MelraVia
             using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(m_cmd))
             using (StreamReader reader = new StreamReader(stream))
             {
-                string result = reader.ReadToEnd();
-
-                _cnn.ExecuteEx(result);
+                _cnn.ExecuteEx(reader.ReadToEnd());
             }
         }
     }
