@@ -710,7 +710,7 @@ LIMIT {0}";
         const string DELETE_OVERFLOW = @"DELETE FROM items WHERE LastUsage <= (SELECT O.LastUsage FROM items AS O ORDER BY O.LastUsage DESC LIMIT 1 OFFSET ?)";
 		/// <summary>
 		/// All three flags set, or none set, means no result restriction, and null is returned. The
-		/// stored results are 2 for a win, 1 for a draw and 0 for a loss.
+		/// stored results are WHITE_WINS for a win, DRAW for a draw and BLACK_WINS for a loss.
 		/// </summary>
 		private ICond ResFilterExpr(QueryGeneratorState _stt,bool win, bool draw, bool loses)
 		{
@@ -718,15 +718,15 @@ LIMIT {0}";
 			{
 				ICond e=null;
 				if (win)
-					e = new EqCond(GAME_RESULT, 2);
+					e = new EqCond(GAME_RESULT, (int)GameResult.WHITE_WINS);
 				if (loses)
 				{
-				    var cLoss = new EqCond(GAME_RESULT, 0);
+				    var cLoss = new EqCond(GAME_RESULT, (int)GameResult.BLACK_WINS);
 				    e = e == null ? cLoss : ORCond.Create(e, cLoss);
 				}
 				if (draw)
 				{
-				    var cDraw = new EqCond(GAME_RESULT, 1);
+				    var cDraw = new EqCond(GAME_RESULT, (int)GameResult.DRAW);
                     e = e == null ? cDraw : ORCond.Create(e, cDraw);
 				}
 				return e;
