@@ -305,7 +305,6 @@ namespace ValviNix
 
         static T HttpReceiveResponse<T>(HttpWebResponse http_rsp) where T : IGenericResult
         {
-            var httpCode = http_rsp.StatusCode;
             using (var httpStream = http_rsp.GetResponseStream())
             {
                 using (var mem = new MemoryStream())
@@ -452,8 +451,8 @@ namespace ValviNix
 
         internal static string BuildRequestUrl(object obj)
         {
-            var format = FormatParamIteratively(obj);
-            return string.Format(StringTable.Get(386), CBAccountServer, HttpBuildQuery(format));
+            var parameters = FormatParamIteratively(obj);
+            return string.Format(StringTable.Get(386), CBAccountServer, HttpBuildQuery(parameters));
         }
     }
 
