@@ -3,7 +3,7 @@ using FrameWork;
 namespace ChessFrameWork
 {
 	/// <summary>
-	/// The pieces on the 64 squares, indexed by square number (see Chess.I) or by column and row.
+	/// The pieces on the 64 squares, indexed by square number (see Chess.SquareIndex) or by column and row.
 	/// </summary>
 	public class Board
 	{

@@ -12,7 +12,7 @@ namespace ChessFrameWork
 	}
 
 	/// <summary>
-	/// A board square by its number (see Chess.I).
+	/// A board square by its number (see Chess.SquareIndex).
 	/// </summary>
 	public struct Square
 	{

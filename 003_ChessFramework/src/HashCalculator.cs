@@ -1,7 +1,7 @@
 namespace ChessFrameWork
 {
 	/// <summary>
-	/// Keys of positions given as 64 piece bytes, a square each (see Chess.I), each below 16.
+	/// Keys of positions given as 64 piece bytes, a square each (see Chess.SquareIndex), each below 16.
 	/// </summary>
 	public static class HashCalculator
 	{
