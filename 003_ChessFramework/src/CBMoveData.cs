@@ -33,7 +33,7 @@ namespace ChessFrameWork
 				// An annotation time replaces the nCentiSecs argument.
 				this.m_nCentiSecs = new CBTime((int)timeTicks).GetTimeIn100th();
 			}
-			// Bit 128 of the entry type marks the move as overwriting; other bits are ignored
+			// The MET_OVERWRITE_MAIN bit of the entry type marks the move as overwriting; other bits are ignored
 			// here.
 			if ((nMoveEnterType & (int)MoveEnterType.MET_OVERWRITE_MAIN) > 0)
 			{

@@ -3,7 +3,7 @@ using FrameWork;
 namespace ChessFrameWork
 {
 	/// <summary>
-	/// Player evaluation message with a name and short counters, sent with message type 402.
+	/// Player evaluation message with a name and short counters, sent with message type PLAYEREVALUATION.
 	/// </summary>
 	public class PlayerEvaluation : SocketMessageable
 	{

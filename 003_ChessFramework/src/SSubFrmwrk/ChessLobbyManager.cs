@@ -1089,8 +1089,8 @@ namespace ChessFrameWork.SSubFrmwrk
                 if( !AnswerMirrorChallenge( _pItem ) )
                 {
                     bool doSend = true;
-                    // An acceptable challenge is stored with status 0. Any other challenge is
-                    // answered at once with status 3, so the sender is not left waiting.
+                    // An acceptable challenge is stored as Challenged. Any other challenge is
+                    // answered at once as ChallengeRefused, so the sender is not left waiting.
                     if( IsChallengeAcceptable( _pItem ) )
                     {
                         _pItem.SetStatus( CHListItemType.Challenged );
@@ -1173,7 +1173,7 @@ namespace ChessFrameWork.SSubFrmwrk
                     // Guests never list a rated seek, even if the formula would allow it.
                     if (!(IsGuest() && _pItem.GetRated()))
                     {
-                        // Status 6 marks a listed seek. The sender is also shown as seeking in the
+                        // ChallengeOffer marks a listed seek. The sender is also shown as seeking in the
                         // player list.
                         _pItem.SetStatus(CHListItemType.ChallengeOffer);
 
@@ -1502,7 +1502,7 @@ namespace ChessFrameWork.SSubFrmwrk
                         }
                     }
                 }
-                // Each new group list resets the human formula with command 65, keeping the
+                // Each new group list resets the human formula with COMMAND_STRENGTH, keeping the
                 // current strength type and our rating. It is then sent and the challenges are
                 // filtered.
                 HumanFormula.SetByCommandId(ChallengeFormula.COMMAND_STRENGTH, (int)HumanFormula.m_eStrengthType, LocalRating);
@@ -1944,7 +1944,7 @@ namespace ChessFrameWork.SSubFrmwrk
                     int eType = m_Challenges[i].eType;
                     if (eType != CHListItemType.OutgoingChall)
                     {
-                        // Items of type 1, 7 and 0 are always kept. Any other type is removed when
+                        // Items of type 1, OutgoingChall and Challenged are always kept. Any other type is removed when
                         // it no longer passes IsChallengeAcceptable. The i-- balances the i++
                         // below, so the item that slides into the freed slot is checked too.
                         if (eType != CHListItemType.Challenged && !IsChallengeAcceptable(m_Challenges[i]))
