@@ -123,7 +123,7 @@ namespace ChessFrameWork
 
 				MoveRecord smr = new MoveRecord(lastMove);
 				
-				GameAction act = new GameAction(new CBMoveData(move,m_gd.MoveNo-1,hundreds,m_idGame,128));
+				GameAction act = new GameAction(new CBMoveData(move,m_gd.MoveNo-1,hundreds,m_idGame,(int)MoveEnterType.MET_OVERWRITE_MAIN));
 				SessionAction sa = new SessionAction(m_idGame,act,smr);
                 sa.m_nId = -1;
 				// The local move's annotation keeps the raw milliseconds while the message carries
