@@ -749,7 +749,7 @@ namespace ChessFrameWork.SSubFrmwrk
                         RemoveWithdrawnChallenge(pItem);
                         break;
                     }
-                case 3:
+                case CHListItemType.ChallengeRefused:
                     {
                         MarkChallengeDeclined(pItem);
                         break;
