@@ -1889,10 +1889,10 @@ namespace ChessFrameWork.SSubFrmwrk
 
                 // The alert shows the ducat amount only when the server allowed the request.
                 bool bAllowed = pBuf.ReadBool();
-                int nDu = pBuf.ReadInt();
+                int nDucats = pBuf.ReadInt();
                 if (bAllowed)
                 {
-                    m_alertListener.Alert(Messages.Mess("E30_MSG_FOLLOW_STADIUM_ASK1") + " " + nDu + " " + Messages.Mess("E30_MSG_FOLLOW_STADIUM_ASK2"));
+                    m_alertListener.Alert(Messages.Mess("E30_MSG_FOLLOW_STADIUM_ASK1") + " " + nDucats + " " + Messages.Mess("E30_MSG_FOLLOW_STADIUM_ASK2"));
                 }
                 else
                 {
