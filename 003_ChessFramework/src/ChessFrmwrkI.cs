@@ -125,7 +125,7 @@ namespace ChessFrameWork
   /// <summary>
   /// Values are capability indices passed to IChessBook.Can, not bit flags.
   /// </summary>
-  public enum BookCapabilty
+  public enum BookCapability
   {
     GamesCount  = 0,
     LastPlaid   = 1,
@@ -139,7 +139,7 @@ namespace ChessFrameWork
   {
     BookResult Lookup(ChessPosition _pos);
     void Close();
-    bool Can(BookCapabilty _cap);
+    bool Can(BookCapability _cap);
   }
   public interface IAsyncChessBook : IChessBook, IDisposable
   {
