@@ -7,7 +7,7 @@ namespace ChessFrameWork
     /// <summary>
     ///     Async extension methods for <see cref="IAsyncSearchableChessDatabase" />
     /// </summary>
-    public static class AsyncSearchableChessDatabaseExtentions
+    public static class AsyncSearchableChessDatabaseExtensions
     {
         /// <summary>
         ///     Async searh in database
