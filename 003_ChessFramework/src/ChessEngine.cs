@@ -494,7 +494,7 @@ namespace ChessFrameWork {
             get { return boolCalculating; }
         }
 
-        public bool Quited {
+        public bool Quitted {
             get { return boolStopped; }
         }
 

@@ -298,7 +298,7 @@ namespace ChessFrameWork
     void Prepare();
     Boolean Prepared { get; }
     Boolean Calculating { get; }
-    Boolean Quited { get; }
+    Boolean Quitted { get; }
     void Stop();
 
     /// <summary>
