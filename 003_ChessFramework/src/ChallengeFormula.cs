@@ -207,31 +207,31 @@ namespace ChessFrameWork
                     // Choices 0 to 5 follow the presets in order. Any other value keeps the
                     // existing time ranges but still stores the cast clock type.
                     switch (nChoice) {
-                        case 0:
+                        case (int)FormulaClockType.BULLET:
                             FastConnectionsOnly = true;
                             // Presets are cloned so that later changes to this formula's ranges
                             // cannot alter the shared predefined ranges.
                             Set_TotalTime_Range(PredefinedClockRanges.BULLET_TIME.Clone());
                             Set_Increment_Range(PredefinedClockRanges.BULLET_INC.Clone());
                             break;
-                        case 1:
+                        case (int)FormulaClockType.FASTBLITZ:
                             FastConnectionsOnly = true;
                             Set_TotalTime_Range(PredefinedClockRanges.FAST_BLITZ_TIME.Clone());
                             Set_Increment_Range(PredefinedClockRanges.FAST_BLITZ_INC.Clone());
                             break;
-                        case 2:
+                        case (int)FormulaClockType.BLITZ:
                             Set_TotalTime_Range(PredefinedClockRanges.BLITZ_TIME.Clone());
                             Set_Increment_Range(PredefinedClockRanges.BLITZ_INC.Clone());
                             break;
-                        case 3:
+                        case (int)FormulaClockType.BLITZINCREMENT:
                             Set_TotalTime_Range(PredefinedClockRanges.BLITZ_INC_TIME.Clone());
                             Set_Increment_Range(PredefinedClockRanges.BLITZ_INC_INC.Clone());
                             break;
-                        case 4:
+                        case (int)FormulaClockType.SLOW:
                             Set_TotalTime_Range(PredefinedClockRanges.SLOW_TIME.Clone());
                             Set_Increment_Range(PredefinedClockRanges.SLOW_INC.Clone());
                             break;
-                        case 5:
+                        case (int)FormulaClockType.ANYCLOCK:
                             Set_TotalTime_Range(new FrameWork.Range(1, 120));
                             Set_Increment_Range(new FrameWork.Range(0, 60));
                             break;
