@@ -507,7 +507,7 @@ namespace ChessFrameWork {
         }
 
         public void RemoveListener(IChessEngineListener _lstnr) {
-            bool removed = listeners.Remove(_lstnr);
+            listeners.Remove(_lstnr);
         }
 
         private void OnErrorLoop(IChessEngineListener l) {

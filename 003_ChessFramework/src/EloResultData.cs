@@ -136,7 +136,7 @@ namespace ChessFrameWork {
                             if (m_apResults[j] == null) {
                                 m_apResults[j] = new EloResultItem();
                             }
-                            bool rd = m_apResults[j].ReadFromDataBuffer(_pDataBuf);
+                            m_apResults[j].ReadFromDataBuffer(_pDataBuf);
                             j++;
                         }
                         m_nNumResults = j;

@@ -1837,7 +1837,7 @@ namespace ChessFrameWork.SSubFrmwrk
                 string strURL = "";
                 // The URL is read with an upper limit of 1000. The reply echoes it together with
                 // our UID, and the answer always refuses viewing.
-                bool rr = pBuf.ReadString(ref strURL, 1000);
+                pBuf.ReadString(ref strURL, 1000);
 
                 bool bAllowToWatch = false;
                 UserDataMessage aMsg = new UserDataMessage(UserDataMsgType.MEDIAPLAYERSTATUS);
@@ -1861,7 +1861,7 @@ namespace ChessFrameWork.SSubFrmwrk
                 int nDucats = pBuf.ReadInt();
                 int nNew = pBuf.ReadInt();
                 string strURL = "";
-                bool rr = pBuf.ReadString(ref strURL, 1000);
+                pBuf.ReadString(ref strURL, 1000);
 
                 // The answer always refuses. It echoes the URL and the ducats amount that was
                 // offered.
@@ -1885,7 +1885,7 @@ namespace ChessFrameWork.SSubFrmwrk
                 DataBuffer pBuf = _rMsg.GetPDataBuf();
                 pBuf.Rewind();
                 string strURL = "";
-                bool rr = pBuf.ReadString(ref strURL, 1000);
+                pBuf.ReadString(ref strURL, 1000);
 
                 // The alert shows the ducat amount only when the server allowed the request.
                 bool bAllowed = pBuf.ReadBool();
@@ -1907,7 +1907,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
             DataBuffer pBuf = _rMsg.GetPDataBuf();
             pBuf.Rewind();
-            bool brd = eval.ReadFromDataBuffer(pBuf);
+            eval.ReadFromDataBuffer(pBuf);
         }
 
         private void AddGame(ClientGameItem _pGame)
