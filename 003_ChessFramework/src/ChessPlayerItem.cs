@@ -57,10 +57,10 @@ namespace ChessFrameWork
                 {
                     // Value 2 packs the rating type in the high 16 bits and the Elo in the low 16;
                     // e.g. 0x000207D0 gives type 2, Elo 2000.
-                    RatingType _t = (RatingType)(rCDC.GetNVal2() >> 16);
-                    int _elo = rCDC.GetNVal2() & 0xffff;
+                    RatingType eType = (RatingType)(rCDC.GetNVal2() >> 16);
+                    int nElo = rCDC.GetNVal2() & 0xffff;
                     EloRating elo = GetChessCBPlayerData().m_aEloRating;
-                    elo.SetElo(_elo, _t);
+                    elo.SetElo(nElo, eType);
                     // Stores the rating back so the change also holds if EloRating is a value
                     // type.
                     GetChessCBPlayerData().m_aEloRating = elo;
