@@ -1434,11 +1434,11 @@ namespace ChessFrameWork.SSubFrmwrk
             Group.m_nPeople = m_Players.Count;
         }
 
-        private void ReceiveClientConfigs(List<ClientData> config, int param, bool bMore)
+        private void ReceiveClientConfigs(List<ClientData> config, int nGroupId, bool bMore)
         {
             // && binds tighter than ||. The list is applied when it is for the current group and
-            // that group already has a player list, or whenever param is 0, whatever the group.
-            if (Group.m_bHasReceivedPlayerList && param == Group.m_nId || param == 0)
+            // that group already has a player list, or whenever nGroupId is 0, whatever the group.
+            if (Group.m_bHasReceivedPlayerList && nGroupId == Group.m_nId || nGroupId == 0)
             {
                 ClosePlayersList();
                 foreach (ClientData pIt in config)
