@@ -683,8 +683,8 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleNewElo(CSocketsMessage _rMsg)
         {
-            NewEloNotify an = new NewEloNotify(_rMsg);
-            int nNewElo = an.NewElo;
+            NewEloNotify aNotify = new NewEloNotify(_rMsg);
+            int nNewElo = aNotify.NewElo;
             RatingType aRType = RatingType.NONE;
             int nOldElo = 0;
             LWPlaySession pLast = _pLWSessionManager.GuessLastPlayed;
