@@ -494,7 +494,7 @@ namespace ChessFrameWork {
             get { return boolCalculating; }
         }
 
-        public bool Quited {
+        public bool Quitted {
             get { return boolStopped; }
         }
 
@@ -507,7 +507,7 @@ namespace ChessFrameWork {
         }
 
         public void RemoveListener(IChessEngineListener _lstnr) {
-            bool removed = listeners.Remove(_lstnr);
+            listeners.Remove(_lstnr);
         }
 
         private void OnErrorLoop(IChessEngineListener l) {

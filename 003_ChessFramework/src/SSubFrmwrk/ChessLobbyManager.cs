@@ -683,8 +683,8 @@ namespace ChessFrameWork.SSubFrmwrk
 
         private void HandleNewElo(CSocketsMessage _rMsg)
         {
-            NewEloNotify an = new NewEloNotify(_rMsg);
-            int nNewElo = an.NewElo;
+            NewEloNotify aNotify = new NewEloNotify(_rMsg);
+            int nNewElo = aNotify.NewElo;
             RatingType aRType = RatingType.NONE;
             int nOldElo = 0;
             LWPlaySession pLast = _pLWSessionManager.GuessLastPlayed;
@@ -749,7 +749,7 @@ namespace ChessFrameWork.SSubFrmwrk
                         RemoveWithdrawnChallenge(pItem);
                         break;
                     }
-                case 3:
+                case CHListItemType.ChallengeRefused:
                     {
                         MarkChallengeDeclined(pItem);
                         break;
@@ -1089,8 +1089,8 @@ namespace ChessFrameWork.SSubFrmwrk
                 if( !AnswerMirrorChallenge( _pItem ) )
                 {
                     bool doSend = true;
-                    // An acceptable challenge is stored with status 0. Any other challenge is
-                    // answered at once with status 3, so the sender is not left waiting.
+                    // An acceptable challenge is stored as Challenged. Any other challenge is
+                    // answered at once as ChallengeRefused, so the sender is not left waiting.
                     if( IsChallengeAcceptable( _pItem ) )
                     {
                         _pItem.SetStatus( CHListItemType.Challenged );
@@ -1173,7 +1173,7 @@ namespace ChessFrameWork.SSubFrmwrk
                     // Guests never list a rated seek, even if the formula would allow it.
                     if (!(IsGuest() && _pItem.GetRated()))
                     {
-                        // Status 6 marks a listed seek. The sender is also shown as seeking in the
+                        // ChallengeOffer marks a listed seek. The sender is also shown as seeking in the
                         // player list.
                         _pItem.SetStatus(CHListItemType.ChallengeOffer);
 
@@ -1434,11 +1434,11 @@ namespace ChessFrameWork.SSubFrmwrk
             Group.m_nPeople = m_Players.Count;
         }
 
-        private void ReceiveClientConfigs(List<ClientData> config, int param, bool bMore)
+        private void ReceiveClientConfigs(List<ClientData> config, int nGroupId, bool bMore)
         {
             // && binds tighter than ||. The list is applied when it is for the current group and
-            // that group already has a player list, or whenever param is 0, whatever the group.
-            if (Group.m_bHasReceivedPlayerList && param == Group.m_nId || param == 0)
+            // that group already has a player list, or whenever nGroupId is 0, whatever the group.
+            if (Group.m_bHasReceivedPlayerList && nGroupId == Group.m_nId || nGroupId == 0)
             {
                 ClosePlayersList();
                 foreach (ClientData pIt in config)
@@ -1502,7 +1502,7 @@ namespace ChessFrameWork.SSubFrmwrk
                         }
                     }
                 }
-                // Each new group list resets the human formula with command 65, keeping the
+                // Each new group list resets the human formula with COMMAND_STRENGTH, keeping the
                 // current strength type and our rating. It is then sent and the challenges are
                 // filtered.
                 HumanFormula.SetByCommandId(ChallengeFormula.COMMAND_STRENGTH, (int)HumanFormula.m_eStrengthType, LocalRating);
@@ -1837,7 +1837,7 @@ namespace ChessFrameWork.SSubFrmwrk
                 string strURL = "";
                 // The URL is read with an upper limit of 1000. The reply echoes it together with
                 // our UID, and the answer always refuses viewing.
-                bool rr = pBuf.ReadString(ref strURL, 1000);
+                pBuf.ReadString(ref strURL, 1000);
 
                 bool bAllowToWatch = false;
                 UserDataMessage aMsg = new UserDataMessage(UserDataMsgType.MEDIAPLAYERSTATUS);
@@ -1861,7 +1861,7 @@ namespace ChessFrameWork.SSubFrmwrk
                 int nDucats = pBuf.ReadInt();
                 int nNew = pBuf.ReadInt();
                 string strURL = "";
-                bool rr = pBuf.ReadString(ref strURL, 1000);
+                pBuf.ReadString(ref strURL, 1000);
 
                 // The answer always refuses. It echoes the URL and the ducats amount that was
                 // offered.
@@ -1885,14 +1885,14 @@ namespace ChessFrameWork.SSubFrmwrk
                 DataBuffer pBuf = _rMsg.GetPDataBuf();
                 pBuf.Rewind();
                 string strURL = "";
-                bool rr = pBuf.ReadString(ref strURL, 1000);
+                pBuf.ReadString(ref strURL, 1000);
 
                 // The alert shows the ducat amount only when the server allowed the request.
                 bool bAllowed = pBuf.ReadBool();
-                int nDu = pBuf.ReadInt();
+                int nDucats = pBuf.ReadInt();
                 if (bAllowed)
                 {
-                    m_alertListener.Alert(Messages.Mess("E30_MSG_FOLLOW_STADIUM_ASK1") + " " + nDu + " " + Messages.Mess("E30_MSG_FOLLOW_STADIUM_ASK2"));
+                    m_alertListener.Alert(Messages.Mess("E30_MSG_FOLLOW_STADIUM_ASK1") + " " + nDucats + " " + Messages.Mess("E30_MSG_FOLLOW_STADIUM_ASK2"));
                 }
                 else
                 {
@@ -1907,7 +1907,7 @@ namespace ChessFrameWork.SSubFrmwrk
 
             DataBuffer pBuf = _rMsg.GetPDataBuf();
             pBuf.Rewind();
-            bool brd = eval.ReadFromDataBuffer(pBuf);
+            eval.ReadFromDataBuffer(pBuf);
         }
 
         private void AddGame(ClientGameItem _pGame)
@@ -1944,7 +1944,7 @@ namespace ChessFrameWork.SSubFrmwrk
                     int eType = m_Challenges[i].eType;
                     if (eType != CHListItemType.OutgoingChall)
                     {
-                        // Items of type 1, 7 and 0 are always kept. Any other type is removed when
+                        // Items of type 1, OutgoingChall and Challenged are always kept. Any other type is removed when
                         // it no longer passes IsChallengeAcceptable. The i-- balances the i++
                         // below, so the item that slides into the freed slot is checked too.
                         if (eType != CHListItemType.Challenged && !IsChallengeAcceptable(m_Challenges[i]))
