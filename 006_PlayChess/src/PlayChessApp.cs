@@ -438,7 +438,7 @@ namespace PlayChess
 
 		public void EndRequestLostPWD(IAsyncResult _ar)
 		{
-			string strMsg = m_pMgr.EndWaitForPWDReset(_ar);
+			m_pMgr.EndWaitForPWDReset(_ar);
 			OnDoneWithLobby();
 		}
 
