@@ -291,8 +291,8 @@ namespace PlayChess
 				Application.SynchronizationContext.Post(state => onResponse(lobbyManager, response), null);
 			};
 
-			// On success the profile and picture are sent before the host gets -1, Android's
-			// RESULT_OK.
+			// On success the profile and picture are sent before the host gets CBGuiResult.OK,
+			// Android's RESULT_OK (-1).
 			AsyncCallback callback = (asyncResult) =>
 			{
 				ChessFrameWork.SSubFrmwrk.ChessLobbyManager chessLobbyManager = null;
