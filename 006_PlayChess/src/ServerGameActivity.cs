@@ -162,8 +162,8 @@ namespace PlayChess
 		{
 			Injector.Inject(this, _viwRoot);
 
-			var app = (AppCompatActivity)Activity;
-			var headTitles = new HeaderTitle(Context, app.SupportActionBar);
+			var activity = (AppCompatActivity)Activity;
+			var headTitles = new HeaderTitle(Context, activity.SupportActionBar);
 			m_lock = new GameWakeLock(this);
 
 			Activity.VolumeControlStream = Android.Media.Stream.Music;
