@@ -15,7 +15,7 @@ namespace PlayChess
 	/// </summary>
 	class AcctView : FrameLayout
 	{
-		private int _idx;
+		private int m_idx;
 
 		private string m_strUID;
 		private byte[] m_bytPic;
@@ -109,7 +109,7 @@ namespace PlayChess
 			}
 		}
 
-		public int Position { get => _idx; set => _idx = value; }
+		public int Position { get => m_idx; set => m_idx = value; }
 
 		private void OnSet()
 		{
