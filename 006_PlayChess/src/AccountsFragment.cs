@@ -231,8 +231,7 @@ namespace PlayChess
 		private void OnLogin()
 		{
 			CBAccountsManager am = ((PlayChessApp)ChessAppInst.Current).CBAccountsManager;
-			FrameWork.AuthenticationData aData;
-			aData = am.GetAuthData(ActionIndex);
+			FrameWork.AuthenticationData aData = am.GetAuthData(ActionIndex);
 			am.SetToLogon(aData.UID);
 			Update();
 		}
