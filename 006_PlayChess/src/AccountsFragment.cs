@@ -57,8 +57,7 @@ namespace PlayChess
 
 				// Placeholder player data for the logged-on UID with both rank bounds at zero,
 				// kept if the player-data request does not replace it.
-				ChessCBPlayerData cbpld = new ChessCBPlayerData() { UID = lobMgr.AuthenticationData.UID, MaximumRank = 0, MinimumRank = 0 };
-				ctx.PlayData = cbpld;
+				ctx.PlayData = new ChessCBPlayerData() { UID = lobMgr.AuthenticationData.UID, MaximumRank = 0, MinimumRank = 0 };
 
 				// The five requests below run in parallel and complete in any order; each stores
 				// its part in ctx and only the callback that finds ctx.Complete true goes on, so

@@ -412,8 +412,7 @@ namespace PlayChess
             // Only the user name is trimmed; email and names are saved as typed, though validation
             // checked the trimmed email.
             cedIn.UID = this.editUID.Text.Trim();
-            string strPwd = this.editPWD1.Text;
-            pdCED.PWD = strPwd;
+            pdCED.PWD = this.editPWD1.Text;
             pdCED.GeoCoords.Country = this.countrySelector.Nation;
 
             this.mb_bPwdChanged |= pdCED.PWDChanged;
