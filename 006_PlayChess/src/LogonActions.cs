@@ -32,11 +32,11 @@ namespace PlayChess
 			[Obsolete("FOR REFLECTION USE ONLY", true)]
 			public LogonExtra()
 			{}
-			public LogonExtra(int _reqCode, bool _playMode, bool _foceEdit)
+			public LogonExtra(int _reqCode, bool _playMode, bool _forceEdit)
 			{
 				RequestCode = _reqCode;
 				PlayMode = _playMode;
-				ForceEdit = _foceEdit;
+				ForceEdit = _forceEdit;
 			}
 
 			public bool ForceEdit
@@ -112,9 +112,9 @@ namespace PlayChess
 			this.GetLobbyManager(_reqCode, null, _playMode, _forceEdit);
 		}
 
-		public void GetLobbyManager(int _reqCode, AuthenticationData _ad, bool _playMode, bool _foceEdit)
+		public void GetLobbyManager(int _reqCode, AuthenticationData _ad, bool _playMode, bool _forceEdit)
 		{
-			LogonExtra extra = new LogonExtra(_reqCode, _playMode, _foceEdit);
+			LogonExtra extra = new LogonExtra(_reqCode, _playMode, _forceEdit);
 			this.StartLogon(_ad, extra);
 		}
 
