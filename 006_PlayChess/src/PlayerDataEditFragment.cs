@@ -506,7 +506,7 @@ namespace PlayChess
             // EXIF orientation in the file is turned into degrees so the bitmap is shown upright;
             // a missing tag reads as 0 and means no rotation.
             int iRotateInFile = toBeOrient.GetAttributeInt(Android.Media.ExifInterface.TagOrientation, 0);
-            int iToRotate = ConvOrientRad(iRotateInFile);
+            int iToRotate = ConvOrientDeg(iRotateInFile);
 
             using (Stream streamImage = Activity.ContentResolver.OpenInputStream(uriFromFile))
             {
@@ -517,7 +517,7 @@ namespace PlayChess
         /// <summary>
         /// Maps EXIF orientation codes to clockwise degrees; mirrored and unknown codes give 0.
         /// </summary>
-        private static int ConvOrientRad(int _iOrient)
+        private static int ConvOrientDeg(int _iOrient)
         {
             switch ((Android.Media.Orientation)_iOrient)
             {
