@@ -340,7 +340,7 @@ namespace PlayChess
 
 		void OnHeaderChanged(object _arg) {
 			OnHeaderChanged();
-			RetrieveEloAndReceptacles();
+			AddPlayedToHistoryOnce();
 		}
 
 		void OnHeaderChanged()
@@ -363,7 +363,7 @@ namespace PlayChess
 		/// Call it from any OnHeaderChanged.
 		/// There can be more than two headerChages. Hence we need to decline repeated calls
 		/// </summary>
-		void RetrieveEloAndReceptacles()
+		void AddPlayedToHistoryOnce()
 		{
 			// Runs on every header change. History is written only once per session, on the first
 			// change that carries a result.
