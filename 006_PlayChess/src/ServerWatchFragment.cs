@@ -180,7 +180,7 @@ namespace PlayChess
 			// The game being replaced is saved to watched history first. The first game has
 			// nothing to save.
 			if(Session != null) { // update history watched
-				UploadGame();
+				AddWatchedGameToHistory();
 			}
 			Session=_session;
 		}
@@ -188,7 +188,7 @@ namespace PlayChess
 		public override void OnDestroy()
 		{
 			// The last watched game is added to history when the fragment is destroyed.
-			UploadGame();
+			AddWatchedGameToHistory();
 			base.OnDestroy();
 		}
 
@@ -208,7 +208,7 @@ namespace PlayChess
 		}
 
 
-		void UploadGame()
+		void AddWatchedGameToHistory()
 		{
 			PlayChessApp.It.AddWatchedToHistory(Ctrl.Game);
 		}
