@@ -95,17 +95,17 @@ namespace PlayChess
     }
     private void RequestPicture(String _userName)
     {
-      PlayChessApp pia = ((PlayChessApp)m_ctx.ApplicationContext);
-      ChessLobbyManager lm = pia.LobbyManager;
+      PlayChessApp app = ((PlayChessApp)m_ctx.ApplicationContext);
+      ChessLobbyManager lm = app.LobbyManager;
       lm.BeginGetPicture(_userName, OnPictureLoaded, _userName);
     }
 
     private void OnPictureLoaded(IAsyncResult _result)
     {
       String userName = (String)_result.AsyncState;
-      PlayChessApp pia = (PlayChessApp)m_ctx.ApplicationContext;
-      ChessLobbyManager lm = pia.LobbyManager;
-      var cchUPic = pia.UPicCache;
+      PlayChessApp app = (PlayChessApp)m_ctx.ApplicationContext;
+      ChessLobbyManager lm = app.LobbyManager;
+      var cchUPic = app.UPicCache;
 
       Byte[] buff = lm.EndGetPicture(_result);
       Bitmap bmp = UpicPretify.Pretify(m_ctx, buff);
