@@ -130,27 +130,27 @@ namespace PlayChess
 			add
 			{
 				NewAccountResponseHandler oldOne;
-				NewAccountResponseHandler pNewOne = m_pInvokedOnNewAccountResponse;
+				NewAccountResponseHandler current = m_pInvokedOnNewAccountResponse;
 				do {
-					oldOne = pNewOne;
+					oldOne = current;
 					var newOne = (NewAccountResponseHandler) Delegate.Combine(oldOne, value);
-					pNewOne = System.Threading.Interlocked.CompareExchange(ref m_pInvokedOnNewAccountResponse,
+					current = System.Threading.Interlocked.CompareExchange(ref m_pInvokedOnNewAccountResponse,
 						newOne, oldOne);
 				}
-				while (pNewOne != oldOne);
+				while (current != oldOne);
 			}
 
 			remove
 			{
 				NewAccountResponseHandler oldOne;
-				NewAccountResponseHandler pNewOne = m_pInvokedOnNewAccountResponse;
+				NewAccountResponseHandler current = m_pInvokedOnNewAccountResponse;
 				do {
-					oldOne = pNewOne;
+					oldOne = current;
 					var newOne = (NewAccountResponseHandler) Delegate.Remove(oldOne, value);
-					pNewOne = System.Threading.Interlocked.CompareExchange(ref m_pInvokedOnNewAccountResponse,
+					current = System.Threading.Interlocked.CompareExchange(ref m_pInvokedOnNewAccountResponse,
 						newOne, oldOne);
 				}
-				while (pNewOne != oldOne);
+				while (current != oldOne);
 			}
 		}
 
