@@ -572,13 +572,13 @@ namespace PlayChess
 		/// so each user has their own file. Returns null without a lobby manager or when the opened
 		/// database cannot be updated.
 		/// </summary>
-		private IUpdatableChessDatabase OpenHistoryDB(string _sz)
+		private IUpdatableChessDatabase OpenHistoryDB(string _szFileFormat)
 		{
 			if (m_pMgr == null)
 				return null;
 			string strUid = new Regex(A.MH.T(8341)).Replace(m_pMgr.UID, "").ToLowerInvariant();
 
-			string strNameOfPlayedFile = string.Format(_sz, strUid);
+			string strNameOfPlayedFile = string.Format(_szFileFormat, strUid);
 			IChessDatabase pDB = DBManager.Open(GetLocalPath(strNameOfPlayedFile), false, true);
 			if (pDB == null)
 				return null;
