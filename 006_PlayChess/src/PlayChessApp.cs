@@ -130,27 +130,27 @@ namespace PlayChess
 			add
 			{
 				NewAccountResponseHandler oldOne;
-				NewAccountResponseHandler pNewOne = m_pInvokedOnNewAccountResponse;
+				NewAccountResponseHandler current = m_pInvokedOnNewAccountResponse;
 				do {
-					oldOne = pNewOne;
+					oldOne = current;
 					var newOne = (NewAccountResponseHandler) Delegate.Combine(oldOne, value);
-					pNewOne = System.Threading.Interlocked.CompareExchange(ref m_pInvokedOnNewAccountResponse,
+					current = System.Threading.Interlocked.CompareExchange(ref m_pInvokedOnNewAccountResponse,
 						newOne, oldOne);
 				}
-				while (pNewOne != oldOne);
+				while (current != oldOne);
 			}
 
 			remove
 			{
 				NewAccountResponseHandler oldOne;
-				NewAccountResponseHandler pNewOne = m_pInvokedOnNewAccountResponse;
+				NewAccountResponseHandler current = m_pInvokedOnNewAccountResponse;
 				do {
-					oldOne = pNewOne;
+					oldOne = current;
 					var newOne = (NewAccountResponseHandler) Delegate.Remove(oldOne, value);
-					pNewOne = System.Threading.Interlocked.CompareExchange(ref m_pInvokedOnNewAccountResponse,
+					current = System.Threading.Interlocked.CompareExchange(ref m_pInvokedOnNewAccountResponse,
 						newOne, oldOne);
 				}
-				while (pNewOne != oldOne);
+				while (current != oldOne);
 			}
 		}
 
@@ -438,7 +438,7 @@ namespace PlayChess
 
 		public void EndRequestLostPWD(IAsyncResult _ar)
 		{
-			string strMsg = m_pMgr.EndWaitForPWDReset(_ar);
+			m_pMgr.EndWaitForPWDReset(_ar);
 			OnDoneWithLobby();
 		}
 
@@ -572,13 +572,13 @@ namespace PlayChess
 		/// so each user has their own file. Returns null without a lobby manager or when the opened
 		/// database cannot be updated.
 		/// </summary>
-		private IUpdatableChessDatabase OpenHistoryDB(string _sz)
+		private IUpdatableChessDatabase OpenHistoryDB(string _szFileFormat)
 		{
 			if (m_pMgr == null)
 				return null;
 			string strUid = new Regex(A.MH.T(8341)).Replace(m_pMgr.UID, "").ToLowerInvariant();
 
-			string strNameOfPlayedFile = string.Format(_sz, strUid);
+			string strNameOfPlayedFile = string.Format(_szFileFormat, strUid);
 			IChessDatabase pDB = DBManager.Open(GetLocalPath(strNameOfPlayedFile), false, true);
 			if (pDB == null)
 				return null;
