@@ -393,11 +393,11 @@ namespace ChessFrameWork {
 			for (int i = 0; i < m_nNumResults; i++) {
 				EloResultItem item = m_apResults [i];
 				if (item.Type == _type) {
-					// Result values follow the stored half-point code: 0 is a loss, and the
-					// GameResult values map to win and draw.
+					// Result values follow the stored half-point code: BLACK_WINS (0) is a loss, and
+					// WHITE_WINS and DRAW map to win and draw.
 					if (item.Result == GameResult.WHITE_WINS) {
 						_wins++;
-					} else if (item.Result == 0) {
+					} else if (item.Result == GameResult.BLACK_WINS) {
 						_loses++;
 					} else if (item.Result == GameResult.DRAW) {
 						_draws++;
