@@ -126,13 +126,13 @@ namespace ChessFrameWork
             // one.
             if (!sp.NormalInit) pos = new ChessPosition(sp.Position);
             CBLine ml = _gm.Moves.MainLine;
-            int _mvsToUse = Math.Min(m_ushMaxMoves, ml.Count());
-            for (int i = 0; i < _mvsToUse; i++)
+            int mvsToUse = Math.Min(m_ushMaxMoves, ml.Count());
+            for (int i = 0; i < mvsToUse; i++)
             {
                 pos.Execute(ml[i]);
             }
             _res = 0;
-            for (int i = _mvsToUse; i > 0; i--)
+            for (int i = mvsToUse; i > 0; i--)
             {
                 // try recent eco
                 if (SearchEco(pos, out _res))
