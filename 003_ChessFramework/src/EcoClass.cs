@@ -101,10 +101,10 @@ namespace ChessFrameWork
         /** <returns>true if successfull</returns> */
         public bool Classify(CBGame _gm)
         {
-            ushort dw;
-            if (Classify(_gm, out dw))
+            ushort nEco;
+            if (Classify(_gm, out nEco))
             {
-                _gm.Header.ECOCode = dw;
+                _gm.Header.ECOCode = nEco;
                 return true;
             }
             return false;
