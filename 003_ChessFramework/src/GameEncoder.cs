@@ -132,18 +132,18 @@ namespace ChessFrameWork
 			int PieceCount;
 			int position = 0;
 			byte Mask;
-			int iCounter;
+			int iFlags;
 
-			iCounter = _rBuffer[position] & 0xE0;
+			iFlags = _rBuffer[position] & 0xE0;
 			PieceCount = _rBuffer[position] & 0x1F;
 
 			if (PieceCount > 8)
 			{
-				if (iCounter.Is(0x40))
+				if (iFlags.Is(0x40))
 				{
 					int rightBuffer = _rBuffer[PieceCount - 1] & 0xF;
 					_rPos.CastleRights = (CastleRights)rightBuffer;
-					if (iCounter.Is(0x20))
+					if (iFlags.Is(0x20))
 					{
 						_rPos.EPFile = ((_rBuffer[PieceCount - 1] >> 4) & 7)+1;
 					}
@@ -155,7 +155,7 @@ namespace ChessFrameWork
 				else
 				{
 					_rPos.CastleRights = CastleRights.NONE;
-					if (iCounter.Is(0x20))
+					if (iFlags.Is(0x20))
 					{
 						_rPos.EPFile = (_rBuffer[PieceCount - 1] & 7) + 1;
 					}
