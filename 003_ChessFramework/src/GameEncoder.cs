@@ -217,13 +217,13 @@ namespace ChessFrameWork
 				_rMove.Prom);
 		}
 
-		static bool DecodeCastlingExTwoByteEnc(CBMove _rMove, uint _Type)
+		static bool DecodeCastlingExTwoByteEnc(CBMove _rMove, uint _nMoveInfo)
 		{
-			_rMove.From = (byte)((_Type >> 6) & 0x003f);
-			_rMove.To = (byte)(_Type & 0x003f);
+			_rMove.From = (byte)((_nMoveInfo >> 6) & 0x003f);
+			_rMove.To = (byte)(_nMoveInfo & 0x003f);
 
 			_rMove.SetProm(new byte[] { 2, 5, 4, 3 }
-			[(_Type >>12)& 3]);
+			[(_nMoveInfo >>12)& 3]);
 
 			_rMove.SetMoveType(0);
 
