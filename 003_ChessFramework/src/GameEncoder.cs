@@ -75,7 +75,6 @@ namespace ChessFrameWork
 						_gm.GetMoves().GetStartPosition().NormalInit = true;
 						encodingPosition = 1;
 					}
-					CBLine rBMoveList = new CBLine();
 					NumBoard rBoard = new NumBoard();
 					rBoard.Init(startPosition.Board, 1);
 					while (encodingPosition < bufferSize)
