@@ -51,15 +51,15 @@ namespace ChessFrameWork
             if (string.IsNullOrEmpty(_strTourn))
                 return false;
 
-            Match _m = m_rxTourSplit.Match(_strTourn);
+            Match match = m_rxTourSplit.Match(_strTourn);
             
             // Input without two commas gives no match and returns false.
-            if( _m.Length == 0 )
+            if( match.Length == 0 )
                 return( false );
 
-            _strSite = _m.Groups["site"].Value;
-            _strNat = _m.Groups["nat"].Value;
-            _strEvent = _m.Groups["event"].Value;
+            _strSite = match.Groups["site"].Value;
+            _strNat = match.Groups["nat"].Value;
+            _strEvent = match.Groups["event"].Value;
             return( true );
         }
     }
