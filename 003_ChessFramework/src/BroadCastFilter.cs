@@ -41,10 +41,10 @@ namespace ChessFrameWork
 
         public BroadCastFilter Clone()
         {
-            BroadCastFilter _br = new BroadCastFilter();
-            _br.ImportantOnly = ImportantOnly;
-            CopyTo(_br);
-            return _br;
+            BroadCastFilter bcf = new BroadCastFilter();
+            bcf.ImportantOnly = ImportantOnly;
+            CopyTo(bcf);
+            return bcf;
         }
 
         /// <summary>
