@@ -204,7 +204,7 @@ namespace ChessFrameWork
             m_eFIDETitle = _pDataBuf.ReadInt();    // fide title
             // The FIDE title must fit a non-negative short, since the Title property casts it to
             // short.
-            if (m_eFIDETitle > 32767 || m_eFIDETitle < 0)
+            if (m_eFIDETitle > short.MaxValue || m_eFIDETitle < 0)
                 return false;
             if (!GeoCoords.ReadFromDataBuffer(_pDataBuf)) // coordinates
                 return false;
