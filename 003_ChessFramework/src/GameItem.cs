@@ -107,15 +107,15 @@ namespace ChessFrameWork
         #region Flags
         public bool IsPrivate()
         {
-            return constTestFlag(FLAG_PRIVATEGAME);
+            return TestFlag(FLAG_PRIVATEGAME);
         }
         public void SetWithStreaming(Boolean b)
         {
-            constSetFlag(FLAG_WITHSTREAM, b);
+            SetFlag(FLAG_WITHSTREAM, b);
         }
         public bool GetWithStreaming()
         {
-            return constTestFlag(FLAG_WITHSTREAM);
+            return TestFlag(FLAG_WITHSTREAM);
         }
         #endregion
 
@@ -127,14 +127,14 @@ namespace ChessFrameWork
         #endregion
 
         #region private  Helpers
-        void constSetFlag(int rf, bool bSet)
+        void SetFlag(int rf, bool bSet)
         {
             if (bSet)
                 m_nFlags |= rf;
             else
                 m_nFlags &= (~rf);
         }
-        bool constTestFlag(int rf)
+        bool TestFlag(int rf)
         {
             return (m_nFlags & rf) != 0;
         }
