@@ -5,17 +5,17 @@ namespace    ChessFrameWork
 public 
 class AnnoTools
 {
-  private GameDescriptor m_game = new GameDescriptor();
+  private GameDescriptor m_gd = new GameDescriptor();
 
   public AnnoTools(GameDescriptor rGameDes) {
-    m_game = rGameDes;
+    m_gd = rGameDes;
   }
 
   public  
   void UnAnnotate(uint eMask) {
-    m_game.SetInit();
+    m_gd.SetInit();
     // An all-ones mask is passed as the second flag, marking removal of every annotation type.
-    m_game.GetGame().GetMoves().UnAnnotate(eMask, eMask==0xffffffff); 
+    m_gd.GetGame().GetMoves().UnAnnotate(eMask, eMask==0xffffffff); 
     
     return ;
   }
